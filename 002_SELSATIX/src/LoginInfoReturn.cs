@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LoginInfoReturn
+{
+    public long msgId;
+    public long saveTime;
+}

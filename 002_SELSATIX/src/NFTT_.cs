@@ -1,0 +1,16 @@
+using UnityEngine;
+using SELSATIX.U3D.Frame;
+using SELSATIX.U3D;
+using WeldaNix;
+using Data;
+
+/// <summary>
+/// Key test bound to NFSystem. It adds nothing beyond the base.
+/// </summary>
+public class NFTT_ : NFTest<NFSystem>
+{
+    protected override void DoTest()
+    {
+        base.DoTest();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no data at present.
+/// </summary>
+public class NMAstartPathDate
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker subsystem looked up by NMap.Terrain.
+/// </summary>
+public class NMTerrain : NMSub
+{
+
+}

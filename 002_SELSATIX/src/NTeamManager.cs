@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty message object.
+/// </summary>
+public class NTeamManager : NMessageObject {
+	
+
+}

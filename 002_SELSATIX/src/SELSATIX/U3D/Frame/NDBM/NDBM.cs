@@ -1,0 +1,29 @@
+using UnityEngine;
+using NorribexLibrary.Math.Graphics;
+using NorribexLibrary.IO;
+using NorribexLibraryU3d;
+using SELSATIX.U3D.Frame.NDBM;
+using System.Xml.Serialization;
+using SELSATIX.U3D.Log;
+
+namespace SELSATIX.U3D.Frame.NDBM {
+    /// <summary>
+    /// Both enums keep None first, so an unset field defaults to None.
+    /// </summary>
+    public enum NDBMTpye {
+        None,
+        YModel,
+        ZModel,
+        ZExModel,
+        XModel
+    }
+    public enum GeometricTpye {
+        None,
+        Box,
+        Cyclo,
+        /// <summary>
+        /// 扇形
+        /// </summary>
+        Sector,
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using NorribexLibraryU3d;
+
+namespace SELSATIX.U3D.Sprite {
+    /// <summary>
+    /// The sender is the NSprite that raised the callback.
+    /// </summary>
+    public delegate void CallBackSpriteTrans(NSprite _sender);
+}

@@ -1,0 +1,12 @@
+using SELSATIX.U3D.Frame;
+using SHControll;
+using UnityEngine;
+
+
+/// <summary>
+/// Message object with no members of its own.
+/// </summary>
+public class SharedSDKConnect : NMessageObject
+{
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds no logic.
+/// </summary>
+public class TT_GroudGrid : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

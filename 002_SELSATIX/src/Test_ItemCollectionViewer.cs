@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Component with no members.
+/// </summary>
+public class Test_ItemCollectionViewer : MonoBehaviour
+{
+     
+}
