@@ -331,7 +331,7 @@ namespace Norribex
 			
         }
 
-        public void RestoreCameraProperty(Camera target, bool apply_only_cull_mask)
+        public void RestoreCameraProperty(Camera target, bool apply_only_cull_mask=false)
         {
             Debug.Assert(target != null);
 
