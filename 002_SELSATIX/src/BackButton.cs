@@ -59,28 +59,28 @@ public class BackButton : MonoBehaviour {
                 // alone. Each entry is converted to an int hero ID.
                 for (int i = 0; i < team2List.chosenHeroList_1.Count; i++)
                 {
-                    count1 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_1[i]));
+                    count1 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_1[i]));
                 }
                 for (int i = 0; i < team2List.chosenHeroList_2.Count; i++)
                 {
-                    count1 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_2[i]));
+                    count1 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_2[i]));
                 }
                 for (int i = 0; i < team2List.chosenHeroList_3.Count; i++)
                 {
-                    count1 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_3[i]));
+                    count1 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team2List.chosenHeroList_3[i]));
                 }
 
                 for (int i = 0; i < team3List.chosenHeroList_1.Count; i++)
                 {
-                    count2 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_1[i]));
+                    count2 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_1[i]));
                 }
                 for (int i = 0; i < team3List.chosenHeroList_2.Count; i++)
                 {
-                    count2 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_2[i]));
+                    count2 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_2[i]));
                 }
                 for (int i = 0; i < team3List.chosenHeroList_3.Count; i++)
                 {
-                    count2 += SELSATIX.U3D.BusinessLogic.BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_3[i]));
+                    count2 += BattleGroundLogic.GetHeroFightForce(System.Convert.ToInt32(team3List.chosenHeroList_3[i]));
                 }
 
                 Challenge_Window.GetComponent<DALMELIN_Challege_Window>().PlayerBattleValue.text = (count1 + count2).ToString();

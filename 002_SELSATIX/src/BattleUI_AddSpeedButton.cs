@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using BattleLogic;
-using SELSATIX.U3D.BusinessLogic;
 
 public class BattleUI_AddSpeedButton : MonoBehaviour{
 

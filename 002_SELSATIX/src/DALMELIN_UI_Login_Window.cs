@@ -3,8 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
 using LitJson;
-using NNSimpleJsonParser;
-using NNSaveDataSystem;
+using static NNSaveDataSystem;
 using System.Collections.Generic;
 using System;
 

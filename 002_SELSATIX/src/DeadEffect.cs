@@ -1,4 +1,5 @@
 using UnityEngine;
+using Norribex;
 
 /// <summary>
 /// Drives the dissolve amount from 0 toward 1 over mSumTime once Init is called.

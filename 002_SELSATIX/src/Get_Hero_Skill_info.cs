@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using LitJson;
-using SELSATIX.U3D.Frame.NFrame;
+using static SELSATIX.U3D.Frame.NFrame;
 using SELSATIX.U3D.Utilities;
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using em_Paytype;
 
 /// <summary>
 /// One banner slide that passes its shop data up to the banner when clicked.

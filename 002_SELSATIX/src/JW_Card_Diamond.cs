@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Game;
 using SELSATIX.U3D.Utilities;
 
 public class JW_Card_Diamond : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using em_Paytype;
 
 /// <summary>
 /// The diamond shop: cards for items whose isroll equals isRoll, and every other visible item in

@@ -21,7 +21,8 @@ public class NAccount : NSaveBaseData
         NetCallErro = 0,
         AppQuitLeaveTime = 1,
         AppPauseLeaveTime = 2,
-        AnotherErro = 100
+        AnotherErro = 100,
+        NETError = NetCallErro
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 
 using SELSATIX.U3D.Frame;
 using System.Collections.Generic;
-using NET.INTMSG;
 using SELSATIX.U3D;
 using System;
 

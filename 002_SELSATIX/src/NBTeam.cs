@@ -273,6 +273,7 @@ public class NBTeam : MonoBehaviour {
     public enum TeamState
     {
         Init = 0,                       // 小队初始化状态，未完成初始化，不参与逻辑
+        None = Init,
         Ready = 1,                      // 小队中所有Member都已定位到出生点并且可以进行后续逻辑
         Routing = 2,                    // 小队中所有Member都朝向各自的目标点前进
         DoEvent = 3,                    // 小队正在执行战斗或特殊事件

@@ -39,7 +39,8 @@ public class NBattle : NMessageObject
     {
         PlayeBossAMState,
         OpenBattleResult,
-        End
+        End,
+        AttackWin = PlayeBossAMState    // NBattle sends L = 0 with the boss-end message (11306)
     }
 
     public TPBossUnitDeadData BossData;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SELSATIX.U3D;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Object;
 
 public class NBattle_Old : NVisibleObject, IDo
 {

@@ -12,7 +12,7 @@ public class NEffect : MonoBehaviour
     /// <summary>
     /// 开始执行
     /// </summary>
-    public void Begin(SELSATIX.U3D.ISpriteOwner _owner,int _FromActionType)
+    public void Begin(SELSATIX.U3D.ISpriteOwner _owner,int _FromActionType = 0)
     {
        
         // The effect is mounted on the owner's mount named by the template's MirrMount.

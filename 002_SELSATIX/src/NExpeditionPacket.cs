@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LF;
 using SELSATIX.U3D.Frame;
 using UnityEngine;
 

@@ -24,7 +24,8 @@ public class NFPathDriver : MonoBehaviour {
     private Vector3 m_CurrentTargetWayPoint;
 
     public enum DriverState {
-        LoadingWay,ReadyForMove, ReachNode, ReachEnd
+        LoadingWay,ReadyForMove, ReachNode, ReachEnd,
+        Discovering = LoadingWay
     }
 
     DriverState m_DriverState = DriverState.ReadyForMove;

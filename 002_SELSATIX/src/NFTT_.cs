@@ -1,8 +1,6 @@
 using UnityEngine;
 using SELSATIX.U3D.Frame;
 using SELSATIX.U3D;
-using WeldaNix;
-using Data;
 
 /// <summary>
 /// Key test bound to NFSystem. It adds nothing beyond the base.

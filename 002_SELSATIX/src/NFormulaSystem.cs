@@ -260,7 +260,7 @@ public class NFormulaSystem : MonoBehaviour
     /// <param name="_Symbol"></param>
     /// <param name="_Level"></param>
     /// <returns></returns>
-    public NFormula FindFormula(string _Symbol, int _Level)
+    public NFormula FindFormula(string _Symbol, int _Level = -1)
     {
         return FindFormula(_Symbol, _Level, NFormula.m_AllParent, string.Empty);
     }

@@ -16,6 +16,7 @@ public class NGeniusSkills : NSaveBaseData
     {
         TT_EVERYONE = 0, //自身属性
         TT_TEAM = 1, //队伍属性
+        EPT_Null = -1,
     }
     private const string GeniusKey = "GeniusSkills";
 

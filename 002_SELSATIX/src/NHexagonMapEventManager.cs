@@ -292,7 +292,7 @@ public class NHexagonMapEventManager : NMessageObject
                 // The grid and hero state are kept so the result message can be applied to this
                 // tile, and input stays blocked until EventFinishCall.
                 NHexagonMapData.EventPointInfo data = this.ChapterPointInfoDic[_MapGird.point_Symbol];
-                SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, base.IDALL, SendId, 0, data);
+                SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, IDALL, SendId, 0, data);
                 this.CurEventMapGrid = _MapGird;
                 this.CurHeroState = HeroState;
                 this.MapManager.IsCanControl = false;
@@ -321,7 +321,7 @@ public class NHexagonMapEventManager : NMessageObject
             if (emtype == NHexagonMapData.emPointTpye.PT_RANDOMBATTLE)
             {
                 NHexagonMapData.EventPointInfo data = this.ChapterPointInfoDic[Battle_RandomSymbol];
-                SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, base.IDALL, SendId, 0, data);
+                SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, IDALL, SendId, 0, data);
                 this.MapManager.IsCanControl = false;
             }
         }
@@ -334,7 +334,7 @@ public class NHexagonMapEventManager : NMessageObject
         {
             // Chapter goals are posted with send id 11.
             int SendId = 11;
-            SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, base.IDALL, SendId, 0, Data);
+            SELSATIX.U3D.Frame.NFrame.MessagePool.Add(61011, this.name, IDALL, SendId, 0, Data);
             this.MapManager.IsCanControl = false;
         }
         this.MapManager.CurPlayer.Stop();

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using NL.Unity.Extensives;
 
 /// <summary>
 /// 目标收集器

@@ -75,7 +75,7 @@ public class NKDamager : NKHiter
             }
             else
             {
-                _targeteff = (GameObject)Instantiate(sprite.Mod_TargetMountEff);
+                _targeteff = (GameObject)GameObject.Instantiate(sprite.Mod_TargetMountEff);
                 sprite.m_InstaneMod_TargeMountEff = _targeteff;
             }
             Transform _mymout = target.GetMount(sprite.MountEff_TargetMount.ToString());

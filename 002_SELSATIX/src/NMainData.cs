@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System;
-using Norribex.Utils;
 
 public class NHeroBaseData
 {

@@ -6,7 +6,6 @@ using SELSATIX.U3D.Frame.Utilities;
 using DG.Tweening;
 using System;
 
-using ThinksquirrelSoftware.Utilities;
 
 /// <summary>
 /// Plays a sound for its owner and then runs DoGloabFX, which subclasses override for screen-wide

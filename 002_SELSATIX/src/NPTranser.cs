@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSATIX.U3D.Frame;
-using NL.Path;
 
 /// <summary>
 /// 处理位置移动功能的基础模块

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NL.Path;
 
 /// <summary>
 /// 他可以驱动一条路径，沿着路径走

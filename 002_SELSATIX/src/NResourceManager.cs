@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using JW_Class;
+using static JW_Class;
 /// <summary>
 /// Singleton component that fills every game data table once at startup. Each table is taken from a
 /// versioned web bundle when the web index lists it, and from a local Resources file under RootPath

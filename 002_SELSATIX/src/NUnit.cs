@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSATIX.U3D.Frame;
-using CnControls;
 
 
 // Unit  单位是游戏里活动的对象（瞬间、持久）
@@ -47,6 +46,10 @@ public class NUnit : NObject, SELSATIX.U3D.Frame.IInputControlTarget, SELSATIX.U
     public UnitBattleClass BattleClass = UnitBattleClass.Tank;
     public float m_MoveSpeed = 3.0f;    // walk speed
     public int m_UnitTpye;
+    public static class UnitTpye
+    {
+        public const int utHero = 0;    // InitAttribute is passed 1 for monsters, 0 otherwise
+    }
     #region Implemented of ISpriteOwner
     public GameObject GetGO()
     {

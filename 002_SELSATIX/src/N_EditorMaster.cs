@@ -133,10 +133,11 @@ public interface ReciverInterface
 public enum RoutePahtBackTpyes
 {
     /// <summary>
-    /// Value 2 is unused. Keep the numbers fixed if they are saved or configured.
+    /// Value 2 is NoSet, a route with no back mode. Keep the numbers fixed if they are saved or configured.
     /// </summary>
     ToLastNode = 0,
     ToNextNode = 1,
+    NoSet = 2,
     ToLeaveNode = 3,
 }
 /// <summary>

@@ -1,5 +1,4 @@
 using SELSATIX.U3D.Frame;
-using SHControll;
 using UnityEngine;
 
 

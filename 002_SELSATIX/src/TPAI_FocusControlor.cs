@@ -18,11 +18,13 @@ public class TPAI_Focus
         RandomAngle = 0x0000003EA,
         Boss = 0x0000003EB,
         Forward = 0x0000003EC,
+        Unit = 0x0000003ED,
         /// <summary>
         /// Values above Team_Selector go to the AI target selector with this base subtracted, such
         /// as Team_Hatest becoming 5.
         /// </summary>
         Team_Selector = 2000,
+        Team = Team_Selector,
         Team_Hatest = 2005,
         Team_Friendest,
         Team_RandomFriend,
@@ -44,6 +46,8 @@ public class TPAI_Focus
         ZEx,
         X,
         Target = 99,
+        Self = 100,
+        Unit = 101,
     }
 
     public FocusSellector m_Sellector = FocusSellector.None;

@@ -19,7 +19,7 @@ public class TPAction_StepEvent_Focus : NAStepEvent
         NPTranser _pt = Owner.GetComponent<NPTranser>();
         // A unit-type setting with a unit selector turns straight at the existing target without
         // running focus selection.
-        if (m_Setting.m_Type == TPAI_FocusSetting.FocusType.Unit &&
+        if (m_Setting.m_Type == TPAI_Focus.FocusType.Unit &&
             m_Setting.m_Sellector == TPAI_Focus.FocusSellector.Unit)
         {
             if (_pt != null && _unit != null && _unit.Target != null)

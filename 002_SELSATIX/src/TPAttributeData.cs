@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSATIX;
-using SELSATIX.U3D.Interface;
 using SELSATIX.U3D;
 using SELSATIX.U3D.Frame;
 

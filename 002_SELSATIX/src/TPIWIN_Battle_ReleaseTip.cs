@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum Control_Pos
-{
-    None,
-    POS_LEFT,
-    POS_RIGHT,
-}
-
 public class TPIWIN_Battle_ReleaseTip : MonoBehaviour
 {
     private Control_Pos mControlPos;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Frame.NWindow;
 using SELSATIX.U3D.Utilities;
 using System;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SELSATIX.U3D.Frame.NWindow;
 using SELSATIX.U3D.Frame;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SELSATIX.U3D.Data;
 using SELSATIX.U3D.Frame;
 using SELSATIX.U3D.Utilities;
 

@@ -1,4 +1,3 @@
-using Norribex.XML.XMLFile;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Frame.NWindow;
 using SELSATIX.U3D.Utilities;
-using SELSATIX.U3D.Frame.NCollection;
 
 /// <summary>
 /// 团队指令界面,这里的很多检查都是错误检查，逻辑错误检查

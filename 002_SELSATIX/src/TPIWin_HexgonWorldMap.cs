@@ -218,7 +218,7 @@ public class TPIWin_HexgonWorldMap : NIWindow
                         // A win with no boss data sends 11307 with _L set to 2 and stops here.
                         if (_Data == null)
                         {
-                            NFrame.MessagePool.Add(11307, "window", NWindow.IDALL, 2, 0, null);
+                            NFrame.MessagePool.Add(11307, "window", IDALL, 2, 0, null);
                             return true;
                         }
                         TPBossUnitDeadData paradata = (TPBossUnitDeadData)_Data;

@@ -67,14 +67,14 @@ public class TPIWin_INNWindow : NIWindow {
     /// </summary>
     public void OnBtn_BackClick(NIButton Button) {
 
-        NFrame.MessagePool.Add(61012, string.Empty, NWindow.IDALL, 0, 0, null);
+        NFrame.MessagePool.Add(61012, string.Empty, IDALL, 0, 0, null);
 
         GameObject.Destroy(this.gameObject);
     }
 
     public void OnBtn_CloseClick(NIButton Button) {
 
-        NFrame.MessagePool.Add(61012, string.Empty, NWindow.IDALL, 0, 0, null);
+        NFrame.MessagePool.Add(61012, string.Empty, IDALL, 0, 0, null);
 
         GameObject.Destroy(this.gameObject);
     }

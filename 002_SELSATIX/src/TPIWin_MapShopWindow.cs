@@ -81,7 +81,7 @@ public class TPIWin_MapShopWindow : NIWindow {
     public void OnBtn_BackClick(NIButton Button) {
 
         // Unlike close, back leaves the hidden map window inactive.
-        NFrame.MessagePool.Add(61012, string.Empty, NWindow.IDALL, 0, 0, null);
+        NFrame.MessagePool.Add(61012, string.Empty, IDALL, 0, 0, null);
 
         GameObject.Destroy(this.gameObject);
     }
@@ -93,7 +93,7 @@ public class TPIWin_MapShopWindow : NIWindow {
             control_Object.SetActive(true);
         
         }
-        NFrame.MessagePool.Add(61012, string.Empty, NWindow.IDALL, 0, 0, null);
+        NFrame.MessagePool.Add(61012, string.Empty, IDALL, 0, 0, null);
 
         GameObject.Destroy(this.gameObject);
     }
@@ -131,7 +131,7 @@ public class TPIWin_MapShopWindow : NIWindow {
 
                     // All missing item names go out in one 11760 message instead of a tip per
                     // item.
-                    NFrame.AddMessage(11760, "ddd", NWindow.IDALL, 0, 0, noenoughList);
+                    NFrame.AddMessage(11760, "ddd", IDALL, 0, 0, noenoughList);
                     return false;
                 }
             }

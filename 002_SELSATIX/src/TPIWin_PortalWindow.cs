@@ -59,7 +59,7 @@ public class TPIWin_PortalWindow : NIWindow {
     public void OnBtn_cancelClick() {
 
         // 61012 is sent before destroy, the same close signal the shop and inn use.
-        NFrame.MessagePool.Add(61012, string.Empty, NWindow.IDALL, 0, 0, null);
+        NFrame.MessagePool.Add(61012, string.Empty, IDALL, 0, 0, null);
 
         GameObject.Destroy(this.gameObject);
     }

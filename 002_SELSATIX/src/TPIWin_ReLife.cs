@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Frame.UIFrame;
 using SELSATIX.U3D.Utilities;
-using NewResourceSolution;
 
 /// <summary>
 /// Window listing dead heroes as cards keyed by save ID; each card opens the shared revive/bury

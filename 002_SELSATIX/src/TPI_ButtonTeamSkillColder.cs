@@ -4,8 +4,6 @@ using UnityEngine;
 using SELSATIX.U3D.Frame;
 using System;
 using UnityEngine.UI;
-using SELSATIX.U3D.Frame.NWindow;
-using SELSATIX.U3D.Frame.NCollection;
 using SELSATIX.U3D.Utilities;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSATIX.U3D.Frame; 
-using NL.Controller;
 
 /// <summary>
 /// The tax action pays gold equal to the role's tax property, with a real-time cooldown.

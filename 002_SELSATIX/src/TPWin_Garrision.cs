@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.UI;
-using SELSATIX.U3D.Resource;
-using NLResourceManager = SELSATIX.U3D.Resource.NResourceManager;
-using SELSATIX.U3D.Native;
 
 /// <summary>
 /// Tabbed garrison window: the five tab toggles share one ToggleGroup, and turning a tab on

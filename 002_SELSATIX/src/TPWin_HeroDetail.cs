@@ -5,11 +5,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.UI;
-using SELSATIX.U3D.Resource;
-using NLResourceManager = SELSATIX.U3D.Resource.NResourceManager;
-using SELSATIX.U3D.Native;
-using LitUI;
+using NLResourceManager = NResourceManager;
 
 /// <summary>
 /// Hero detail window with two modes: recruiting shows the recruit cost, upgrading lists next-level

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.UI;
-using SELSATIX.U3D.Resource;
-using NLResourceManager = SELSATIX.U3D.Resource.NResourceManager;
-using SELSATIX.U3D.Native;
 using ObteTia;
-using LitUI;
 
 
 /// <summary>

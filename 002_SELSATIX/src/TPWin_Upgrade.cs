@@ -4,12 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.UI;
-using SELSATIX.U3D.Resource;
-using NLResourceManager = SELSATIX.U3D.Resource.NResourceManager;
-using SELSATIX.U3D.Native;
+using NLResourceManager = NResourceManager;
 using ObteTia;
-using LitUI;
 
 /// <summary>
 /// Upgrade window: the left side shows the source hero (formula.m_Parent), the right side shows the

@@ -84,6 +84,6 @@ public class TPWorld_Battle : MonoBehaviour
             return true;
         }
         // Any state from bsFighting on counts as ready, so this relies on the BDBattleState order.
-        return m_Battle.m_State >= BDBattleState.bsFighting;
+        return (int)m_Battle.m_State >= (int)BDBattleState.bsFighting;
     }
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic; 
 using SELSATIX.U3D.Frame;
-using SELSATIX.U3D.Extend;
-using NL.Controller; 
 
 /// <summary>
 /// Hands out passive talents when achievements are gained, either for one specific achievement

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSATIX;
-using SELSATIX.U3D.Extend; 
-using NL.Controller; 
 using SELSATIX.U3D.Utilities;
 
 using SELSATIX.U3D.Frame; 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SELSATIX.U3D.Extend;
 using SELSATIX.U3D.Frame; 
-using NL.Runtime.Task; 
 
 public class TP_BuildingSystem : MonoBehaviour 
 {

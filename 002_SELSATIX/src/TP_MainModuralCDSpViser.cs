@@ -1,6 +1,4 @@
 using UnityEngine;
-using TPIViewCommand;
-using SELSATIX.U3D.UI;
 using ObteTia;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSATIX.U3D.Frame;
 using SELSATIX.Message;
-using SELSATIX.U3D.Data.Account;
 
 /// <summary>
 /// Demo raid scene: logic nodes come up during init, while cameras and key objects wait for message

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSATIX.U3D.Frame;
 using SELSATIX.Message;
-using SELSATIX.U3D.Constance;
-using SELSATIX.U3D.Data.Account;
 
 public class TP_scIntro_ProcedureSequence : MonoBehaviour
 {

@@ -14,13 +14,14 @@ public class TT_GameProcessControl : MonoBehaviour
 	/// <summary>
 	/// 游戏流程类型枚举
 	/// </summary>
-	public enum GameProcessType
+	public enum emProcessTpye
 	{
 		HelloWorld = 0,
 		GotoSingleBattle,
 		GotoSingleBattleDoor,
 		GotoGroupBattle,
 		ProcessFinish,
+		Over = ProcessFinish,
 	}
     /// <summary>
     /// 当前进行到某一个引导阶段的标志

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSATIX.U3D.Frame;
 using SELSATIX.Message;
-using SELSATIX.U3D.Data.Account;
 
 public class TT_SceneButton : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SELSATIX.U3D.Native;
 using SELSATIX.U3D.Frame;
 
 

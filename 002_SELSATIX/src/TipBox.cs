@@ -125,7 +125,7 @@ public class TipBox : MonoBehaviour {
 		mInstance.__AddInfo (_Info);
 	}
 
-	public static void ShowGetItemMSG(string _Symbol, int _Count, string _ExInfo) {
+	public static void ShowGetItemMSG(string _Symbol, int _Count, string _ExInfo = "") {
 		if (mInstance == null) {
 			return;		
 		}

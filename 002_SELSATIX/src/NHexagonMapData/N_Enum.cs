@@ -10,6 +10,7 @@ using SELSATIX;
 public enum NAType
 {
     atNone = 0,		        //什么也不做
+    NT_None = atNone,
     atIdel = 1,		        //默认
     atMove = 11,		        //跑动
     atBorn = 20,		        //出生
@@ -36,6 +37,7 @@ public enum NAType
     /// Boundary value that separates animation actions from movement commands.
     /// </summary>
     stTrans = 1001,		// 图层分割
+    stBegin = stTrans,
     stStop = 1002,              // 停止当前动作中的移动
     /// <summary>
     /// Takes a destination point, as in TPMainCity_NPCTrigerMessage's hero walk.
@@ -161,25 +163,6 @@ public enum NKExecuteModel
 }
 #endregion
 #region Buffer 相关
-/// <summary>
-/// buffer的类型
-/// </summary>
-public enum NBufferType
-{
-    dot,            //dot 类型 需要配置参数
-    slower,         //减速 ？？ DOT类型累加 需要参数？
-    weak            //虚弱
-
-}
-/// <summary>
-/// buffer 叠加效果
-/// </summary>
-public enum NBufferAdding
-{
-    coexist,        //共存
-    longest,        //持续时间延长达到最长值
-    maxpower        //威力达到最大
-}
 #endregion
 #region +Battle
 
@@ -211,6 +194,7 @@ public enum NRoundState
 public enum NBRoundState
 {
     rsNone,
+    rsWaiting = rsNone,
     rsInited,
     rsFreshing,
     rsDone,
@@ -227,25 +211,12 @@ enum NTFightState
     fsNextRound,
 };
 /// <summary>
-/// 队伍阶段枚举
-/// </summary>
-public enum NTeamState
-{
-    tsNone, // 初始状态
-    tsIniting, // 初始化中
-    tsRouting, // 战斗中
-    tsPrepareFight, // 战斗中
-    tsFightReady, // 战斗就绪中
-    tsFighting, // 战斗中
-    tsFightFinish, // 战斗完成
-    tsOver, // 行动完成
-};
-/// <summary>
 /// 回合启动模式
 /// </summary>
 public enum NBRoundBeginModel
 {
     rbmByPlayer,            //需要玩家触发
+    rbmNone = rbmByPlayer,
     rbmImmediately,         //刚刚开始就可以操作
 
 }
@@ -258,6 +229,7 @@ public enum NBHatchModel
     rhmEach,                // 单个循环，例如：循环创建碰撞器包含的所有区域
     rhmOneByOne,            // 逐个返回，例如：如果碰撞器包含的区域是1，2，3，那么循环结果为1次返回1，2次返回2，3次返回3次返回，最后一次返回所有碰撞区内区域
     rhmRandomOne,           // 随机返回，例如：返回所有碰撞器内部区域的随机一个
+    hmNone,                 // no delay between spawns (NBGenarater)
 }
 /// <summary>
 /// 结束模式枚举

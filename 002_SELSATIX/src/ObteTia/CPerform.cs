@@ -1,10 +1,6 @@
 using SELSATIX.U3D;
 using ObteTia;
-using SELSATIX.U3D.TTuning;
-using TPI;
 using TPIData;
-using NorribexLibraryU3d;
-using SELSATIX.U3D.Log;
 
 namespace ObteTia {
     public enum NAPerformType {

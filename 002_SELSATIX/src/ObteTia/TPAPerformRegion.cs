@@ -1,11 +1,6 @@
-using TPTidy;
 using SELSATIX.U3D;
-using TPI;
 using TPIData;
-using SELSATIX.U3D.TTuning;
 using ObteTia;
-using NorribexLibrary.Math;
-using SELSATIX.U3D.Log;
 
 
 namespace ObteTia {

@@ -1,9 +1,4 @@
 using SELSATIX.U3D;
-using TPI;
-using NorribexLibrary;
-using SELSATIX.U3D.TTuning;
-using SELSATIX.U3D.Utility;
-using TPI.Misc;
 
 namespace ObteTia {
     /// <summary>

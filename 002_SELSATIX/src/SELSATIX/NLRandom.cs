@@ -36,6 +36,17 @@ namespace SELSATIX
 			return (int) _r;
 		}
 
+		/// <summary>
+		/// Returns a value from _min up to but not including _max; Rand(0, 2) gives 0 or 1.
+		/// </summary>
+		public static int Rand(int _min, int _max)
+		{
+			if (_max <= _min) return _min;
+			int _r = _min + (int)((_max - _min) * Rand());
+			if (_r >= _max) _r = _max - 1;
+			return _r;
+		}
+
 	    /// <summary>
 	    /// Without repeats, _count is capped by _max and the draw is taken from the pool 0.._max.
 	    /// </summary>

@@ -29,7 +29,7 @@ namespace SELSATIX
 			return new KeyValuePair<string, string>(key, value);
 		}
 
-		public static nill Between(string _str, string _left, string _right)
+		public static nill Between(this string _str, string _left, string _right)
 		{
 			int leftPos = _str.IndexOf(_left);
 			int rightPos = _str.IndexOf(_right);

@@ -71,7 +71,7 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable()
         {
             base.OnEnable();
-            s_EventSystems.Remove(this);
+            s_EventSystems.RemoveAll(x => x == null || x == this);
             s_EventSystems.Add(this);
         }
 

@@ -1,6 +1,3 @@
-using TPData;
-using TPEvent;
-using TPI;
 
 namespace SELSATIX.U3D {
     /// <summary>

@@ -57,7 +57,7 @@ namespace SELSATIX.U3D.Frame
         /// <summary>
         /// 发送异步消息
         /// </summary>
-        public void Add(int _ID, string _Sender, string _Reciver, int _LParam, int _HParam, object _Data)
+        public void Add(int _ID, string _Sender, string _Reciver, int _LParam = 0, int _HParam = 0, object _Data = null)
         {
             m_Center.PostMSG(_ID, _Sender, _Reciver, _LParam, _HParam, _Data);
         }
@@ -65,7 +65,7 @@ namespace SELSATIX.U3D.Frame
         /// <summary>
         /// 发送同步消息
         /// </summary>
-        public void Send(int _ID, string _Sender, string _Reciver, int _LParam, int _HParam, object _Data)
+        public void Send(int _ID, string _Sender, string _Reciver, int _LParam = 0, int _HParam = 0, object _Data = null)
         {
             m_Center.SendMSG(_ID, _Sender, _Reciver, _LParam, _HParam, _Data);
         }

@@ -21,6 +21,7 @@ namespace SELSATIX.U3D.Frame
             sc_MainCity = 2,
             sc_World = 3,
             sc_BossShow = 4,
+            Scene_CreateRole = 5,
 
             // Combat scene
             sc_Dungon_000 = 100,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Norribex.IO;
 namespace SELSATIX.U3D.Frame
 {
 //全局框架主类
@@ -540,7 +539,7 @@ public class NFrame : MonoBehaviour
     #endregion
 
     #region 消息池功能
-    public static void AddMessage(int _ID, string _Sender, string _Recver, int _LParam, int _HParam, object _Data)
+    public static void AddMessage(int _ID, string _Sender, string _Recver, int _LParam, int _HParam, object _Data = null)
     {
         if (MessagePool != null)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NorribexLibraryU3d;
 
 namespace SELSATIX.U3D.Sprite {
     /// <summary>

@@ -1,5 +1,4 @@
 using SELSATIX.U3D.Frame;
-using NorribexLibraryU3d;
 using UnityEngine;
 
 namespace SELSATIX.U3D.Sprite {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using SELSATIX.U3D.FileProject;
-using SELSATIX.U3D.FileProject.Object;
-using SELSATIX.U3D.FileProject.Event;
 
 
 public class NB_TTestBattle : NFTest<NBattle_Old>

@@ -1,10 +1,6 @@
 using UnityEngine;
-using NorribexLibrary.Math.Graphics;
-using NorribexLibrary.IO;
-using NorribexLibraryU3d;
 using SELSATIX.U3D.Frame.NDBM;
 using System.Xml.Serialization;
-using SELSATIX.U3D.Log;
 
 namespace SELSATIX.U3D.Frame.NDBM {
     /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// Message receiver keys.
+/// </summary>
+public static class ReceiverKey
+{
+    public const string NO_ALL = "NO_ALL";
+}
