@@ -289,8 +289,7 @@ public class BattleGroundLogic : MonoBehaviour
         }
 
 
-        // If time runs out, the defender takes the round. Unlike the HP endings, it adds no
-        // "##########" separator.
+        // If time runs out, the defender takes the round.
         if (timeline >= TimeLimit && !FightFinish && FightNow)
         {
             FightNow = false;
@@ -308,6 +307,8 @@ public class BattleGroundLogic : MonoBehaviour
                 winner = " 进攻方战胜防守方！";
             }
             BattleMessages.Enqueue(BattleGroundLogic.TeamName.Message.ToString() + "$第 " + (FightRound + 1).ToString() + " 组战斗结束！！" + winner);
+
+            BattleMessages.Enqueue("##########");
             Debug.LogError("=============================Fight Finished :     Time out!!  Defenser Win!!!!!!!!!!    =====================");
         }
         #endregion

@@ -10,7 +10,7 @@ public class JW_Net : MonoBehaviour {
 	}
 	private IEnumerator wait_Net(){
 		print ("wait_Net");
-		string url = "http://203.0.113.10:9080/WebRoot/LoginInfo?";
+		string url = GlobalClass.ServerURLHeader + "/LoginInfo?";
 		WWWForm wF = new WWWForm ();
 		//表单已经被封装进www对象中
 		wF.AddField ("str",to_URL);

@@ -15,7 +15,7 @@ public class JsonNetTest:MonoBehaviour
     private IEnumerator GetServerLeaveTime()
     {
         // Fetches the URL once and logs the body.
-        string url = "http://203.0.113.33:8080/game/login";
+        string url = GlobalClass.ServerURLHeader + "/game/login";
 
         WWW www = new WWW(url);
         // Yielding the request already waits until it is done, so the loop after this never runs.
