@@ -3,7 +3,7 @@
 /// </summary>
 public enum MSG
 {
-    POSTRESURRECT = 12801,
+    POSTRESURRECT = TPIMessage.TPI_OnBossAIStepChange,    // 11202: TPIWin_BossSkillMessage rebuilds on the boss's step change
     AI_STEP_FORCENORMAL = 12802,
     AI_STEP_FORCENORMAL_END = 12803,
     HITPORT = 12804,

@@ -11,5 +11,5 @@ public enum MsgID
     BattleInitTeamMessage = TPIMessage.BattleHeroMessage,                 // TPIWin_HeroTeamBattleMessage reads the NBTeam on 11800
     BattleEnd = TPIMessage.BattleFinshTimeCountStop,                      // 11802 closes that window
     RaidCommond = 55002,                                                  // raid command code, as TP_RaidBattle_CmdSystem
-    UnitDead = 12301,
+    UnitDead = 12301,                                                     // TPIWIN_UIBattleResult sends it after the revives
 }

@@ -268,14 +268,14 @@ public class NBGenataterToken : MonoBehaviour
         if (resData != null)
         {
             NBGenarater.UnitBronData tmpData = null;
-            // A cached prefab is created using the resource symbol, but a fresh load uses the
-            // monster or hero symbol.
+            // Both a cached prefab and a fresh load are created under the monster or hero symbol,
+            // which is what readers of NBAliving.UnitSymbol look up.
             if (Owner.PrefabDic.ContainsKey(resData.path))
             {
                 tmpData = Owner.PrefabDic[resData.path];
                 if (tmpData != null)
                 {
-                    Creat(tmpData, _BronPoint, resData.res_symbol);
+                    Creat(tmpData, _BronPoint, _Data.KeyTpye == "m" ? ((NMonsterData)_Data.Ref).mn_symbol : ((NHeroData)_Data.Ref).hero_symbol);
                 }
             }
             else

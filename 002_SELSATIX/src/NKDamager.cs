@@ -52,16 +52,16 @@ public class NKDamager : NKHiter
         {
             target.Attribute.Effect(_hurt);
         }
-        //来自谁的伤害
-        if (_hurt.Damage > 0)
+        //来自谁的伤害 (negated above, so a hit is below 0)
+        if (_hurt.Damage < 0)
         {
             //被伤害增加仇恨
             if (target.m_AIManager != null && target.m_AIManager.m_TargetSelector != null)
             {
-                target.m_AIManager.m_TargetSelector.AddHate(caster, _hurt.Damage);
+                target.m_AIManager.m_TargetSelector.AddHate(caster, -_hurt.Damage);
             }
             // This dereferences sprite without a null check, unlike the branch above.
-            TP_RaidBattle_DataCollector.AddDamageRecord(sprite.FromActionType, _hurt.Damage, caster, target);
+            TP_RaidBattle_DataCollector.AddDamageRecord(sprite.FromActionType, -_hurt.Damage, caster, target);
         }
 
         //如是受击

@@ -731,6 +731,10 @@ public class NRole : NSaveBaseData
 			if(m_Warehouse.ContainsKey(_Symbol))
 			{
 				m_Warehouse[_Symbol].Num = Mathf.Max(0,m_Warehouse[_Symbol].Num - Count);
+				if (_Symbol == "diamond")
+				{
+					NNSaveDataSystem.SavingDataToJson.accoutInfo.diamond = m_Warehouse[_Symbol].Num.ToString();
+				}
 			}
 		}
 	}

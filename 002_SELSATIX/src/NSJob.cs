@@ -168,7 +168,7 @@ public class NSJob : MonoBehaviour , IDo
     {
         if (mState == NLDoingState.jsDoing)
         {
-            StopCoroutine(Runner());
+            StopCoroutine(mRunner);
             OnEnd();
         }
     }
@@ -207,6 +207,8 @@ public class NSJob : MonoBehaviour , IDo
     public float Duration;
 
     protected EventForJob mOnEnd;
+    // The running Runner, so End can stop that very one.
+    System.Collections.IEnumerator mRunner;
     /// <summary>
     /// Default work is waiting Duration seconds. Subclasses replace this with their own motion.
     /// </summary>
@@ -227,7 +229,8 @@ public class NSJob : MonoBehaviour , IDo
     public virtual void Begin(EventForJob _event)
     {
         mOnEnd = _event;
-        StartCoroutine(Runner());
+        mRunner = Runner();
+        StartCoroutine(mRunner);
     }
 
 

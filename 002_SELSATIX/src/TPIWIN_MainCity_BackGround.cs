@@ -86,6 +86,7 @@ public class TPIWIN_MainCity_BackGround : TPIWindow
             switch (_MessageID)
             {
                 case 11208://去大世界的请求
+                    CreatMessageBox(_L, _Data as TP_MainCityNpcTask.TaskData);
                     break;
                 case 1400://返回大地图通知
                     break;

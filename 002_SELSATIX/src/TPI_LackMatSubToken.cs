@@ -110,7 +110,7 @@ public class TPI_LackMatSubToken : MonoBehaviour {
 
         // The cost is paid first. On failure nothing is granted, and a tip names the first
         // material that is short, if any.
-        if (NFormulaFactory.DoFormulasCost(m_ItemFormula, NFrame.Account.Role) == false)
+        if (NFormulaFactory.DoFormulasCost(m_ItemFormula, NFrame.Account.Role, _Count) == false)
         {
             string _LackType = string.Empty;
             NFormulaFactory.CheckFormulaShort(m_ItemFormula, Role, _Count, out _LackType);

@@ -252,7 +252,7 @@ public class TPI_LackMatToken : MonoBehaviour {
 
         // Same buy path as a single cost row: pay first, then grant either the formula item or the
         // created items times _Count.
-        if (NFormulaFactory.DoFormulasCost(m_ItemFormula, NFrame.Account.Role) == false)
+        if (NFormulaFactory.DoFormulasCost(m_ItemFormula, NFrame.Account.Role, _Count) == false)
         {
             string _LackType = string.Empty;
             NFormulaFactory.CheckFormulaShort(m_ItemFormula, Role, _Count, out _LackType);

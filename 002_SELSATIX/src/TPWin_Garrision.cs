@@ -95,6 +95,11 @@ public class TPWin_Garrision : TPUIWindow
     protected override void OnEnable()
     {
         base.OnEnable();
+        // Hidden tabs left the group; they rejoin in their own OnEnable, which runs after this one.
+        foreach (Toggle tab in new Toggle[] { Btn_Buind, Btn_Work, Btn_HandCraft, Btn_Shop, Btn_Training })
+        {
+            g_FunctionTab.RegisterToggle(tab);
+        }
         Toggle(Btn_Buind.name);
     }
 

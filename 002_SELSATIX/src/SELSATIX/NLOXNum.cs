@@ -26,7 +26,7 @@ namespace SELSATIX
 
         /// <summary>
         /// With _len greater than zero the result is padded on the left with SAFECHARS[0] and keeps
-        /// only the _len lowest digits. With the 52-character default, 53 becomes "Ps" and with
+        /// only the _len lowest digits. With the 52-character default, 52 becomes "Ps" and with
         /// _len 3 it becomes "sPs".
         /// </summary>
         private string GenarateStr(int _num, int _len)

@@ -14,6 +14,7 @@ namespace SELSATIX.U3D.Sprite
         private PathType m_PathType;
         [SerializeField]
         private float Speed;
+        [SerializeField]
         private List<Vector3> PathNodes = new List<Vector3>();
 
         protected override void Start()
