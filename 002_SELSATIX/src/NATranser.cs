@@ -276,6 +276,15 @@ public class NATranser : MonoBehaviour
 
     private void FixedUpdate()
     {
+        // While transing, the turner and the mover are stepped here; nothing else runs them.
+        if( Turner != null && Turner.Turning )
+        {
+            Turner.Run( Time.deltaTime );
+        }
+        if( Mover != null && Mover.Runing )
+        {
+            Mover.Run( Time.deltaTime );
+        }
         if( Agent != null )
         {
             float currentDis = Vector3.Distance( targerPos, Parent.position );

@@ -73,7 +73,10 @@ public static class BattleScene
         }
     }
 
-    /// <summary>The battle field sc_World holds under its manager, with the unit prefabs the spawner loads.</summary>
+    /// <summary>
+    /// The battle field of sc_World (the Host builds the map side only), hooked to the world manager, with the
+    /// unit prefabs the spawner loads.
+    /// </summary>
     public static Field BuildBattleField()
     {
         Field f = new Field();
@@ -273,11 +276,12 @@ public static class BattleScene
         return b;
     }
 
-    /// <summary>Clicks the window's button of that name.</summary>
+    /// <summary>Clicks the window's button of that name (a frame first, for a button that has just been shown).</summary>
     public static void Click(Component window, string name)
     {
         Transform b = window.transform.Find(name);
         Assert.True(b != null, "no button " + name);
+        StandIn.Step();
         HostProgram.Click(b.gameObject);
         StandIn.Step();
     }
@@ -611,5 +615,447 @@ public class BattleJobTests
         poison.m_AbsTime = 2f;
         poison.m_SkillName = "sk_poison";
         step.m_Settings = new List<TPAI_DecisionChainToken> { poison };
+    }
+
+    /// <summary>
+    /// P36: PGPlay drives one unit: W turns it toward the camera's forward and walks it, letting go stops
+    /// it, the camera follows; the skill button (and J on PGInput) sends 90011 and the unit plays that action.
+    /// </summary>
+    [Fact]
+    public void ManualControlWalksTheUnitAndTheSkillButtonPlaysItsAction()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            BattleScene.FramePrefabLinks();
+            boot.Boot();
+            boot.Login("p36", "pw");
+
+            Camera view = Scenes.Node<Camera>("MainCamera", null);
+            view.tag = "MainCamera";
+            NUnit unit = ((GameObject)UnityEngine.Object.Instantiate(WalkerPrefab())).GetComponent<NUnit>();
+            GameObject playGo = new GameObject("PGPlay");
+            playGo.SetActive(false);
+            PGPlay play = playGo.AddComponent<PGPlay>();
+            play.Control = unit;
+            play.Follow = view;
+            play.DistanceFollow = 10f;
+            playGo.AddComponent<PGInput>();
+            playGo.SetActive(true);
+            GameObject winGo = new GameObject("PGWin_Battle");
+            winGo.SetActive(false);
+            winGo.AddComponent<NIWindow>();
+            PGCtr_SkillButton skill = BattleScene.Part<PGCtr_SkillButton>(winGo, "Btn_Skill");
+            skill.gameObject.AddComponent<Button>();
+            skill.AType = NAType.atAttack;
+            winGo.SetActive(true);
+            Assert.True(StandIn.RunUntil(() => unit.AM.CurrentType == NAType.atIdel, 50), "the unit is not idle");
+            Vector3 from = unit.transform.position;
+
+            Input.SetKey(KeyCode.W, true);
+            StandIn.Step(50);
+            Assert.Equal(NAType.atMove, unit.AM.CurrentType);
+            Vector3 way = Vector3.ProjectOnPlane(view.transform.forward, Vector3.up).normalized;
+            Assert.True(Vector3.Angle(unit.transform.forward, way) < 1f, "facing " + unit.transform.forward);
+            Assert.True(Vector3.Distance(from, unit.transform.position) > 2f, "did not walk");
+            Assert.Equal(Vector3.Distance(view.transform.position, unit.FollowLook.position), 10f, 3);
+
+            Input.SetKey(KeyCode.W, false);
+            StandIn.Step(2);
+            Vector3 stopped = unit.transform.position;
+            StandIn.Step(20);
+            Assert.Equal(stopped, unit.transform.position);
+            Assert.Equal(NAType.atIdel, unit.AM.CurrentType);
+
+            HostProgram.Click(skill.gameObject);
+            StandIn.Step(2);
+            Assert.Equal(NAType.atAttack, unit.AM.CurrentType);
+            Assert.True(StandIn.RunUntil(() => unit.AM.CurrentType == NAType.atIdel, 100), "the attack did not end");
+            Input.SetKey(KeyCode.J, true);
+            StandIn.Step(2);
+            Input.SetKey(KeyCode.J, false);
+            Assert.Equal(NAType.atAttack, unit.AM.CurrentType);
+        }
+    }
+
+    /// <summary>A unit prefab with idle, move and attack actions and a transer (turner and mover) under its action manager.</summary>
+    static GameObject WalkerPrefab()
+    {
+        GameObject go = StandIn.NewPrefab("Walker");
+        NUnit unit = go.AddComponent<NUnit>();
+        unit.FollowLook = BattleScene.Part<Transform>(go, "Look");
+        NAPlayer player = BattleScene.Part<NAPlayer>(go, "AM");
+        unit.AM = player.GetComponent<NActionManager>();
+        unit.AM.Player = player;
+        BattleScene.Action(unit.AM, NAType.atIdel, 1f);
+        BattleScene.Action(unit.AM, NAType.atMove, 1f);
+        BattleScene.Action(unit.AM, NAType.atAttack, 0.6f);
+        NATranser transer = BattleScene.Part<NATranser>(player.gameObject, "Transer");
+        transer.Parent = go.transform;
+        BattleScene.Part<NATransMover>(transer.gameObject, "Mover");
+        BattleScene.Part<NATransTurner>(transer.gameObject, "Turner");
+        return go;
+    }
+
+    /// <summary>
+    /// P35: the raid scene starts its battle on the scene-change end (1304): the zone shows the boss (11201,
+    /// the start mask fades) and the members, the fight begins (11301); the stop and continue orders reach the members through
+    /// 55002; the time runs out (11302, L = 1), the defeat banner asks for the settlement (11303), which
+    /// totals the damage the boss took and ranks the members; back goes to the city.
+    /// </summary>
+    [Fact]
+    public void RaidBattleTakesOrdersRunsOutOfTimeAndSettles()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            BattleScene.FramePrefabLinks();
+            boot.Boot();
+            boot.Login("p35", "pw");
+            Raid raid = null;
+            Action<string> load = StandIn.SceneLoader;
+            StandIn.SceneLoader = delegate(string name)
+            {
+                load(name);
+                if (name == "sc_Dungon_000")
+                {
+                    raid = BuildRaid();
+                }
+            };
+            NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_Dungon_000);
+            Assert.True(StandIn.RunUntil(() => raid != null && raid.Zone.m_State == TP_RaidBattle_BattleZone.BattleState.Fighting, 3000),
+                "the raid did not begin: " + (raid == null ? "no scene" : raid.Zone.m_State + " " + NFrame.SceneManager.GetCurrentScene() + " " + Application.loadedLevelName + " boss " + raid.Zone.m_BossPos.m_Boss.Attribute.MaxHP + " logic " + raid.Zone.gameObject.activeInHierarchy + " mgr " + (TP_RaidBattle_BattleManager.Instance != null)));
+            StandIn.Step(2);
+            NUnit boss = raid.Zone.m_BossPos.m_Boss;
+            Assert.Equal(400f, boss.Attribute.MaxHP);
+            Assert.Same(boss, GameBoot.Field(raid.Team, "bossUnit"));
+            Assert.Equal(0f, raid.Mask.Alpha);
+            Assert.True(raid.Zone.m_RaidPositions[1].mUnit.Attribute.MaxHP > 0);
+            Assert.True(raid.Timer.IsBeginCountTime);
+            foreach (TP_RaidBattle_RaidPos pos in raid.Zone.m_RaidPositions)
+            {
+                Assert.Same(pos.transform, pos.mUnit.transform.parent);
+            }
+            Assert.True(raid.Zone.m_RaidPositions[0].mUnit.isMaster);
+
+            // The members attack on their own; the stop order holds them, continue lets them go.
+            NUnit tank = raid.Zone.m_RaidPositions[0].mUnit;
+            Assert.True(StandIn.RunUntil(() => tank.AM.CurrentType == NAType.atAttack, 100), "no attack");
+            StandIn.Step(2);
+            BattleScene.Click(raid.Orders, "G_Order07");
+            StandIn.Step(60);
+            foreach (TP_RaidBattle_RaidPos pos in raid.Zone.m_RaidPositions)
+            {
+                Assert.False((bool)GameBoot.Field(pos.mUnit.GetComponentInChildren<NUNoop>(), "m_CanAttack"));
+                Assert.NotEqual(NAType.atAttack, pos.mUnit.AM.CurrentType);
+            }
+            BattleScene.Click(raid.Orders, "G_Order08");
+            Assert.True(StandIn.RunUntil(() => tank.AM.CurrentType == NAType.atAttack, 100), "no attack after continue");
+
+            // A hit on the boss counts as group damage; the members' hits are recorded as the damager
+            // records them (the raid's own hits cannot be settled: its units carry no IPT_PROF).
+            ObteTia.TPHurt hurt = new ObteTia.TPHurt();
+            hurt.isHited = true;
+            hurt.DamgeBase = -120f;
+            boss.Attribute.Effect(hurt);
+            Assert.Equal(280f, boss.Attribute.NowHP);
+            TP_RaidBattle_DataCollector collector = UnityEngine.Object.FindObjectOfType<TP_RaidBattle_DataCollector>();
+            Assert.Equal(120f, (float)GameBoot.Field(collector, "mGroupDamage"));
+            float[] hits = { 50f, 200f, 120f };
+            for (int i = 0; i < hits.Length; i++)
+            {
+                TP_RaidBattle_DataCollector.AddDamageRecord((int)NAType.atAttack, hits[i], raid.Zone.m_RaidPositions[i].mUnit, boss);
+            }
+
+            Assert.True(StandIn.RunUntil(() => raid.Zone.m_State == TP_RaidBattle_BattleZone.BattleState.End, 500), "the time did not run out");
+            Assert.False(raid.Timer.IsBeginCountTime);
+            Assert.True(StandIn.RunUntil(() => raid.Back.activeSelf, 200), "no settlement");
+            TPI_SettlementTeamDamage total = raid.Settlement.Node1.GetComponentInChildren<TPI_SettlementTeamDamage>();
+            Assert.Equal(370f, (float)GameBoot.Field(total.RollNumber, "m_TargetNum"));
+            TPI_SettlementRankManager rank = raid.Settlement.Node2.GetComponentInChildren<TPI_SettlementRankManager>();
+            Assert.StartsWith("Blade", rank.RoleRank[0].RoleIcon.sprite.name);
+            Assert.StartsWith("Bow", rank.RoleRank[1].RoleIcon.sprite.name);
+            Assert.StartsWith("Tank", rank.RoleRank[2].RoleIcon.sprite.name);
+
+            BattleScene.Click(raid.Settlement, "G_BackButton");
+            boot.EnterCity();
+        }
+    }
+
+    class Raid
+    {
+        public TP_RaidBattle_BattleZone Zone;
+        public TPIWin_GroupOrder Orders;
+        public TPIWin_Settlement Settlement;
+        public TPWin_TeamState Team;
+        public TPI_GroupTimer Timer;
+        public NIWinCanvas Mask;
+        public GameObject Back;
+    }
+
+    /// <summary>
+    /// sc_Dungon_000: the demo procedure with its logic node (battle manager, data collector, zone with the
+    /// boss and three raid positions, command system), and the raid windows.
+    /// </summary>
+    static Raid BuildRaid()
+    {
+        Raid r = new Raid();
+        GameObject logic = new GameObject("Logic");
+        logic.SetActive(false);
+        GameObject procedureGo = new GameObject("DemoProcedure");
+        procedureGo.SetActive(false);
+        TP_scDemo_ProcedureSequence procedure = procedureGo.AddComponent<TP_scDemo_ProcedureSequence>();
+        procedure.m_LogicNodes = new GameObject[] { logic };
+        TP_RaidBattle_BattleManager manager = BattleScene.Part<TP_RaidBattle_BattleManager>(logic, "BattleManager");
+        BattleScene.Part<TP_RaidBattle_DataCollector>(logic, "DataCollector");
+        r.Zone = BattleScene.Part<TP_RaidBattle_BattleZone>(logic, "Zone");
+        r.Zone.PrepareTime = 0.5f;
+        r.Zone.BattleTimeSetting = 5f;
+        manager.m_CurrentBattle = r.Zone;
+        r.Zone.m_BossPos = BattleScene.Part<TP_RaidBattle_BossPos>(r.Zone.gameObject, "BossPos");
+        r.Zone.m_BossPos.BH = "m_orc";
+        r.Zone.m_BossPos.m_Boss = RaidUnit("Boss", r.Zone.m_BossPos.transform);
+        r.Zone.m_BossPos.m_Boss.Attribute.mIsBoss = true;
+        string[] names = { "Tank", "Blade", "Bow" };
+        r.Zone.m_RaidPositions = new TP_RaidBattle_RaidPos[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            TP_RaidBattle_RaidPos pos = BattleScene.Part<TP_RaidBattle_RaidPos>(r.Zone.gameObject, "Pos" + i);
+            pos.PosIndex = i + 1;
+            pos.Leader = i == 0;
+            pos.transform.position = new Vector3(i * 2 - 2, 0, -6);
+            GameObject mod = StandIn.NewPrefab(names[i]);
+            Scenes.Set(pos, "Mod", RaidUnit(names[i], mod.transform));
+            r.Zone.m_RaidPositions[i] = pos;
+        }
+        // The command system is a key object: it wakes with the battle's start.
+        TP_RaidBattle_CmdSystem cmd = Scenes.Node<TP_RaidBattle_CmdSystem>("CmdSystem", null);
+        cmd.CtrlUnits = new TP_RaidBattle_ControlUnit[0];
+        procedure.m_KeyObjects = new GameObject[] { cmd.gameObject };
+
+        GameObject ui = new GameObject("NI");
+        ui.SetActive(false);
+        ui.AddComponent<NI>().UICamera = BattleScene.Part<Camera>(ui, "UICamera");
+        ui.SetActive(true);
+        GameObject orders = Window(ui, "UI_GroupOrder");
+        r.Orders = orders.AddComponent<TPIWin_GroupOrder>();
+        for (int i = 0; i < 4; i++)
+        {
+            BattleScene.Part<TPI_GroupOrderColder>(orders, "Order" + (i + 5));
+        }
+        BattleScene.Button(orders, "G_Order07");
+        BattleScene.Button(orders, "G_Order08");
+        orders.SetActive(true);
+
+        GameObject team = Window(ui, "UI_TeamState");
+        r.Team = team.AddComponent<TPWin_TeamState>();
+        team.SetActive(true);
+
+        GameObject group = Window(ui, "UI_GroupBattle");
+        r.Timer = BattleScene.Part<TPI_GroupTimer>(group, "Timer");
+        r.Timer.SecondLabel = BattleScene.Part<Text>(r.Timer.gameObject, "Second");
+        r.Timer.TenthLabel = BattleScene.Part<Text>(r.Timer.gameObject, "Tenth");
+        group.AddComponent<TPIWin_GroupBattleMessage>().Timer = r.Timer;
+        group.SetActive(true);
+
+        GameObject banner = new GameObject("BattleOnBeginAndOver");
+        banner.SetActive(false);
+        banner.transform.SetParent(ui.transform);
+        BattleScene.Part<Canvas>(banner, "Canvas");
+        TPI_BattleOnBeginAndOverController over = banner.AddComponent<TPI_BattleOnBeginAndOverController>();
+        over.Start = BattleScene.Part<Transform>(banner, "Start").gameObject;
+        over.Failed = BattleScene.Part<Transform>(banner, "Failed").gameObject;
+        over.End = BattleScene.Part<Transform>(banner, "End").gameObject;
+        over.ShowSettlementDelay = 0.5f;
+        over.Speed = 5f;
+        GameObject mask = new GameObject("Mask");
+        mask.transform.SetParent(banner.transform);
+        mask.AddComponent<CanvasGroup>();
+        r.Mask = mask.AddComponent<NIWinCanvas>();
+        banner.SetActive(true);
+
+        GameObject settle = Window(ui, "UI_Settlement");
+        r.Settlement = settle.AddComponent<TPIWin_Settlement>();
+        r.Settlement.Node1 = BattleScene.Part<Transform>(settle, "Node1");
+        r.Settlement.Node2 = BattleScene.Part<Transform>(settle, "Node2");
+        r.Back = BattleScene.Button(settle, "G_BackButton").gameObject;
+        r.Back.SetActive(false);
+        r.Settlement.BackButton = r.Back;
+        GameObject total = StandIn.NewPrefab("TeamDamage");
+        r.Settlement.TeamAllCentNode = total.AddComponent<TPI_SettlementTeamDamage>();
+        r.Settlement.TeamAllCentNode.RollNumber = Rolling(total);
+        GameObject rank = StandIn.NewPrefab("Rank");
+        r.Settlement.TeamCentRoleNode = rank.AddComponent<TPI_SettlementRankManager>();
+        for (int i = 0; i < 3; i++)
+        {
+            TPI_SettlementRoleRankController row = BattleScene.Part<TPI_SettlementRoleRankController>(rank, "Row" + i);
+            row.Nuber = Rolling(row.gameObject);
+            row.RoleIcon = BattleScene.Part<Image>(row.gameObject, "Icon");
+            GameObject bar = new GameObject("Bar");
+            bar.transform.SetParent(row.transform);
+            bar.AddComponent<RectTransform>();
+            row.BarImage = bar.AddComponent<Image>();
+        }
+        settle.SetActive(true);
+        procedureGo.SetActive(true);
+        return r;
+    }
+
+    /// <summary>A raid window (inactive until set up) with its canvas node.</summary>
+    static GameObject Window(GameObject ui, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(ui.transform);
+        BattleScene.Part<NIWinCanvas>(go, "Canvas");
+        return go;
+    }
+
+    static TPI_RollingNuber Rolling(GameObject parent)
+    {
+        TPI_RollingNuber n = BattleScene.Part<TPI_RollingNuber>(parent, "Number");
+        n.m_Number = n.gameObject.AddComponent<Text>();
+        n.m_ShortEnd = new string[0];
+        n.m_Speed = 100f;
+        return n;
+    }
+
+    /// <summary>A raid unit: attributes, idle and attack actions, and the NUNoop that attacks while the fight is on.</summary>
+    static NUnit RaidUnit(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent);
+        NUnit unit = go.AddComponent<NUnit>();
+        unit.m_UnitName = name;
+        unit.m_Image = new Sprite();
+        unit.m_Image.name = name;
+        unit.Attribute = BattleScene.Part<TPAttributeData>(go, "Attribute");
+        NAPlayer player = BattleScene.Part<NAPlayer>(go, "AM");
+        unit.AM = player.GetComponent<NActionManager>();
+        unit.AM.Player = player;
+        BattleScene.Action(unit.AM, NAType.atIdel, 1f);
+        BattleScene.Action(unit.AM, NAType.atAttack, 0.4f);
+        NUNoop noop = BattleScene.Part<NUNoop>(go, "Noop");
+        noop.ActiveState = BDBattleState.bsFighting;
+        noop.Actions = new NAType[] { NAType.atAttack };
+        noop.AIFisly = 0.5f;
+        go.SetActive(true);
+        return unit;
+    }
+
+    /// <summary>
+    /// P34: stage 2 on the stage select opens its battle data window with sc_5H_003; "go" queues the
+    /// hero's place and loads the stage; its battle runs out of rounds (11302), the banner asks for the
+    /// settlement (11303), the pause window closes on "back", and the settlement's back goes to the city.
+    /// </summary>
+    [Fact]
+    public void SingleBattleGoesFromStageSelectToItsSceneAndBackToTheCity()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            BattleScene.FramePrefabLinks();
+            boot.Boot();
+            boot.Login("p34", "pw");
+            Stage stage = null;
+            Action<string> load = StandIn.SceneLoader;
+            StandIn.SceneLoader = delegate(string name)
+            {
+                load(name);
+                if (name == "sc_5H_003")
+                {
+                    stage = BuildStage();
+                }
+            };
+
+            // City side: the guide's process control, the hero, the stage select with its data window.
+            TT_GameProcessControl process = Scenes.Node<TT_GameProcessControl>("GameProcessControl", null);
+            NUnit hero = Scenes.Node<NUnit>("CityHero", null);
+            hero.transform.position = new Vector3(3, 0, 7);
+            GameObject ui = new GameObject("UIRoot");
+            GameObject selectGo = new GameObject("UI_SingleBattleSelect");
+            selectGo.SetActive(false);
+            selectGo.transform.SetParent(ui.transform);
+            TPIWIN_SingleBattleSelect select = selectGo.AddComponent<TPIWIN_SingleBattleSelect>();
+            select.CurrenHero = hero;
+            GameObject data = StandIn.NewPrefab("UI_SingleBattleDataMsg");
+            select.BattleDataMsg = data.AddComponent<TPIWIN_SingleBattleDataMsg>();
+            BattleScene.Button(data, "GotoBattle");
+            GameObject map = BattleScene.Part<Transform>(selectGo, "map_stage_2").gameObject;
+            BattleScene.Button(map, "SelectButton");
+            selectGo.SetActive(true);
+
+            BattleScene.Click(select, "map_stage_2/SelectButton");
+            TPIWIN_SingleBattleDataMsg msg = BattleScene.Find<TPIWIN_SingleBattleDataMsg>(ui.transform);
+            Assert.Equal(NFSceneManager.SceneNameMacro.sc_5H_003, msg.CurSelectScenc);
+            Assert.True(select == null, "the stage select stays");
+            BattleScene.Click(msg, "GotoBattle");
+            Assert.Equal(new Vector3(3, 0, 7), process.SavePoint.Peek());
+
+            Assert.True(StandIn.RunUntil(() => NFrame.SceneManager.GetCurrentScene() == NFSceneManager.SceneNameMacro.sc_5H_003
+                && !NFrame.SceneManager.m_ChangingScene, 3000), "sc_5H_003 did not load");
+            BattleScene.Click(stage.Pause, "BackSingleBattle");
+            Assert.True(stage.Pause == null, "the pause window stays");
+            Assert.True(StandIn.RunUntil(() => stage.Back.activeSelf, 500), "no settlement");
+            Assert.Equal(99, stage.Battle.NowRoundNum);
+            Assert.True(stage.Settlement.Node1.GetComponentInChildren<TPI_SettlementTeamDamage>() != null);
+            BattleScene.Click(stage.Settlement, "G_BackButton");
+            boot.EnterCity();
+        }
+    }
+
+    class Stage
+    {
+        public NBattle_Old Battle;
+        public TPIWin_SingleBattleSettlement Settlement;
+        public TPIWin_StopGame Pause;
+        public GameObject Back;
+    }
+
+    /// <summary>sc_5H_003: the single battle manager with its battle, the command system, the data collector, and its windows.</summary>
+    static Stage BuildStage()
+    {
+        Stage s = new Stage();
+        TP_SingleBattleManager manager = Scenes.Node<TP_SingleBattleManager>("SingleBattleManager", null);
+        GameObject battleGo = new GameObject("Battle");
+        battleGo.SetActive(false);
+        s.Battle = battleGo.AddComponent<NBattle_Old>();
+        s.Battle.Delay = 1;
+        battleGo.SetActive(true);
+        manager.m_NBattle = manager.CurrentBattle = s.Battle;
+        manager.CurrentCmd = Scenes.Node<TP_SingleBattle_CmdSystem>("CmdSystem", null);
+        Scenes.Node<TP_RaidBattle_DataCollector>("DataCollector", null);
+
+        GameObject ui = new GameObject("NI");
+        ui.SetActive(false);
+        ui.AddComponent<NI>().UICamera = BattleScene.Part<Camera>(ui, "UICamera");
+        ui.SetActive(true);
+
+        GameObject banner = new GameObject("BattleOnBeginAndOver");
+        banner.SetActive(false);
+        banner.transform.SetParent(ui.transform);
+        BattleScene.Part<Canvas>(banner, "Canvas");
+        TPI_BattleOnBeginAndOverController over = banner.AddComponent<TPI_BattleOnBeginAndOverController>();
+        over.End = BattleScene.Part<Transform>(banner, "End").gameObject;
+        over.EndDelayTime = 0.2f;
+        over.ShowSettlementDelay = 0.5f;
+        banner.SetActive(true);
+
+        GameObject settle = Window(ui, "UI_SingleBattleSettlement");
+        s.Settlement = settle.AddComponent<TPIWin_SingleBattleSettlement>();
+        s.Settlement.Node1 = BattleScene.Part<Transform>(settle, "Node1");
+        s.Settlement.Node2 = BattleScene.Part<Transform>(settle, "Node2");
+        s.Back = BattleScene.Button(settle, "G_BackButton").gameObject;
+        s.Back.SetActive(false);
+        s.Settlement.BackButton = s.Back;
+        GameObject total = StandIn.NewPrefab("TeamDamage");
+        s.Settlement.TeamAllCentNode = total.AddComponent<TPI_SettlementTeamDamage>();
+        s.Settlement.TeamAllCentNode.RollNumber = Rolling(total);
+        s.Settlement.TeamCentRoleNode = StandIn.NewPrefab("Rank").AddComponent<TPI_SettlementRankManager>();
+        settle.SetActive(true);
+
+        GameObject pause = Window(ui, "UI_StopGame");
+        s.Pause = pause.AddComponent<TPIWin_StopGame>();
+        BattleScene.Button(pause, "BackSingleBattle");
+        pause.SetActive(true);
+        return s;
     }
 }

@@ -7,7 +7,8 @@ public class BattleRuleTests
 {
     /// <summary>
     /// A hit takes (ATK - DEF) x restrain rate: the warrior (prof 1) cuts the wolf (prof 2, rate 1.5) by
-    /// (20 - 1) x 1.5; the wolf's 10 against the warrior's 10 defence (rate 0.8) takes nothing.
+    /// (20 - 1) x 1.5; the wolf's 10 against the warrior's 10 defence (rate 0.8) takes nothing. The raid's
+    /// stop and continue commands (55002) pause and resume the battle's AI.
     /// </summary>
     [Fact]
     public void HitsTakeAttackLessDefenceTimesTheRestrainRate()
@@ -22,6 +23,11 @@ public class BattleRuleTests
             NUnit warrior = BattleScene.Unit("h_warrior1a");
             Assert.Equal(60f - 28.5f, wolf.Attribute.NowHP, 3);
 
+            // The group command as TPIWin_GroupOrder sends it: stop holds the AI, continue lets it go on.
+            NFrame.MessagePool.Add((int)MESSAGE.CM_RTS_BATTLE_GROUP_COMMAND, "GroupOrder", NObject.IDALL, TPBattleController.RaidCommond_StopAttack);
+            StandIn.Step(150);
+            Assert.Equal(60f - 28.5f, wolf.Attribute.NowHP, 3);
+            NFrame.MessagePool.Add((int)MESSAGE.CM_RTS_BATTLE_GROUP_COMMAND, "GroupOrder", NObject.IDALL, TPBattleController.RaidCommond_ContinueAttack);
             Assert.True(StandIn.RunUntil(() => field.Battle.m_State == NBattle.BattleState.End, 1500), "the wolf still stands");
             Assert.Equal(NCLifeState.lsDead, wolf.UnitLifeState());
             Assert.Equal(300f, warrior.Attribute.NowHP);

@@ -20,7 +20,7 @@ public class ExpeditionJobTests
             NRole role = NFrame.Account.Role;
             role.AddSaveData(Hero, 2);
             role.AddSaveData(Bread, 5);
-            ExpeditionWindow w = BuildExpedition(role);
+            ExpeditionWindow w = BuildExpedition();
 
             TakeHero(w, Hero);
             ShowTab(w, "Btn_resource");
@@ -32,13 +32,15 @@ public class ExpeditionJobTests
             Assert.Equal("5/15", w.Window.Text_Resource.text);
             Assert.Equal(1, role.ExpeditionTeam.TakingDatas[Hero].Num);
 
+            string saveKey = NSavingManager.SavingKey + role.SaveKey();
+            PlayerPrefs.DeleteKey(saveKey);
             w.Window.OnBtn_OKClick(null);
+            Assert.Contains(Hero, PlayerPrefs.GetString(saveKey));
             Assert.Equal(0, role.CheckDataInSave(Bread));
             Assert.Equal(1, role.CheckDataInSave(Hero));
             Assert.Equal("chapter1", NFrame.Account.m_CurData.AtSceneSymbol);
             Assert.Equal(3, NFrame.Account.m_CurData.AtSceneID);
             Assert.Equal(1, NGameDataCollector.GetLogData("EXLPORE_TIMES", ""));
-            Assert.Contains(Hero, PlayerPrefs.GetString(NSavingManager.SavingKey + role.SaveKey()));
             WaitForMap();
             Assert.Equal(5, role.RoleExpeditionTeamPacket.m_Items[Bread].Count);
         }
@@ -52,7 +54,7 @@ public class ExpeditionJobTests
             NRole role = NFrame.Account.Role;
             role.AddSaveData(Hero, 4);
             role.AddSaveData(Bread, 20);
-            ExpeditionWindow w = BuildExpedition(role);
+            ExpeditionWindow w = BuildExpedition();
             MessageLog msgs = new MessageLog(11768, 11767, 11761);
 
             // No hero: the hero page opens and 11768 is sent.
@@ -176,10 +178,18 @@ public class ExpeditionJobTests
     internal static GameBoot Start(string user)
     {
         GameBoot boot = new GameBoot();
-        FramePrefabLinks();
-        boot.Boot();
-        boot.Login(user, "pw");
-        return boot;
+        try
+        {
+            FramePrefabLinks();
+            boot.Boot();
+            boot.Login(user, "pw");
+            return boot;
+        }
+        catch
+        {
+            boot.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
@@ -189,7 +199,7 @@ public class ExpeditionJobTests
     /// </summary>
     internal static void Depart(int bread, params string[] extra)
     {
-        ExpeditionWindow w = BuildExpedition(NFrame.Account.Role);
+        ExpeditionWindow w = BuildExpedition();
         if (NFrame.Account.Role.GetSurplusData(Hero) > 0)
         {
             TakeHero(w, Hero);
@@ -297,7 +307,7 @@ public class ExpeditionJobTests
     /// (Prefabs/UI_EX/Win_ItemTokenModule, Win_ExpResTokenModule, Win_BagTokenModule) are not shipped:
     /// prefabs of their parts are put where the loaders keep what they loaded.
     /// </summary>
-    static ExpeditionWindow BuildExpedition(NRole role)
+    static ExpeditionWindow BuildExpedition()
     {
         ExpeditionWindow w = new ExpeditionWindow();
         GameObject root = new GameObject("UI_Expedition");
@@ -310,6 +320,7 @@ public class ExpeditionJobTests
         Label(info, "Text_Resource");
         Label(info, "Text_HeroNumber");
 
+        // The pages' names are inspector values: their own OnEnable hides the base one that would set them.
         ExpeditionSubWin_Hero heroPage = Child(root, "g_HeroList").AddComponent<ExpeditionSubWin_Hero>();
         heroPage.m_UIName = "g_HeroList";
         Grid(heroPage.gameObject);

@@ -49,6 +49,7 @@ public class HexMapJobTests
             Assert.False(w.DataController.FogGirdDic.ContainsKey("8:0"));
             Assert.Equal(0.04f, hero.BattleRatio, 3);
             Assert.Equal("80%", hud.ExpenditionRate.text);
+            Assert.Equal("3", hud.BreadNum.text);
             Assert.Equal(8, NFrame.Account.m_CurData.AtSceneX);
             Assert.Empty(msgs.Got);
 
