@@ -27,22 +27,17 @@ public class BattleEffectSource : MonoBehaviour
 }
 
 /// <summary>
-/// The battle side of the scenes and the prefabs it loads, built as the editor would hold them, for the
-/// battle tests (issue 11).
+/// What the battle side of the scenes loads and shows (unit prefabs, windows), built as the editor would
+/// hold them, for the battle tests (issue 11).
 /// </summary>
 public static class BattleScene
 {
-    public class Field
-    {
-        public TPWorld_Battle Root;
-        public NBattle Battle;
-        public NBGenarater Genarater;
-    }
-
-    /// <summary>Boot, log in, take the heroes out as the expedition window's OK does (P27), load sc_World.</summary>
+    /// <summary>
+    /// Boot, log in, take the heroes out as the expedition window's OK does (P27), load sc_World; its battle's
+    /// spawner gets the unit prefabs.
+    /// </summary>
     public static void EnterWorld(GameBoot boot, string user, params string[] heroes)
     {
-        FramePrefabLinks();
         boot.Boot();
         boot.Login(user, "pw");
         NRole role = NFrame.Account.Role;
@@ -56,59 +51,16 @@ public static class BattleScene
         role.ExpeditionTeamLeaveFortress();
         NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_World);
         Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_World" && !NFrame.SceneManager.m_ChangingScene, 3000), "sc_World did not load");
-    }
-
-    /// <summary>Inspector links of the NFrame prefab the Host's prefab lacks: the atlas manager and the role's team packet.</summary>
-    public static void FramePrefabLinks()
-    {
-        NFrame frame = Scenes.Intro.NFramePrefab.GetComponent<NFrame>();
-        if (frame.m_AtlasData == null)
-        {
-            frame.m_AtlasData = StandIn.NewPrefab("NAtlasManager").AddComponent<NAtlasManager>();
-        }
-        NRole role = frame.m_Account.RolePefab;
-        if (role.RoleExpeditionTeamPacket == null)
-        {
-            role.RoleExpeditionTeamPacket = role.gameObject.AddComponent<NExpeditionPacket>();
-        }
-    }
-
-    /// <summary>
-    /// The battle field of sc_World (the Host builds the map side only), hooked to the world manager, with the
-    /// unit prefabs the spawner loads.
-    /// </summary>
-    public static Field BuildBattleField()
-    {
-        Field f = new Field();
-        GameObject root = new GameObject("BattleField");
-        root.SetActive(false);
-        f.Root = root.AddComponent<TPWorld_Battle>();
-        f.Battle = Scenes.Node<NBattle>("Battle", root.transform);
-        NBTeamManager teams = Scenes.Node<NBTeamManager>("Teams", f.Battle.transform);
-        teams.m_TeamList = new List<NBTeam>();
-        f.Battle.m_TeamManager = teams;
-        f.Battle.m_HeroCreater = Creater("HeroCreater", "Hero", f.Battle.transform, new Vector3(0, 0, -5));
-        f.Battle.m_MonsterCreater = Creater("MonsterCreater", "Monster", f.Battle.transform, new Vector3(0, 0, 5));
-        Scenes.Node<NFUnitManager>("Units", root.transform);
-        f.Genarater = Scenes.Node<NBGenarater>("Genarater", root.transform);
-        f.Genarater.m_Battle = f.Battle;
-        f.Root.m_Battle = f.Battle;
-        root.SetActive(true);
-        TPWorldGameManager manager = UnityEngine.Object.FindObjectOfType<TPWorldGameManager>();
-        if (manager != null)
-        {
-            manager.m_BattleFieldRoot = f.Root;
-        }
-        AddUnitPrefabs(f.Genarater);
-        return f;
+        AddUnitPrefabs(Scenes.World.Battle);
     }
 
     /// <summary>
     /// Stands in for Resources "Prefabs/Units/..." (not shipped): the spawner's prefab cache holds a prefab for
     /// every unit path of ResDic, with the table's props as a fresh load keeps them.
     /// </summary>
-    public static void AddUnitPrefabs(NBGenarater gen)
+    public static void AddUnitPrefabs(TPWorld_Battle field)
     {
+        NBGenarater gen = field.GetComponentInChildren<NBGenarater>();
         foreach (NHeroData h in NResourceManager.Instance.HeroStaticDic.Values)
         {
             AddPrefab(gen, h.res_symbol, h.hero_symbol, NUCamp.CAMPTYPE.ciHero, h.skill_symbol, h.c_props, h.i_props);
@@ -133,26 +85,6 @@ public static class BattleScene
         gen.PrefabDic.Add(path, data);
     }
 
-    static NBTeamCreater Creater(string name, string info, Transform parent, Vector3 at)
-    {
-        NBTeamCreater c = Scenes.Node<NBTeamCreater>(name, parent);
-        c.m_TeamInfo = info;
-        GameObject eggGo = new GameObject("Egg");
-        eggGo.SetActive(false);
-        eggGo.transform.SetParent(c.transform);
-        eggGo.transform.position = at;
-        NBRoundEgg egg = eggGo.AddComponent<NBRoundEgg>();
-        egg.m_BronPositions = new List<Transform>();
-        for (int i = 0; i < 5; i++)
-        {
-            NBRoundEggBronPoint p = Scenes.Node<NBRoundEggBronPoint>("Born" + i, eggGo.transform);
-            p.transform.position = at + new Vector3(i * 2 - 4, 0, 0);
-        }
-        eggGo.SetActive(true);
-        c.m_Egg = egg;
-        return c;
-    }
-
     /// <summary>
     /// A unit prefab: NUnit with attributes, an action manager whose skill action releases the skill half
     /// way through, the skill manager, and the AI that uses the skill.
@@ -162,26 +94,26 @@ public static class BattleScene
         GameObject go = StandIn.NewPrefab(name);
         NUnit unit = go.AddComponent<NUnit>();
         unit.m_Camp = camp;
-        unit.Attribute = Part<TPAttributeData>(go, "Attribute");
+        unit.Attribute = Parts.Part<TPAttributeData>(go, "Attribute");
         // NAPlayer requires its NActionManager, which comes with it.
-        NAPlayer player = Part<NAPlayer>(go, "AM");
+        NAPlayer player = Parts.Part<NAPlayer>(go, "AM");
         unit.AM = player.GetComponent<NActionManager>();
         unit.AM.Player = player;
         NAType act = (NAType)Enum.Parse(typeof(NAType), NResourceManager.Instance.HeroSkillDic[skill].AM);
         Action(unit.AM, act, 0.6f).gameObject.AddComponent<NAStepEvent_SkillRelease>().Percent = 0.5f;
-        unit.m_SkillManager = Part<NKManager>(go, "Skills");
+        unit.m_SkillManager = Parts.Part<NKManager>(go, "Skills");
         unit.m_SkillManager.m_SkillList = new string[] { skill };
         unit.m_SkillManager.AM = unit.AM;
-        TPAI_BattleAIManager ai = Part<TPAI_BattleAIManager>(go, "AI");
+        TPAI_BattleAIManager ai = Parts.Part<TPAI_BattleAIManager>(go, "AI");
         unit.m_AIManager = ai;
-        ai.m_AIActionCollection = Part<NUnitAIActionCollection>(ai.gameObject, "Actions");
-        NUnitAIAction use = Part<NUnitAIAction>(ai.m_AIActionCollection.gameObject, skill);
+        ai.m_AIActionCollection = Parts.Part<NUnitAIActionCollection>(ai.gameObject, "Actions");
+        NUnitAIAction use = Parts.Part<NUnitAIAction>(ai.m_AIActionCollection.gameObject, skill);
         use.m_SkillName = skill;
         use.m_SettingRate = 1;
-        NUnitAIBehaviour normal = Part<NUnitAIBehaviour>(ai.gameObject, "Normal");
+        NUnitAIBehaviour normal = Parts.Part<NUnitAIBehaviour>(ai.gameObject, "Normal");
         normal.m_SkillNames = new List<string> { skill };
         normal.m_Values = new List<int> { 1 };
-        ai.m_TargetSelector = Part<NUnitAITargetSelector>(ai.gameObject, "Targets");
+        ai.m_TargetSelector = Parts.Part<NUnitAITargetSelector>(ai.gameObject, "Targets");
         go.AddComponent<BattleEffectSource>().m_Sprite = HitSprite();
         return go;
     }
@@ -189,10 +121,10 @@ public static class BattleScene
     /// <summary>An action of one timed step (the clips are not shipped); returns the step.</summary>
     public static NAStep_OnlyTime Action(NActionManager am, NAType type, float seconds)
     {
-        NAction action = Part<NAction>(am.gameObject, type.ToString());
+        NAction action = Parts.Part<NAction>(am.gameObject, type.ToString());
         action.Type = type;
         action.DefaultStepModel = NAStepModel.asmNextStep;
-        NAStep_OnlyTime step = Part<NAStep_OnlyTime>(action.gameObject, "Step");
+        NAStep_OnlyTime step = Parts.Part<NAStep_OnlyTime>(action.gameObject, "Step");
         step.m_PlayTime = seconds;
         return step;
     }
@@ -231,13 +163,13 @@ public static class BattleScene
     {
         GameObject go = StandIn.NewPrefab("UI_BattleResult");
         TPIWIN_UIBattleResult win = go.AddComponent<TPIWIN_UIBattleResult>();
-        win.mTxt = Part<Text>(go, "Txt");
+        win.mTxt = Parts.Part<Text>(go, "Txt");
         win.mDeadHeroLayoutManager = Grid(go, "DeadGrid");
         win.mLifeHeroLayoutManager = Grid(go, "LifeGrid");
         GameObject token = StandIn.NewPrefab("HeroToken");
         win.mHeroModulePrefab = token.AddComponent<TPI_Res_HeroToken>();
-        win.mHeroModulePrefab.mTxtName = Part<Text>(token, "Name");
-        win.mHeroModulePrefab.mHeroIcon = Part<Image>(token, "Icon");
+        win.mHeroModulePrefab.mTxtName = Parts.Part<Text>(token, "Name");
+        win.mHeroModulePrefab.mHeroIcon = Parts.Part<Image>(token, "Icon");
         Button(go, "Button_FreeCure");
         Button(go, "Button_Cure");
         return win;
@@ -251,8 +183,8 @@ public static class BattleScene
         win.ResourcesLayoutManager = Grid(go, "ResourcesGrid");
         GameObject token = StandIn.NewPrefab("ItemToken");
         win.ItemGetItemPrefab = token.AddComponent<TPI_ItemRToken>();
-        win.ItemGetItemPrefab.ItemNum = Part<Text>(token, "Num");
-        win.ItemGetItemPrefab.Name = Part<Text>(token, "Name");
+        win.ItemGetItemPrefab.ItemNum = Parts.Part<Text>(token, "Num");
+        win.ItemGetItemPrefab.Name = Parts.Part<Text>(token, "Name");
         Button(go, "Btn_CollectionALL");
         Button(go, "Btn_Close");
         return win;
@@ -271,7 +203,7 @@ public static class BattleScene
     /// <summary>A window button: NIButton named after the handler it calls on its window, with its UGUI Button.</summary>
     public static NIButton Button(GameObject window, string name)
     {
-        NIButton b = Part<NIButton>(window, name);
+        NIButton b = Parts.Part<NIButton>(window, name);
         b.gameObject.AddComponent<Button>();
         return b;
     }
@@ -284,14 +216,6 @@ public static class BattleScene
         StandIn.Step();
         HostProgram.Click(b.gameObject);
         StandIn.Step();
-    }
-
-    /// <summary>A prefab (or scene) child with one component, parented first as prefab children are built.</summary>
-    public static T Part<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
     }
 
     public static NUnit Unit(string symbol)
@@ -325,7 +249,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             BattleScene.EnterWorld(boot, "p31win", "h_warrior1a", "h_warrior1a", "h_mage1a");
-            BattleScene.Field field = BattleScene.BuildBattleField();
+            NBattle battle = Scenes.World.Battle.m_Battle;
             TPIWin_HexgonWorldMap map = BattleScene.BuildMapWindow();
 
             TPWorldGameManager.EnterBattle("s1:2#m_orc");
@@ -356,7 +280,7 @@ public class BattleJobTests
 
             // 11307 -> 11306 -> 11307(2) -> back to the map with the whole team.
             Assert.True(StandIn.RunUntil(() => !NFrame.SceneManager.m_ChangingScene && (int)GameBoot.Field(Scenes.World.Manager, "m_CurrentScene") == 0
-                && field.Battle.mBattleEndState == NBattle.BattleEndState.End, 500), "not back on the map");
+                && battle.mBattleEndState == NBattle.BattleEndState.End, 500), "not back on the map");
             Assert.Equal(3, NFrame.Account.Role.RoleExpeditionTeamPacket.CurrentTakeMemberNum);
             Assert.Equal(0, NFrame.Account.Role.GetDeadHeroCount("h_mage1a"));
         }
@@ -369,7 +293,6 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             BattleScene.EnterWorld(boot, "p31lose", "h_mage1a");
-            BattleScene.BuildBattleField();
 
             TPWorldGameManager.EnterBattle("s1:2#m_orc");
             Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 4000), "not home");
@@ -390,7 +313,6 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.FramePrefabLinks();
             boot.Boot();
             boot.Login("p32", "pw");
             NRole role = NFrame.Account.Role;
@@ -401,7 +323,7 @@ public class BattleJobTests
             GameObject managerGo = new GameObject("UIManager");
             managerGo.SetActive(false);
             TestUIManager manager = managerGo.AddComponent<TestUIManager>();
-            manager.CityCam = BattleScene.Part<Camera>(managerGo, "CityCam");
+            manager.CityCam = Parts.Part<Camera>(managerGo, "CityCam");
             manager.m_DefaultWindowName = "UI_ReLife_Window";
             GameObject winGo = new GameObject("UI_ReLife_Window");
             winGo.transform.SetParent(managerGo.transform);
@@ -413,15 +335,15 @@ public class BattleJobTests
             win.LayoutManager.ShowRect = grid.AddComponent<RectTransform>();
             GameObject card = StandIn.NewPrefab("DeadHeroCard");
             win.DeadHeroPrefab = card.AddComponent<TP_DeadHeroCardInfo>();
-            win.DeadHeroPrefab.HeroName = BattleScene.Part<Text>(card, "Name");
-            win.DeadHeroPrefab.Num = BattleScene.Part<Text>(card, "Num");
-            TPI_ReLifeHeroDialogControl dialog = BattleScene.Part<TPI_ReLifeHeroDialogControl>(winGo, "Dialog");
-            dialog.Name = BattleScene.Part<Text>(dialog.gameObject, "Name");
-            dialog.Cost = BattleScene.Part<Text>(dialog.gameObject, "Cost");
-            dialog.AttributeDesc = BattleScene.Part<Text>(dialog.gameObject, "Desc");
-            Button relife = BattleScene.Part<Button>(dialog.gameObject, "Btn_Relife");
+            win.DeadHeroPrefab.HeroName = Parts.Part<Text>(card, "Name");
+            win.DeadHeroPrefab.Num = Parts.Part<Text>(card, "Num");
+            TPI_ReLifeHeroDialogControl dialog = Parts.Part<TPI_ReLifeHeroDialogControl>(winGo, "Dialog");
+            dialog.Name = Parts.Part<Text>(dialog.gameObject, "Name");
+            dialog.Cost = Parts.Part<Text>(dialog.gameObject, "Cost");
+            dialog.AttributeDesc = Parts.Part<Text>(dialog.gameObject, "Desc");
+            Button relife = Parts.Part<Button>(dialog.gameObject, "Btn_Relife");
             relife.onClick.AddListener(dialog.Relife);
-            Button bury = BattleScene.Part<Button>(dialog.gameObject, "Btn_Bury");
+            Button bury = Parts.Part<Button>(dialog.gameObject, "Btn_Bury");
             bury.onClick.AddListener(dialog.Bury);
             dialog.gameObject.SetActive(false);
             win.DialogControl = dialog;
@@ -437,8 +359,7 @@ public class BattleJobTests
             Assert.True(dialog.gameObject.activeSelf);
             Assert.Equal("material_6_3", dialog.ReLifeItemID);
             HostProgram.Click(relife.gameObject);
-            StandIn.Step(2);
-            Assert.Contains("材料不足", Tips());
+            Assert.Contains("材料不足", Parts.Tips(2));
             Assert.Equal(2, role.GetDeadHeroCount("h_warrior1a"));
 
             role.AddSaveData("material_6_3", 1);
@@ -465,17 +386,6 @@ public class BattleJobTests
         }
     }
 
-    /// <summary>The texts of the tip box's notices.</summary>
-    static List<string> Tips()
-    {
-        List<string> texts = new List<string>();
-        foreach (TipBoxToken t in UnityEngine.Object.FindObjectOfType<TipBox>().GetComponentsInChildren<TipBoxToken>(true))
-        {
-            texts.Add(t.m_Info.text);
-        }
-        return texts;
-    }
-
     /// <summary>
     /// P33: the prologue's story pages lead into the boss fight (the boss's decision steps drive its skill
     /// bar: 11201, then 11202 at each step), the boss falls, the end pages (11306) save chapter1 and go to
@@ -486,7 +396,6 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.FramePrefabLinks();
             boot.Boot();
             boot.Login("p33", "pw");
             BossShow show = null;
@@ -545,15 +454,15 @@ public class BattleJobTests
     {
         BossShow s = new BossShow();
         TPWorldGameManager manager = Scenes.Node<TPWorldGameManager>("BossShowManager", null);
-        BattleScene.Field field = BattleScene.BuildBattleField();
-        manager.m_BattleFieldRoot = field.Root;
-        field.Battle.m_HeroCreater.m_TeamConfig = "h_mage1a:h_mage1a:h_mage1a";
-        field.Battle.m_MonsterCreater.m_TeamConfig = "m_orc";
+        TPWorld_Battle field = manager.m_BattleFieldRoot = Scenes.BuildBattleField(manager.transform);
+        BattleScene.AddUnitPrefabs(field);
+        field.m_Battle.m_HeroCreater.m_TeamConfig = "h_mage1a:h_mage1a:h_mage1a";
+        field.m_Battle.m_MonsterCreater.m_TeamConfig = "m_orc";
         NMonsterData orc = NResourceManager.Instance.MonsterDynamicDic["m_orc"];
-        field.Genarater.PrefabDic[NResourceManager.Instance.ResStaticDic[orc.res_symbol].path].UnitPrefa = BossPrefab();
+        field.GetComponentInChildren<NBGenarater>().PrefabDic[NResourceManager.Instance.ResStaticDic[orc.res_symbol].path].UnitPrefa = BossPrefab();
 
         GameObject ui = new GameObject("UIRoot");
-        s.Fly = BattleScene.Part<RectTransform>(ui, "BattleFly");
+        s.Fly = Parts.Part<RectTransform>(ui, "BattleFly");
         s.Fly.gameObject.SetActive(false);
         s.Start = Story(ui, "UI_StartStore", false, s.Fly);
         s.End = Story(ui, "UI_EndStore", true, s.Fly);
@@ -562,7 +471,7 @@ public class BattleJobTests
         bar.SetActive(false);
         bar.transform.SetParent(ui.transform);
         s.SkillBar = bar.AddComponent<TPIWin_BossSkillMessage>();
-        s.SkillBar.GroupNode = BattleScene.Part<GridLayoutGroup>(bar, "Group");
+        s.SkillBar.GroupNode = Parts.Part<GridLayoutGroup>(bar, "Group");
         GameObject token = StandIn.NewPrefab("BossSkillToken");
         s.SkillBar.UseToken = token.AddComponent<TPI_BossSkillToken>();
         bar.SetActive(true);
@@ -580,7 +489,7 @@ public class BattleJobTests
         story.InfoList = new List<TPI_StoreInfo>();
         for (int i = 0; i < 2; i++)
         {
-            TPI_StoreInfo page = BattleScene.Part<TPI_StoreInfo>(go, "Page" + i);
+            TPI_StoreInfo page = Parts.Part<TPI_StoreInfo>(go, "Page" + i);
             page.gameObject.SetActive(false);
             story.InfoList.Add(page);
         }
@@ -596,10 +505,10 @@ public class BattleJobTests
     static GameObject BossPrefab()
     {
         GameObject go = BattleScene.UnitPrefab("m_orc", NUCamp.CAMPTYPE.ciMonster, "sk_poison");
-        BattleScene.Part<TPBossUnitDeadData>(go, "DeadData");
+        Parts.Part<TPBossUnitDeadData>(go, "DeadData");
         NUnitAIManager ai = go.GetComponent<NUnit>().m_AIManager;
         ai.m_UseActionChain = true;
-        ai.m_DeciCtrl = BattleScene.Part<TPAI_DecisionControlor>(ai.gameObject, "Decision");
+        ai.m_DeciCtrl = Parts.Part<TPAI_DecisionControlor>(ai.gameObject, "Decision");
         Step(ai.m_DeciCtrl, "Full", 0.5f, 1.01f, "atSkillA");
         Step(ai.m_DeciCtrl, "Half", 0f, 0.5f, "atSkillA", "atAttack");
         return go;
@@ -607,7 +516,7 @@ public class BattleJobTests
 
     static void Step(TPAI_DecisionControlor ctrl, string name, float min, float max, params string[] supervise)
     {
-        TPAI_DecisionStep step = BattleScene.Part<TPAI_DecisionStep>(ctrl.gameObject, name);
+        TPAI_DecisionStep step = Parts.Part<TPAI_DecisionStep>(ctrl.gameObject, name);
         step.m_KeyValueMin = min;
         step.m_KeyValueMax = max;
         step.m_SuperviseAction = supervise;
@@ -626,7 +535,6 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.FramePrefabLinks();
             boot.Boot();
             boot.Login("p36", "pw");
 
@@ -644,7 +552,7 @@ public class BattleJobTests
             GameObject winGo = new GameObject("PGWin_Battle");
             winGo.SetActive(false);
             winGo.AddComponent<NIWindow>();
-            PGCtr_SkillButton skill = BattleScene.Part<PGCtr_SkillButton>(winGo, "Btn_Skill");
+            PGCtr_SkillButton skill = Parts.Part<PGCtr_SkillButton>(winGo, "Btn_Skill");
             skill.gameObject.AddComponent<Button>();
             skill.AType = NAType.atAttack;
             winGo.SetActive(true);
@@ -682,17 +590,17 @@ public class BattleJobTests
     {
         GameObject go = StandIn.NewPrefab("Walker");
         NUnit unit = go.AddComponent<NUnit>();
-        unit.FollowLook = BattleScene.Part<Transform>(go, "Look");
-        NAPlayer player = BattleScene.Part<NAPlayer>(go, "AM");
+        unit.FollowLook = Parts.Part<Transform>(go, "Look");
+        NAPlayer player = Parts.Part<NAPlayer>(go, "AM");
         unit.AM = player.GetComponent<NActionManager>();
         unit.AM.Player = player;
         BattleScene.Action(unit.AM, NAType.atIdel, 1f);
         BattleScene.Action(unit.AM, NAType.atMove, 1f);
         BattleScene.Action(unit.AM, NAType.atAttack, 0.6f);
-        NATranser transer = BattleScene.Part<NATranser>(player.gameObject, "Transer");
+        NATranser transer = Parts.Part<NATranser>(player.gameObject, "Transer");
         transer.Parent = go.transform;
-        BattleScene.Part<NATransMover>(transer.gameObject, "Mover");
-        BattleScene.Part<NATransTurner>(transer.gameObject, "Turner");
+        Parts.Part<NATransMover>(transer.gameObject, "Mover");
+        Parts.Part<NATransTurner>(transer.gameObject, "Turner");
         return go;
     }
 
@@ -707,7 +615,6 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.FramePrefabLinks();
             boot.Boot();
             boot.Login("p35", "pw");
             Raid raid = null;
@@ -804,13 +711,13 @@ public class BattleJobTests
         procedureGo.SetActive(false);
         TP_scDemo_ProcedureSequence procedure = procedureGo.AddComponent<TP_scDemo_ProcedureSequence>();
         procedure.m_LogicNodes = new GameObject[] { logic };
-        TP_RaidBattle_BattleManager manager = BattleScene.Part<TP_RaidBattle_BattleManager>(logic, "BattleManager");
-        BattleScene.Part<TP_RaidBattle_DataCollector>(logic, "DataCollector");
-        r.Zone = BattleScene.Part<TP_RaidBattle_BattleZone>(logic, "Zone");
+        TP_RaidBattle_BattleManager manager = Parts.Part<TP_RaidBattle_BattleManager>(logic, "BattleManager");
+        Parts.Part<TP_RaidBattle_DataCollector>(logic, "DataCollector");
+        r.Zone = Parts.Part<TP_RaidBattle_BattleZone>(logic, "Zone");
         r.Zone.PrepareTime = 0.5f;
         r.Zone.BattleTimeSetting = 5f;
         manager.m_CurrentBattle = r.Zone;
-        r.Zone.m_BossPos = BattleScene.Part<TP_RaidBattle_BossPos>(r.Zone.gameObject, "BossPos");
+        r.Zone.m_BossPos = Parts.Part<TP_RaidBattle_BossPos>(r.Zone.gameObject, "BossPos");
         r.Zone.m_BossPos.BH = "m_orc";
         r.Zone.m_BossPos.m_Boss = RaidUnit("Boss", r.Zone.m_BossPos.transform);
         r.Zone.m_BossPos.m_Boss.Attribute.mIsBoss = true;
@@ -818,7 +725,7 @@ public class BattleJobTests
         r.Zone.m_RaidPositions = new TP_RaidBattle_RaidPos[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
-            TP_RaidBattle_RaidPos pos = BattleScene.Part<TP_RaidBattle_RaidPos>(r.Zone.gameObject, "Pos" + i);
+            TP_RaidBattle_RaidPos pos = Parts.Part<TP_RaidBattle_RaidPos>(r.Zone.gameObject, "Pos" + i);
             pos.PosIndex = i + 1;
             pos.Leader = i == 0;
             pos.transform.position = new Vector3(i * 2 - 2, 0, -6);
@@ -833,13 +740,13 @@ public class BattleJobTests
 
         GameObject ui = new GameObject("NI");
         ui.SetActive(false);
-        ui.AddComponent<NI>().UICamera = BattleScene.Part<Camera>(ui, "UICamera");
+        ui.AddComponent<NI>().UICamera = Parts.Part<Camera>(ui, "UICamera");
         ui.SetActive(true);
         GameObject orders = Window(ui, "UI_GroupOrder");
         r.Orders = orders.AddComponent<TPIWin_GroupOrder>();
         for (int i = 0; i < 4; i++)
         {
-            BattleScene.Part<TPI_GroupOrderColder>(orders, "Order" + (i + 5));
+            Parts.Part<TPI_GroupOrderColder>(orders, "Order" + (i + 5));
         }
         BattleScene.Button(orders, "G_Order07");
         BattleScene.Button(orders, "G_Order08");
@@ -850,20 +757,20 @@ public class BattleJobTests
         team.SetActive(true);
 
         GameObject group = Window(ui, "UI_GroupBattle");
-        r.Timer = BattleScene.Part<TPI_GroupTimer>(group, "Timer");
-        r.Timer.SecondLabel = BattleScene.Part<Text>(r.Timer.gameObject, "Second");
-        r.Timer.TenthLabel = BattleScene.Part<Text>(r.Timer.gameObject, "Tenth");
+        r.Timer = Parts.Part<TPI_GroupTimer>(group, "Timer");
+        r.Timer.SecondLabel = Parts.Part<Text>(r.Timer.gameObject, "Second");
+        r.Timer.TenthLabel = Parts.Part<Text>(r.Timer.gameObject, "Tenth");
         group.AddComponent<TPIWin_GroupBattleMessage>().Timer = r.Timer;
         group.SetActive(true);
 
         GameObject banner = new GameObject("BattleOnBeginAndOver");
         banner.SetActive(false);
         banner.transform.SetParent(ui.transform);
-        BattleScene.Part<Canvas>(banner, "Canvas");
+        Parts.Part<Canvas>(banner, "Canvas");
         TPI_BattleOnBeginAndOverController over = banner.AddComponent<TPI_BattleOnBeginAndOverController>();
-        over.Start = BattleScene.Part<Transform>(banner, "Start").gameObject;
-        over.Failed = BattleScene.Part<Transform>(banner, "Failed").gameObject;
-        over.End = BattleScene.Part<Transform>(banner, "End").gameObject;
+        over.Start = Parts.Part<Transform>(banner, "Start").gameObject;
+        over.Failed = Parts.Part<Transform>(banner, "Failed").gameObject;
+        over.End = Parts.Part<Transform>(banner, "End").gameObject;
         over.ShowSettlementDelay = 0.5f;
         over.Speed = 5f;
         GameObject mask = new GameObject("Mask");
@@ -874,8 +781,8 @@ public class BattleJobTests
 
         GameObject settle = Window(ui, "UI_Settlement");
         r.Settlement = settle.AddComponent<TPIWin_Settlement>();
-        r.Settlement.Node1 = BattleScene.Part<Transform>(settle, "Node1");
-        r.Settlement.Node2 = BattleScene.Part<Transform>(settle, "Node2");
+        r.Settlement.Node1 = Parts.Part<Transform>(settle, "Node1");
+        r.Settlement.Node2 = Parts.Part<Transform>(settle, "Node2");
         r.Back = BattleScene.Button(settle, "G_BackButton").gameObject;
         r.Back.SetActive(false);
         r.Settlement.BackButton = r.Back;
@@ -886,9 +793,9 @@ public class BattleJobTests
         r.Settlement.TeamCentRoleNode = rank.AddComponent<TPI_SettlementRankManager>();
         for (int i = 0; i < 3; i++)
         {
-            TPI_SettlementRoleRankController row = BattleScene.Part<TPI_SettlementRoleRankController>(rank, "Row" + i);
+            TPI_SettlementRoleRankController row = Parts.Part<TPI_SettlementRoleRankController>(rank, "Row" + i);
             row.Nuber = Rolling(row.gameObject);
-            row.RoleIcon = BattleScene.Part<Image>(row.gameObject, "Icon");
+            row.RoleIcon = Parts.Part<Image>(row.gameObject, "Icon");
             GameObject bar = new GameObject("Bar");
             bar.transform.SetParent(row.transform);
             bar.AddComponent<RectTransform>();
@@ -905,13 +812,13 @@ public class BattleJobTests
         GameObject go = new GameObject(name);
         go.SetActive(false);
         go.transform.SetParent(ui.transform);
-        BattleScene.Part<NIWinCanvas>(go, "Canvas");
+        Parts.Part<NIWinCanvas>(go, "Canvas");
         return go;
     }
 
     static TPI_RollingNuber Rolling(GameObject parent)
     {
-        TPI_RollingNuber n = BattleScene.Part<TPI_RollingNuber>(parent, "Number");
+        TPI_RollingNuber n = Parts.Part<TPI_RollingNuber>(parent, "Number");
         n.m_Number = n.gameObject.AddComponent<Text>();
         n.m_ShortEnd = new string[0];
         n.m_Speed = 100f;
@@ -928,13 +835,13 @@ public class BattleJobTests
         unit.m_UnitName = name;
         unit.m_Image = new Sprite();
         unit.m_Image.name = name;
-        unit.Attribute = BattleScene.Part<TPAttributeData>(go, "Attribute");
-        NAPlayer player = BattleScene.Part<NAPlayer>(go, "AM");
+        unit.Attribute = Parts.Part<TPAttributeData>(go, "Attribute");
+        NAPlayer player = Parts.Part<NAPlayer>(go, "AM");
         unit.AM = player.GetComponent<NActionManager>();
         unit.AM.Player = player;
         BattleScene.Action(unit.AM, NAType.atIdel, 1f);
         BattleScene.Action(unit.AM, NAType.atAttack, 0.4f);
-        NUNoop noop = BattleScene.Part<NUNoop>(go, "Noop");
+        NUNoop noop = Parts.Part<NUNoop>(go, "Noop");
         noop.ActiveState = BDBattleState.bsFighting;
         noop.Actions = new NAType[] { NAType.atAttack };
         noop.AIFisly = 0.5f;
@@ -952,7 +859,6 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.FramePrefabLinks();
             boot.Boot();
             boot.Login("p34", "pw");
             Stage stage = null;
@@ -979,7 +885,7 @@ public class BattleJobTests
             GameObject data = StandIn.NewPrefab("UI_SingleBattleDataMsg");
             select.BattleDataMsg = data.AddComponent<TPIWIN_SingleBattleDataMsg>();
             BattleScene.Button(data, "GotoBattle");
-            GameObject map = BattleScene.Part<Transform>(selectGo, "map_stage_2").gameObject;
+            GameObject map = Parts.Part<Transform>(selectGo, "map_stage_2").gameObject;
             BattleScene.Button(map, "SelectButton");
             selectGo.SetActive(true);
 
@@ -1026,23 +932,23 @@ public class BattleJobTests
 
         GameObject ui = new GameObject("NI");
         ui.SetActive(false);
-        ui.AddComponent<NI>().UICamera = BattleScene.Part<Camera>(ui, "UICamera");
+        ui.AddComponent<NI>().UICamera = Parts.Part<Camera>(ui, "UICamera");
         ui.SetActive(true);
 
         GameObject banner = new GameObject("BattleOnBeginAndOver");
         banner.SetActive(false);
         banner.transform.SetParent(ui.transform);
-        BattleScene.Part<Canvas>(banner, "Canvas");
+        Parts.Part<Canvas>(banner, "Canvas");
         TPI_BattleOnBeginAndOverController over = banner.AddComponent<TPI_BattleOnBeginAndOverController>();
-        over.End = BattleScene.Part<Transform>(banner, "End").gameObject;
+        over.End = Parts.Part<Transform>(banner, "End").gameObject;
         over.EndDelayTime = 0.2f;
         over.ShowSettlementDelay = 0.5f;
         banner.SetActive(true);
 
         GameObject settle = Window(ui, "UI_SingleBattleSettlement");
         s.Settlement = settle.AddComponent<TPIWin_SingleBattleSettlement>();
-        s.Settlement.Node1 = BattleScene.Part<Transform>(settle, "Node1");
-        s.Settlement.Node2 = BattleScene.Part<Transform>(settle, "Node2");
+        s.Settlement.Node1 = Parts.Part<Transform>(settle, "Node1");
+        s.Settlement.Node2 = Parts.Part<Transform>(settle, "Node2");
         s.Back = BattleScene.Button(settle, "G_BackButton").gameObject;
         s.Back.SetActive(false);
         s.Settlement.BackButton = s.Back;

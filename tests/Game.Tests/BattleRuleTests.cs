@@ -16,7 +16,7 @@ public class BattleRuleTests
         using (GameBoot boot = new GameBoot())
         {
             BattleScene.EnterWorld(boot, "rule1", "h_warrior1a");
-            BattleScene.Field field = BattleScene.BuildBattleField();
+            NBattle battle = Scenes.World.Battle.m_Battle;
             TPWorldGameManager.EnterBattle("s1:2#m_wolf");
             Assert.True(StandIn.RunUntil(() => BattleScene.Unit("m_wolf") != null && BattleScene.Unit("m_wolf").Attribute.NowHP < 60f, 1500), "no hit");
             NUnit wolf = BattleScene.Unit("m_wolf");
@@ -28,7 +28,7 @@ public class BattleRuleTests
             StandIn.Step(150);
             Assert.Equal(60f - 28.5f, wolf.Attribute.NowHP, 3);
             NFrame.MessagePool.Add((int)MESSAGE.CM_RTS_BATTLE_GROUP_COMMAND, "GroupOrder", NObject.IDALL, TPBattleController.RaidCommond_ContinueAttack);
-            Assert.True(StandIn.RunUntil(() => field.Battle.m_State == NBattle.BattleState.End, 1500), "the wolf still stands");
+            Assert.True(StandIn.RunUntil(() => battle.m_State == NBattle.BattleState.End, 1500), "the wolf still stands");
             Assert.Equal(NCLifeState.lsDead, wolf.UnitLifeState());
             Assert.Equal(300f, warrior.Attribute.NowHP);
         }
@@ -44,7 +44,7 @@ public class BattleRuleTests
         using (GameBoot boot = new GameBoot())
         {
             BattleScene.EnterWorld(boot, "rule2", "h_mage1a");
-            BattleScene.Field field = BattleScene.BuildBattleField();
+            NBattle battle = Scenes.World.Battle.m_Battle;
             TPWorldGameManager.EnterBattle("s1:2#m_goblin");
             Assert.True(StandIn.RunUntil(() => BattleScene.Unit("m_goblin") != null && BattleScene.Unit("m_goblin").Attribute.NowHP < 80f, 1500), "no hit");
             NUnit goblin = BattleScene.Unit("m_goblin");
@@ -62,7 +62,7 @@ public class BattleRuleTests
             Assert.True(StandIn.RunUntil(() => goblin.Attribute.NowHP < afterHit - 10f, 20), "no tick a second later");
             Assert.Equal(afterHit - 15f, goblin.Attribute.NowHP, 3);
 
-            Assert.True(StandIn.RunUntil(() => field.Battle.m_State == NBattle.BattleState.End, 1500), "the goblin still stands");
+            Assert.True(StandIn.RunUntil(() => battle.m_State == NBattle.BattleState.End, 1500), "the goblin still stands");
             Assert.True(StandIn.RunUntil(() => !goblin.BuffManager.HasBuffOfType(NBufferType.dot), 10), "the dots outlived the goblin");
         }
     }
@@ -77,10 +77,10 @@ public class BattleRuleTests
         using (GameBoot boot = new GameBoot())
         {
             BattleScene.EnterWorld(boot, "rule3", "h_warrior1a", "h_mage1a", "h_mage1a");
-            BattleScene.Field field = BattleScene.BuildBattleField();
+            NBattle battle = Scenes.World.Battle.m_Battle;
             TPIWin_HexgonWorldMap map = BattleScene.BuildMapWindow();
             TPWorldGameManager.EnterBattle("s1:2#m_goblin");
-            Assert.True(StandIn.RunUntil(() => field.Battle.m_State == NBattle.BattleState.Normal, 1500), "the battle did not start");
+            Assert.True(StandIn.RunUntil(() => battle.m_State == NBattle.BattleState.Normal, 1500), "the battle did not start");
 
             // Both mages take a mortal blow as the battle begins.
             foreach (Transform t in NFUnitManager.Instance.GetAllUnit().ToArray())
@@ -100,7 +100,7 @@ public class BattleRuleTests
             TPIWIN_UIBattleResult result = BattleScene.Find<TPIWIN_UIBattleResult>(ui);
             BattleScene.Click(result, "Button_FreeCure");
             int alive = 0;
-            foreach (NBTeamMember m in field.Battle.m_HeroCreater.Team.m_Members)
+            foreach (NBTeamMember m in battle.m_HeroCreater.Team.m_Members)
             {
                 alive += m.MemberState() ? 1 : 0;
             }

@@ -174,13 +174,12 @@ public class ExpeditionJobTests
 
     // ---- shared with the map tests ----
 
-    /// <summary>A booted game logged into the city, with the NFrame prefab's missing links added.</summary>
+    /// <summary>A booted game logged into the city.</summary>
     internal static GameBoot Start(string user)
     {
         GameBoot boot = new GameBoot();
         try
         {
-            FramePrefabLinks();
             boot.Boot();
             boot.Login(user, "pw");
             return boot;
@@ -248,42 +247,6 @@ public class ExpeditionJobTests
         }
     }
 
-    internal static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    internal static Text Label(GameObject parent, string name)
-    {
-        return Child(parent, name).AddComponent<Text>();
-    }
-
-    /// <summary>
-    /// Parts of the NFrame prefab the Host's prefab lacks: the atlas manager, the item data base among the
-    /// global nodes and the role's expedition packet.
-    /// </summary>
-    static void FramePrefabLinks()
-    {
-        NFrame frame = Scenes.Intro.NFramePrefab.GetComponent<NFrame>();
-        if (frame.m_AtlasData == null)
-        {
-            frame.m_AtlasData = StandIn.NewPrefab("NAtlasManager").AddComponent<NAtlasManager>();
-        }
-        if (!Array.Exists(frame.m_GlobalNodes, n => n.GetComponent<NItemDataBase>() != null))
-        {
-            List<GameObject> nodes = new List<GameObject>(frame.m_GlobalNodes);
-            nodes.Add(StandIn.NewPrefab("NItemDataBase").AddComponent<NItemDataBase>().gameObject);
-            frame.m_GlobalNodes = nodes.ToArray();
-        }
-        NRole role = frame.m_Account.RolePefab;
-        if (role.RoleExpeditionTeamPacket == null)
-        {
-            role.RoleExpeditionTeamPacket = role.gameObject.AddComponent<NExpeditionPacket>();
-        }
-    }
-
     // ---- the expedition window as its prefab holds it ----
 
     internal class ExpeditionWindow
@@ -312,24 +275,24 @@ public class ExpeditionJobTests
         ExpeditionWindow w = new ExpeditionWindow();
         GameObject root = new GameObject("UI_Expedition");
         root.SetActive(false);
-        GameObject tabs = Child(root, "g_FunctionTab");
+        GameObject tabs = Parts.Child(root, "g_FunctionTab");
         tabs.AddComponent<ToggleGroup>();
-        Child(tabs, "Btn_resource").AddComponent<Toggle>();
-        Child(tabs, "Btn_hero").AddComponent<Toggle>();
-        GameObject info = Child(root, "g_resource");
-        Label(info, "Text_Resource");
-        Label(info, "Text_HeroNumber");
+        Parts.Child(tabs, "Btn_resource").AddComponent<Toggle>();
+        Parts.Child(tabs, "Btn_hero").AddComponent<Toggle>();
+        GameObject info = Parts.Child(root, "g_resource");
+        Parts.Label(info, "Text_Resource");
+        Parts.Label(info, "Text_HeroNumber");
 
         // The pages' names are inspector values: their own OnEnable hides the base one that would set them.
-        ExpeditionSubWin_Hero heroPage = Child(root, "g_HeroList").AddComponent<ExpeditionSubWin_Hero>();
+        ExpeditionSubWin_Hero heroPage = Parts.Child(root, "g_HeroList").AddComponent<ExpeditionSubWin_Hero>();
         heroPage.m_UIName = "g_HeroList";
         Grid(heroPage.gameObject);
         Scenes.Set(heroPage, "m_CardPrefab", Token("Win_ItemTokenModule"));
-        ExpeditionSubWin_Res resPage = Child(root, "g_ResList").AddComponent<ExpeditionSubWin_Res>();
+        ExpeditionSubWin_Res resPage = Parts.Child(root, "g_ResList").AddComponent<ExpeditionSubWin_Res>();
         resPage.m_UIName = "g_ResList";
         Grid(resPage.gameObject);
         Scenes.Set(resPage, "m_CardPrefab", Token("Win_ExpResTokenModule").AddComponent<ResGridItem>());
-        w.Bag = Child(root, "g_BagList").AddComponent<ExpeditionBagList>();
+        w.Bag = Parts.Child(root, "g_BagList").AddComponent<ExpeditionBagList>();
         Grid(w.Bag.gameObject);
         Scenes.Set(w.Bag, "m_CardPrefab", Token("Win_BagTokenModule"));
 
@@ -359,7 +322,7 @@ public class ExpeditionJobTests
 
     static void Grid(GameObject page)
     {
-        GameObject go = Child(page, "Grid");
+        GameObject go = Parts.Child(page, "Grid");
         NIGridLayoutManager grid = go.AddComponent<NIGridLayoutManager>();
         grid.GirdRect = grid.ShowRect = go.AddComponent<RectTransform>();
     }
@@ -372,13 +335,13 @@ public class ExpeditionJobTests
         go.AddComponent<LayoutElement>();
         foreach (string mark in new string[] { "NewMark", "DoneMark", "Cost", "Icon" })
         {
-            Child(go, mark);
+            Parts.Child(go, mark);
         }
         foreach (string text in new string[] { "Text_Count", "Text_Name", "Text_Num" })
         {
-            Label(go, text);
+            Parts.Label(go, text);
         }
-        Child(go, "Icon_Item").AddComponent<Image>();
+        Parts.Child(go, "Icon_Item").AddComponent<Image>();
         return go;
     }
 
@@ -388,8 +351,8 @@ public class ExpeditionJobTests
     {
         GameObject go = new GameObject("UI_Map_Window");
         TPIWin_ControlHexagonMap hud = go.AddComponent<TPIWin_ControlHexagonMap>();
-        hud.BreadNum = Label(go, "BreadNum");
-        hud.ExpenditionRate = Label(go, "ExpenditionRate");
+        hud.BreadNum = Parts.Label(go, "BreadNum");
+        hud.ExpenditionRate = Parts.Label(go, "ExpenditionRate");
         return hud;
     }
 
@@ -398,8 +361,8 @@ public class ExpeditionJobTests
         GameObject go = new GameObject("UI_Notice");
         go.SetActive(false);
         TPUI_NormalNotice_TypeB notice = go.AddComponent<TPUI_NormalNotice_TypeB>();
-        notice.m_Title = Label(go, "Title");
-        notice.m_Desc = Label(go, "Desc");
+        notice.m_Title = Parts.Label(go, "Title");
+        notice.m_Desc = Parts.Label(go, "Desc");
         go.SetActive(true);
         return notice;
     }
@@ -412,18 +375,18 @@ public class ExpeditionJobTests
         TestUIManager ui = root.AddComponent<TestUIManager>();
         ui.m_DefaultWindowName = "MainCity";
         ui.CityCam = Scenes.Node<Camera>("CityCam", root.transform);
-        Child(root, "MainCity").AddComponent<TestUIWindow>();
-        GameObject win = Child(root, "UI_Report_Window");
+        Parts.Child(root, "MainCity").AddComponent<TestUIWindow>();
+        GameObject win = Parts.Child(root, "UI_Report_Window");
         win.AddComponent<TestUIWindow>();
         TP_ExpResReportWindow report = win.AddComponent<TP_ExpResReportWindow>();
         report.m_ResDescSetting = new string[] { "ReportDesc_0", "ReportDesc_1", "ReportDesc_2" };
-        report.m_ResDesc = Label(win, "Desc");
+        report.m_ResDesc = Parts.Label(win, "Desc");
         report.UIManager = ui;
-        report.m_ItemRoot = Child(win, "Items").transform;
+        report.m_ItemRoot = Parts.Child(win, "Items").transform;
         GameObject card = StandIn.NewPrefab("ExpResItemCard");
         report.m_CardMod = card.AddComponent<TP_ExpResItemCard>();
-        report.m_CardMod.m_ItemNum = Label(card, "Num");
-        report.m_CardMod.m_Desc = Label(card, "Desc");
+        report.m_CardMod.m_ItemNum = Parts.Label(card, "Num");
+        report.m_CardMod.m_Desc = Parts.Label(card, "Desc");
         root.SetActive(true);
         return report;
     }

@@ -14,12 +14,6 @@ public class FormulaAndLogTests
         Assert.True(StandIn.RunUntil(() => NFormulaSystem.Instance != null && NFormulaSystem.Instance.IsReady, 300), "formulas not built");
         StandIn.Step(5);
         typeof(NFormulaFactory).GetField("m_Role", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        // A scene singleton the Host does not build yet.
-        if (NItemDataBase.Instance == null)
-        {
-            new GameObject("NItemDataBase").AddComponent<NItemDataBase>();
-            StandIn.Step();
-        }
         return NFrame.Account.Role;
     }
 

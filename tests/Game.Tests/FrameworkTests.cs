@@ -81,31 +81,9 @@ public class FrameworkTests : IDisposable
         m_Log.Add(_type + ": " + _message);
     }
 
-    static T Node<T>(string _name, Component _parent = null) where T : Component
-    {
-        return Scenes.Node<T>(_name, _parent != null ? _parent.transform : null);
-    }
-
     static NResourceManager NewResourceManager()
     {
-        NResourceManager res = Node<NResourceManager>("NResourceManager");
-        res.ResDicPath = "ResDic";
-        res.HeroDicPath = "HeroDic";
-        res.ItemDicPath = "ItemDic";
-        res.DescptionDicPath = "DescptionDic";
-        res.SceneInfoDicPath = "SceneInfoDic";
-        res.SkillDataDicPath = "SkillDataDic";
-        res.HeroSkillDataDicPath = "HeroSkillDataDic";
-        res.HeroStateInfoDataPath = "HeroStateInfoData";
-        res.MonsterInfoPath = "MonsterInfo";
-        res.RestrainPath = "Restrain";
-        res.DiamondDataPath = "DiamondData";
-        res.ShopDataRMBPath = "ShopDataRMB";
-        res.SignDataPath = "SignData";
-        res.LoadingTipsPath = "LoadingTips";
-        res.guideDataPath = "GuideData";
-        res.VersionWebURL = "http://127.0.0.1:9/Version";
-        res.DownLoadTableURL = "http://127.0.0.1:9/Tables";
+        NResourceManager res = Scenes.TablePaths(Parts.Node<NResourceManager>("NResourceManager"));
         // NFrame steps Init the same way.
         res.StartCoroutine(res.Init());
         return res;
@@ -163,7 +141,7 @@ public class FrameworkTests : IDisposable
             Assert.All(listener.Got.Where(m => m.Key != 1400), m => Assert.Equal(1, m.Value));
 
             // A sub-scene change inside the world: no load percent, the simple mask covers it.
-            Camera mapCamera = Node<Camera>("MapCamera");
+            Camera mapCamera = Parts.Node<Camera>("MapCamera");
             Scenes.World.Map.m_Camera = mapCamera;
             listener.Got.Clear();
             NFrame.SwitchSceneInLevel(5);
@@ -240,11 +218,11 @@ public class FrameworkTests : IDisposable
         {
             boot.Boot();
             NFAudioManager audio = NFrame.AudioManager;
-            Node<TPBGMAudioControl>("BGMControl");
+            Parts.Node<TPBGMAudioControl>("BGMControl");
             AudioClip town = new AudioClip();
-            Node<TPBGMAudioPlayer>("TownBGM").Clip = town;
+            Parts.Node<TPBGMAudioPlayer>("TownBGM").Clip = town;
             AudioClip battle = new AudioClip();
-            TPBGMElement attack = Node<TPBGMElement>("AttackStep");
+            TPBGMElement attack = Parts.Node<TPBGMElement>("AttackStep");
             attack.Clip = battle;
 
             AudioSource bgm = null;
@@ -274,10 +252,10 @@ public class FrameworkTests : IDisposable
             Assert.Equal(1f, bgm.volume);
 
             // The settings window's music button mutes and unmutes; the volume is saved.
-            TPWin_SettingWindow settings = Node<TPWin_SettingWindow>("UI_Setting_Window");
+            TPWin_SettingWindow settings = Parts.Node<TPWin_SettingWindow>("UI_Setting_Window");
             settings.m_MusicOn = new GameObject("MusicOn");
             settings.m_MusicOff = new GameObject("MusicOff");
-            NIButton music = Node<NIButton>("btn_Music", settings);
+            NIButton music = Parts.Node<NIButton>("btn_Music", settings);
             music.gameObject.AddComponent<Button>();
             StandIn.Step(2);
             HostProgram.Click(music.gameObject);
@@ -308,9 +286,9 @@ public class FrameworkTests : IDisposable
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            Camera cam = Node<Camera>("Main Camera");
-            Mover hero = Node<Mover>("Hero");
-            NFTouchInput stick = Node<NFTouchInput>("Stick");
+            Camera cam = Parts.Node<Camera>("Main Camera");
+            Mover hero = Parts.Node<Mover>("Hero");
+            NFTouchInput stick = Parts.Node<NFTouchInput>("Stick");
             stick.m_TouchZone = new Vector4(0f, 0f, 0.5f, 0.5f);
             GameObject inputGo = new GameObject("PlayerInput");
             inputGo.SetActive(false);
@@ -374,14 +352,14 @@ public class FrameworkTests : IDisposable
         hero.transform.position = new Vector3(10f, 0f, 0f);
         Collider heroBody = hero.AddComponent<SphereCollider>();
 
-        NCameraZoneToken plane = Node<NCameraZoneToken>("PlaneZone");
+        NCameraZoneToken plane = Parts.Node<NCameraZoneToken>("PlaneZone");
         plane.mCameraMoveMode = NCameraManager.CameraMoveMode.ControlPlane;
         plane.mCameraMoveSpeed = 5f;
-        plane.mControler = Node<NCameraPosControler>("CameraRail", plane);
+        plane.mControler = Parts.Node<NCameraPosControler>("CameraRail", plane);
         plane.mControler.transform.position = new Vector3(0f, 10f, -5f);
         plane.mControler.DectRangeX = 20f;
         plane.mControler.DectRangeZ = 20f;
-        plane.mDector = Node<NCameraTargetDector>("Detector", plane);
+        plane.mDector = Parts.Node<NCameraTargetDector>("Detector", plane);
         plane.mDector.DectRangeX = 20f;
         plane.mDector.DectRangeZ = 20f;
 
@@ -389,7 +367,7 @@ public class FrameworkTests : IDisposable
         rigGo.tag = "MainCamera";
         Camera cam = rigGo.AddComponent<Camera>();
         NPCameraFollow follow = rigGo.AddComponent<NPCameraFollow>();
-        NCameraManager manager = Node<NCameraManager>("CameraManager");
+        NCameraManager manager = Parts.Node<NCameraManager>("CameraManager");
         manager.mCamera = follow;
         manager.mTarget = hero.transform;
         manager.mCurrentZone = plane;
@@ -405,14 +383,14 @@ public class FrameworkTests : IDisposable
         Assert.True(Vector3.Dot(rigGo.transform.forward, (hero.transform.position - rigGo.transform.position).normalized) > 0.999f);
 
         // Entering a follow zone: only the hero's layer switches it.
-        NCameraZoneToken chase = Node<NCameraZoneToken>("ChaseZone");
+        NCameraZoneToken chase = Parts.Node<NCameraZoneToken>("ChaseZone");
         chase.mCameraMoveMode = NCameraManager.CameraMoveMode.FollowTarget;
         chase.mCameraMoveSpeed = 1000f;
         chase.mCameraDistance = 6f;
         chase.mFixedCameraAngle = true;
         chase.mFixedCameraLookDir = new Vector3(0f, 3f, -1f);
-        chase.mControler = Node<NCameraPosControler>("ChaseRail", chase);
-        chase.mDector = Node<NCameraTargetDector>("ChaseDetector", chase);
+        chase.mControler = Parts.Node<NCameraPosControler>("ChaseRail", chase);
+        chase.mDector = Parts.Node<NCameraTargetDector>("ChaseDetector", chase);
         Collider stranger = new GameObject("Stranger").AddComponent<SphereCollider>();
         chase.SendMessage("OnTriggerEnter", stranger, SendMessageOptions.RequireReceiver);
         Assert.Same(plane, manager.mCurrentZone);
@@ -424,7 +402,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(new Vector3(-4f, 0f, 0f) + new Vector3(0f, 3f, -6f).normalized * 6f, rigGo.transform.position);
 
         // A map event's shake: after its delay the camera moves, then comes back and calls back.
-        NCameraShake shaker = Node<NCameraShake>("Shaker");
+        NCameraShake shaker = Parts.Node<NCameraShake>("Shaker");
         follow.enabled = false;
         Vector3 rest = rigGo.transform.position;
         bool shaken = false;
@@ -476,7 +454,7 @@ public class FrameworkTests : IDisposable
 
         // An iTween path sprite turns its caster on every update, ends on its last node and dies
         // after its loops.
-        Caster caster = Node<Caster>("Caster");
+        Caster caster = Parts.Node<Caster>("Caster");
         GameObject orb = new GameObject("Orb");
         orb.SetActive(false);
         NSITweenSprite_Pos orbSprite = orb.AddComponent<NSITweenSprite_Pos>();
@@ -517,7 +495,7 @@ public class FrameworkTests : IDisposable
         GameObject left = GameObject.Find("Smoke(Clone)");
         Assert.NotNull(left);
         Assert.Equal(new Vector3(0f, 0f, 7f), left.transform.position);
-        NSChildDenpendSprite group = Node<NSChildDenpendSprite>("Group");
+        NSChildDenpendSprite group = Parts.Node<NSChildDenpendSprite>("Group");
         GameObject child = new GameObject("Spark");
         child.transform.SetParent(group.transform);
         StandIn.Step(110);
@@ -534,7 +512,7 @@ public class FrameworkTests : IDisposable
         flowGo.SetActive(false);
         NSFlow flow = flowGo.AddComponent<NSFlow>();
 
-        NSJob_Trans slide = Node<NSJob_Trans>("Slide", flow);
+        NSJob_Trans slide = Parts.Node<NSJob_Trans>("Slide", flow);
         slide.AutoStart = false;
         slide.OwnerTrans = _mover;
         slide.To = new Vector3(5f, 0f, 0f);
@@ -542,17 +520,17 @@ public class FrameworkTests : IDisposable
         slide.Curve = new AnimationCurve();
         NSFlowNode first = slide.gameObject.AddComponent<NSFlowNode>();
 
-        NSJobForMessage signal = Node<NSJobForMessage>("Signal", flow);
+        NSJobForMessage signal = Parts.Node<NSJobForMessage>("Signal", flow);
         signal.AutoStart = false;
         signal.MessageID = 7001;
         signal.Param = 2;
         NSFlowNode second = signal.gameObject.AddComponent<NSFlowNode>();
 
-        NSJobForWait pause = Node<NSJobForWait>("Pause", flow);
+        NSJobForWait pause = Parts.Node<NSJobForWait>("Pause", flow);
         pause.AutoStart = false;
         pause.Duration = 0.2f;
         pause.WorkState = NSJob.JobWorkState.OnBeginOfEndToChildNodeBegin;
-        NSJob_Trans after = Node<NSJob_Trans>("After", pause);
+        NSJob_Trans after = Parts.Node<NSJob_Trans>("After", pause);
         after.OwnerTrans = _mover;
         after.From = new Vector3(0f, 1f, 0f);
         after.To = new Vector3(0f, 2f, 0f);
@@ -644,7 +622,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(string.Empty, TP_HeroManager.GetHeroName(string.Empty));
 
         // The item database the scene holds reads the same table.
-        Node<NItemDataBase>("ItemDataBase");
+        Parts.Node<NItemDataBase>("ItemDataBase");
         StandIn.Step();
         NBaseItem gold = NItemDataBase.CreateItem("gold", 5);
         Assert.Equal(5, gold.Count);
@@ -699,8 +677,6 @@ public class FrameworkTests : IDisposable
             Assert.Null(NLocalize.Text(null));
             Assert.Equal("中毒", NFrame.GTConfig["buff_dot"]);
             Assert.Null(NFrame.GTConfig["no_such_name"]);
-            Node<NItemDataBase>("ItemDataBase");
-            StandIn.Step();
             Assert.Equal("金币", NItemDataBase.GetItemName("gold"));
 
             // A localisation object with a second language, switched at run time.
@@ -764,8 +740,7 @@ public class FrameworkTests : IDisposable
             Assert.Equal(6, NGameDataCollector.GetLogData("KILLED_MONSTER", "m_test"));
 
             // Test_ItemCollection adds to the collection beside it.
-            Node<NItemDataBase>("ItemDataBase");
-            NItemCollection bag = Node<NItemCollection>("Bag");
+            NItemCollection bag = Parts.Node<NItemCollection>("Bag");
             Test_ItemCollection itemTest = bag.gameObject.AddComponent<Test_ItemCollection>();
             itemTest.Key = KeyCode.A;
             itemTest.AddItemSymbol = "gold";
@@ -774,7 +749,7 @@ public class FrameworkTests : IDisposable
             Press(KeyCode.A);
             Assert.Equal(7, bag.FindItem("gold").Count);
             // Without the owner it names, the script does nothing.
-            Test_ItemCollection lonely = Node<Test_ItemCollection>("Lonely");
+            Test_ItemCollection lonely = Parts.Node<Test_ItemCollection>("Lonely");
             lonely.Key = KeyCode.A;
             lonely.AddItemSymbol = "gold";
             lonely.AddItemCount = 1;
@@ -782,7 +757,7 @@ public class FrameworkTests : IDisposable
             Assert.Equal(14, bag.FindItem("gold").Count);
 
             // Text_AddItemTest adds to the account's warehouse.
-            Text_AddItemTest saveTest = Node<Text_AddItemTest>("AddItem");
+            Text_AddItemTest saveTest = Parts.Node<Text_AddItemTest>("AddItem");
             saveTest.m_ItemSymbol = "diamond";
             saveTest.m_Count = 5;
             saveTest.m_TestKey = KeyCode.S;
@@ -794,7 +769,7 @@ public class FrameworkTests : IDisposable
             GameObject rig = new GameObject("CameraRig");
             NPCameraFollow follow = rig.AddComponent<NPCameraFollow>();
             follow.SetCameraMode(NCameraManager.CameraMoveMode.FollowTarget);
-            TestCameraTurn turn = Node<TestCameraTurn>("Turn");
+            TestCameraTurn turn = Parts.Node<TestCameraTurn>("Turn");
             turn.m_CA = follow;
             turn.m_Speed = 5f;
             Input.SetKey(KeyCode.J, true);
@@ -809,7 +784,7 @@ public class FrameworkTests : IDisposable
 
             // CZ_Main shows List.Insert at its start.
             m_Log.Clear();
-            Node<CZ_Main>("CZ_Main");
+            Parts.Node<CZ_Main>("CZ_Main");
             StandIn.Step();
             Assert.Equal(new[] { "Log: =======item: c", "Log: =======item: a", "Log: =======item: b" }, m_Log.Where(l => l.Contains("=======item")));
         }

@@ -21,7 +21,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             Boot = new GameBoot();
             Boot.Boot();
             Boot.Login("hero_keeper", "pw");
-            NeedSceneParts();
         }
 
         public void Dispose()
@@ -32,29 +31,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
 
     public HeroJobTests(City city)
     {
-    }
-
-    /// <summary>
-    /// The item table's and the sprite atlas's objects and the role's expedition packet (a part of the NRole
-    /// prefab), which the host does not build yet.
-    /// </summary>
-    internal static void NeedSceneParts()
-    {
-        NRole role = NFrame.Account.Role;
-        if (role.RoleExpeditionTeamPacket == null)
-        {
-            role.RoleExpeditionTeamPacket = role.gameObject.AddComponent<NExpeditionPacket>();
-            role.RoleExpeditionTeamPacket.Init(role);
-        }
-        if (NItemDataBase.Instance == null)
-        {
-            Scenes.Node<NItemDataBase>("ItemDataBase", null);
-        }
-        if (NAtlasManager.Atlas == null)
-        {
-            Scenes.Node<NAtlasManager>("AtlasManager", null);
-        }
-        StandIn.Step();
     }
 
     static NRole Role
@@ -173,7 +149,7 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
         ui.Manager.OpenWindow("UI_Upgrade_Window");
         StandIn.Step();
         HostProgram.Click(ui.UpgradeOK.gameObject);
-        List<string> tips = StepTips(250);
+        List<string> tips = Parts.Tips(250);
         Assert.Contains(tips, t => t.StartsWith("你缺少足够的"));
         Assert.Equal(1, Role.CheckDataInSave("h_warrior1a"));
         Assert.Equal(higher + 1, Role.CheckDataInSave("h_warrior2a"));
@@ -195,30 +171,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
         Dictionary<string, int> counts = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(json);
         int count;
         return counts.TryGetValue(symbol, out count) ? count : 0;
-    }
-
-    /// <summary>Steps frames and returns the tips TipBox put up meanwhile.</summary>
-    internal static List<string> StepTips(int frames)
-    {
-        List<string> tips = new List<string>();
-        Dictionary<TipBoxToken, string> shown = new Dictionary<TipBoxToken, string>();
-        TipBox box = UnityEngine.Object.FindObjectOfType<TipBox>();
-        for (int i = 0; i < frames; i++)
-        {
-            StandIn.Step();
-            foreach (TipBoxToken token in box.m_TipRoot.GetComponentsInChildren<TipBoxToken>(true))
-            {
-                string text = token.gameObject.activeSelf ? token.m_Info.text : null;
-                string before;
-                shown.TryGetValue(token, out before);
-                if (text != null && text != before)
-                {
-                    tips.Add(text);
-                }
-                shown[token] = text;
-            }
-        }
-        return tips;
     }
 
     /// <summary>
@@ -253,19 +205,19 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             Token = BuildToken();
             Root = new GameObject("UI_MainCity");
             HeroManager = Root.AddComponent<TP_HeroManager>();
-            Camera cam = Node<Camera>("CityCam", Root.transform);
-            TPI_LackMatWin lack = Node<TPI_LackMatWin>("LackMatWin", Root.transform);
+            Camera cam = Parts.Node<Camera>("CityCam", Root.transform);
+            TPI_LackMatWin lack = Parts.Node<TPI_LackMatWin>("LackMatWin", Root.transform);
 
-            GameObject garrison = Window("UI_Garrison_Window");
-            GameObject tabs = Child("g_FunctionTab", garrison.transform);
+            GameObject garrison = Parts.Window(Root, "UI_Garrison_Window");
+            GameObject tabs = Parts.Child(garrison, "g_FunctionTab");
             tabs.AddComponent<ToggleGroup>();
             foreach (string tab in new[] { "Btn_Buind", "Btn_Work", "Btn_HandCraft", "Btn_Shop" })
             {
-                Node<Toggle>(tab, tabs.transform);
+                Parts.Node<Toggle>(tab, tabs.transform);
             }
-            TrainingTab = Node<Toggle>("Btn_Training", tabs.transform);
-            GameObject training = Child("g_Training", garrison.transform);
-            TrainGrid = Child("Grid", training.transform).transform;
+            TrainingTab = Parts.Node<Toggle>("Btn_Training", tabs.transform);
+            GameObject training = Parts.Child(garrison, "g_Training");
+            TrainGrid = Parts.Child(training, "Grid").transform;
             GarrisionSubWin_Train train = training.AddComponent<GarrisionSubWin_Train>();
             train.m_UIName = "g_Training";
             Scenes.Set(train, "m_GridGroup", TrainGrid);
@@ -273,36 +225,36 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             GarrisonRecruit = Button("Btn_Recruit", garrison.transform);
             garrison.AddComponent<TPWin_Garrision>();
 
-            GameObject recruit = Window("UI_Recruit_Window");
-            RecruitGrid = Child("Grid", recruit.transform).transform;
+            GameObject recruit = Parts.Window(Root, "UI_Recruit_Window");
+            RecruitGrid = Parts.Child(recruit, "Grid").transform;
             TPWin_Recruit recruitWin = recruit.AddComponent<TPWin_Recruit>();
             recruitWin.m_GridGroup = RecruitGrid;
             Scenes.Set(recruitWin, "m_TokenMode", Token);
 
-            GameObject detail = Window("UI_HeroDetail_Window");
-            GameObject property = Child("g_Property", detail.transform);
-            Node<Text>("Text_Name", property.transform);
-            DetailHP = Node<Text>("Text_HP", property.transform);
-            DetailPower = Node<Text>("Text_Power", property.transform);
-            DetailSpeed = Node<Text>("Text_Speed", property.transform);
-            Node<Text>("Text_Skill", property.transform);
-            Node<Text>("Text_linkskill", property.transform);
-            GameObject recruitPart = Child("g_Recruit", detail.transform);
-            DetailCost = Node<Text>("Text_cost", recruitPart.transform);
+            GameObject detail = Parts.Window(Root, "UI_HeroDetail_Window");
+            GameObject property = Parts.Child(detail, "g_Property");
+            Parts.Node<Text>("Text_Name", property.transform);
+            DetailHP = Parts.Node<Text>("Text_HP", property.transform);
+            DetailPower = Parts.Node<Text>("Text_Power", property.transform);
+            DetailSpeed = Parts.Node<Text>("Text_Speed", property.transform);
+            Parts.Node<Text>("Text_Skill", property.transform);
+            Parts.Node<Text>("Text_linkskill", property.transform);
+            GameObject recruitPart = Parts.Child(detail, "g_Recruit");
+            DetailCost = Parts.Node<Text>("Text_cost", recruitPart.transform);
             DetailRecruit = Button("Btn_Recruit", recruitPart.transform);
-            GameObject upgradePart = Child("g_Upgrade", detail.transform);
-            DetailGrid = Node<GridLayoutGroup>("Grid", upgradePart.transform).transform;
-            GameObject model = Child("Charctor", detail.transform);
-            Node<Image>("pho_heroes", model.transform);
+            GameObject upgradePart = Parts.Child(detail, "g_Upgrade");
+            DetailGrid = Parts.Node<GridLayoutGroup>("Grid", upgradePart.transform).transform;
+            GameObject model = Parts.Child(detail, "Charctor");
+            Parts.Node<Image>("pho_heroes", model.transform);
             detail.AddComponent<TPWin_HeroDetail>();
 
-            UpgradeWindow = Window("UI_Upgrade_Window");
-            GameObject left = Child("g_LeftHero", UpgradeWindow.transform);
-            GameObject right = Child("g_RightHero", UpgradeWindow.transform);
+            UpgradeWindow = Parts.Window(Root, "UI_Upgrade_Window");
+            GameObject left = Parts.Child(UpgradeWindow, "g_LeftHero");
+            GameObject right = Parts.Child(UpgradeWindow, "g_RightHero");
             foreach (string text in new[] { "Text_Power", "Text_HP", "Text_Speed", "Text_Name" })
             {
-                Text l = Node<Text>(text, left.transform);
-                Text r = Node<Text>(text, right.transform);
+                Text l = Parts.Node<Text>(text, left.transform);
+                Text r = Parts.Node<Text>(text, right.transform);
                 if (text == "Text_HP")
                 {
                     UpgradeLeftHP = l;
@@ -313,11 +265,11 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
                     UpgradeRightPower = r;
                 }
             }
-            Node<GridLayoutGroup>("Materials", UpgradeWindow.transform);
+            Parts.Node<GridLayoutGroup>("Materials", UpgradeWindow.transform);
             UpgradeOK = Button("Btn_OK", UpgradeWindow.transform);
             TPWin_Upgrade upgrade = UpgradeWindow.AddComponent<TPWin_Upgrade>();
-            upgrade.l_HeroIcon = Node<Image>("LeftIcon", left.transform);
-            upgrade.r_HeroIcon = Node<Image>("RightIcon", right.transform);
+            upgrade.l_HeroIcon = Parts.Node<Image>("LeftIcon", left.transform);
+            upgrade.r_HeroIcon = Parts.Node<Image>("RightIcon", right.transform);
             Scenes.Set(upgrade, "m_CardPrefab", Token);
 
             Manager = Root.AddComponent<TestUIManager>();
@@ -333,18 +285,9 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             StandIn.Step();
         }
 
-        /// <summary>A window object, off until the switcher opens it.</summary>
-        GameObject Window(string name)
-        {
-            GameObject go = Child(name, Root.transform);
-            go.SetActive(false);
-            go.AddComponent<TestUIWindow>().m_UIName = name;
-            return go;
-        }
-
         static NIButton Button(string name, Transform parent)
         {
-            Button button = Node<Button>(name, parent);
+            Button button = Parts.Node<Button>(name, parent);
             return button.gameObject.AddComponent<NIButton>();
         }
 
@@ -353,32 +296,15 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
         {
             GameObject token = StandIn.NewPrefab("Win_ItemTokenModule");
             token.AddComponent<Image>();
-            PrefabChild(token.transform, "Text_Count").AddComponent<Text>();
-            PrefabChild(token.transform, "NewMark");
-            PrefabChild(token.transform, "DoneMark");
-            PrefabChild(PrefabChild(token.transform, "Cost").transform, "Text_Cost").AddComponent<Text>();
-            PrefabChild(token.transform, "Text_Name").AddComponent<Text>();
-            PrefabChild(token.transform, "Icon_Item").AddComponent<Image>();
+            Parts.Child(token, "Text_Count").AddComponent<Text>();
+            Parts.Child(token, "NewMark");
+            Parts.Child(token, "DoneMark");
+            Parts.Child(Parts.Child(token, "Cost"), "Text_Cost").AddComponent<Text>();
+            Parts.Child(token, "Text_Name").AddComponent<Text>();
+            Parts.Child(token, "Icon_Item").AddComponent<Image>();
             return token;
         }
 
-        static GameObject PrefabChild(Transform parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
-        }
     }
 
-    internal static T Node<T>(string name, Transform parent) where T : Component
-    {
-        return Child(name, parent).AddComponent<T>();
-    }
-
-    internal static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
 }

@@ -319,7 +319,7 @@ public class HexMapJobTests
     static TPIWin_HexgonWorldMap BuildMapWindows()
     {
         GameObject canvas = new GameObject("UI_WorldCanvas");
-        TPIWin_HexgonWorldMap hub = ExpeditionJobTests.Child(canvas, "UI_HexgonWorldMap").AddComponent<TPIWin_HexgonWorldMap>();
+        TPIWin_HexgonWorldMap hub = Parts.Child(canvas, "UI_HexgonWorldMap").AddComponent<TPIWin_HexgonWorldMap>();
         hub.DialogWindow = Dialog();
         hub.ShopWindow = Shop();
         hub.INNWindow = Inn();
@@ -333,12 +333,12 @@ public class HexMapJobTests
     static TPIWin_DialogHexMapWindow Dialog()
     {
         GameObject go = StandIn.NewPrefab("UI_DialogHexMap");
-        Text desc = Label(go, "Description");
-        Text name = Label(go, "Name");
-        GameObject node = ExpeditionJobTests.Child(go, "PropNode");
+        Text desc = Parts.Label(go, "Description");
+        Text name = Parts.Label(go, "Name");
+        GameObject node = Parts.Child(go, "PropNode");
         RectTransform nodeRect = node.AddComponent<RectTransform>();
-        Image prop = ExpeditionJobTests.Child(node, "Prop").AddComponent<Image>();
-        Text propText = Label(node, "PropText");
+        Image prop = Parts.Child(node, "Prop").AddComponent<Image>();
+        Text propText = Parts.Label(node, "PropText");
         TPIWin_DialogHexMapWindow d = go.AddComponent<TPIWin_DialogHexMapWindow>();
         d.Description = desc;
         d.Name = name;
@@ -351,7 +351,7 @@ public class HexMapJobTests
     static TPIWin_MapShopWindow Shop()
     {
         GameObject go = StandIn.NewPrefab("UI_MapShop");
-        Text title = Label(go, "Title");
+        Text title = Parts.Label(go, "Title");
         NIGridLayoutManager grid = Grid(go);
         TPIWin_MapShopWindow w = go.AddComponent<TPIWin_MapShopWindow>();
         w.WinowName = title;
@@ -369,7 +369,7 @@ public class HexMapJobTests
     static TPIWin_INNWindow Inn()
     {
         GameObject go = StandIn.NewPrefab("UI_MapInn");
-        Text title = Label(go, "Title");
+        Text title = Parts.Label(go, "Title");
         NIGridLayoutManager grid = Grid(go);
         TPIWin_INNWindow w = go.AddComponent<TPIWin_INNWindow>();
         w.WinowName = title;
@@ -387,7 +387,7 @@ public class HexMapJobTests
     static TPIWin_GetResourcesWindow Pick()
     {
         GameObject go = StandIn.NewPrefab("UI_GetResources");
-        Text capacity = Label(go, "Capacity");
+        Text capacity = Parts.Label(go, "Capacity");
         NIGridLayoutManager packet = Grid(go);
         NIGridLayoutManager res = Grid(go);
         TPIWin_GetResourcesWindow w = go.AddComponent<TPIWin_GetResourcesWindow>();
@@ -440,8 +440,8 @@ public class HexMapJobTests
     static TPIWin_ChapterGoal Goal()
     {
         GameObject go = StandIn.NewPrefab("UI_ChapterGoal");
-        Text title = Label(go, "Title");
-        Text desc = Label(go, "Desc");
+        Text title = Parts.Label(go, "Title");
+        Text desc = Parts.Label(go, "Desc");
         TPIWin_ChapterGoal w = go.AddComponent<TPIWin_ChapterGoal>();
         w.Title = title;
         w.desc = desc;
@@ -453,10 +453,10 @@ public class HexMapJobTests
     {
         GameObject go = StandIn.NewPrefab(name);
         go.AddComponent<LayoutElement>();
-        ExpeditionJobTests.Child(go, "Btn").AddComponent<Button>();
-        Label(go, "Name");
-        Label(go, "Cost");
-        Label(go, "Num");
+        Parts.Child(go, "Btn").AddComponent<Button>();
+        Parts.Label(go, "Name");
+        Parts.Label(go, "Cost");
+        Parts.Label(go, "Num");
         return go;
     }
 
@@ -465,14 +465,9 @@ public class HexMapJobTests
         return go.transform.Find(name).GetComponent<Text>();
     }
 
-    static Text Label(GameObject parent, string name)
-    {
-        return ExpeditionJobTests.Label(parent, name);
-    }
-
     static NIGridLayoutManager Grid(GameObject parent)
     {
-        GameObject go = ExpeditionJobTests.Child(parent, "Grid");
+        GameObject go = Parts.Child(parent, "Grid");
         NIGridLayoutManager grid = go.AddComponent<NIGridLayoutManager>();
         grid.GirdRect = grid.ShowRect = go.AddComponent<RectTransform>();
         return grid;

@@ -20,16 +20,6 @@ public class MainCityJobTests
         boot.Boot();
         MainCityScene city = boot.Login(user, "pw1");
         typeof(NFormulaFactory).GetField("m_Role", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        // Scene singletons the Host does not build yet.
-        if (NAtlasManager.Atlas == null)
-        {
-            Views.Node<NAtlasManager>("NAtlasManager", null);
-        }
-        if (NItemDataBase.Instance == null)
-        {
-            Views.Node<NItemDataBase>("NItemDataBase", null);
-            StandIn.Step();
-        }
         return city;
     }
 
@@ -130,7 +120,8 @@ public class MainCityJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            Enter(boot, "foreman");
+            MainCityScene city = Enter(boot, "foreman");
+            Assert.True(StandIn.RunUntil(() => city.Production.DataReady, 200), "gather table not read");
             Role.SetSaveDataValue("b_house", 1);
             Role.RewardProperty("IPT_WORKERMAX", 2);
             Views.City ui;
@@ -229,7 +220,7 @@ public class MainCityJobTests
 
             // No wood left: the lack-material window names what is missing.
             Views.Click(Views.ShownCard<TPUI_ConstructionFormulaInfoCard>(g.Construction, "material_1_1"));
-            Assert.Contains("你缺少足够的" + NItemDataBase.GetItemName("material_0_1"), Views.Tips(150));
+            Assert.Contains("你缺少足够的" + NItemDataBase.GetItemName("material_0_1"), Parts.Tips(150));
             Assert.Equal(1, Role.CheckDataInSave("material_1_1"));
         }
     }
@@ -253,7 +244,7 @@ public class MainCityJobTests
             Views.Click(Views.ShownCard<TPUI_StoreFormulaInfoCard>(g.Store, "door_key"));
             Assert.Equal(20, Role.CheckDataInSave("gold"));
             Assert.Equal(-1, Role.CheckDataInSave("door_key"));
-            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("gold"), Views.Tips(5));
+            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("gold"), Parts.Tips(5));
 
             // Bread is sold in batches: 3 at 5 gold.
             Views.Click(Views.ShownCard<TPUI_StoreFormulaInfoCard>(g.Store, "material_2_1"));
@@ -289,7 +280,7 @@ public class MainCityJobTests
             Views.City ui;
             OpenGarrison(out ui);
             TPI_LackMatWin win = ui.Manager.m_LackMatWin;
-            win.m_BuyMulitWin = Views.Node<BuyMulitItemsWindow>("LackBuyMulit", win.transform.parent);
+            win.m_BuyMulitWin = Parts.Node<BuyMulitItemsWindow>("LackBuyMulit", win.transform.parent);
 
             // A row as the window fills it: bread is a batch shop good, bought 3 at 5 gold.
             TPI_LackMatToken bread = LackRow(win, "material_2_1", 3);
@@ -323,12 +314,12 @@ public class MainCityJobTests
     {
         GameObject row = Views.Go("LackRow_" + symbol, win.transform);
         TPI_LackMatToken token = row.AddComponent<TPI_LackMatToken>();
-        token.m_MatCount = Views.Text<Text>(row, "Count");
-        token.m_BuyButton = Views.Node<Button>("Buy", row.transform);
+        token.m_MatCount = Parts.Part<Text>(row, "Count");
+        token.m_BuyButton = Parts.Node<Button>("Buy", row.transform);
         token.m_SubTokenRoot = Views.Go("Costs", row.transform).transform;
-        TPI_LackMatSubToken sub = Views.Node<TPI_LackMatSubToken>("Cost", token.m_SubTokenRoot);
-        sub.m_MatCount = Views.Text<Text>(sub.gameObject, "Count");
-        sub.m_BuyButton = Views.Node<Button>("Buy", sub.transform);
+        TPI_LackMatSubToken sub = Parts.Node<TPI_LackMatSubToken>("Cost", token.m_SubTokenRoot);
+        sub.m_MatCount = Parts.Part<Text>(sub.gameObject, "Count");
+        sub.m_BuyButton = Parts.Node<Button>("Buy", sub.transform);
         token.m_SubTokens = new List<TPI_LackMatSubToken> { sub };
         token.m_ParentWindow = win;
         token.SetInfo(symbol, need);
@@ -351,11 +342,11 @@ public class MainCityJobTests
             GarrisionSubWin_Warehouse warehouse = page.AddComponent<GarrisionSubWin_Warehouse>();
             Scenes.Set(warehouse, "m_GridGroup", Views.Grid(page.transform));
             GameObject cell = Views.Prefab("WarehouseItem");
-            Views.Text<Text>(cell, "Text_Count");
-            Views.Text<Text>(cell, "Text_Name");
+            Parts.Part<Text>(cell, "Text_Count");
+            Parts.Part<Text>(cell, "Text_Name");
             Scenes.Set(warehouse, "m_WarehouseItemTokenModule", cell.AddComponent<WarehouseGridItem>());
-            warehouse.m_SellWindow = Views.Node<TPI_SellWindow>("SellWindow", null);
-            warehouse.m_SellWindow.m_CountNumber = Views.Text<Text>(warehouse.m_SellWindow.gameObject, "Count");
+            warehouse.m_SellWindow = Parts.Node<TPI_SellWindow>("SellWindow", null);
+            warehouse.m_SellWindow.m_CountNumber = Parts.Part<Text>(warehouse.m_SellWindow.gameObject, "Count");
             page.SetActive(true);
             StandIn.Step(60);
 
@@ -419,7 +410,7 @@ public class MainCityJobTests
             // No diamonds left: refused with a tip.
             Views.Click(Views.ShownCard<TPUI_StoreFormulaInfoCard>(shop, "home_spell"));
             Assert.Equal(1, Role.CheckDataInSave("home_spell"));
-            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("diamond"), Views.Tips(50));
+            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("diamond"), Parts.Tips(50));
         }
     }
 
@@ -445,13 +436,13 @@ public class MainCityJobTests
             JW_Class.ShopDataRMB bundle = NResourceManager.Instance.jw_ShopDataRMB[1];
 
             // A diamond package card: confirm shows "not enough money".
-            JW_Card_Diamond card = Views.Node<JW_Card_Diamond>("Card_r_diamond", diamonds.transform);
+            JW_Card_Diamond card = Parts.Node<JW_Card_Diamond>("Card_r_diamond", diamonds.transform);
             card.Set_Win_Diamond(diamonds);
             card.shop_Data = package;
             card.Card_Diamond_Click();
             Assert.Equal("你是否要购买" + SELSATIX.U3D.Utilities.NLocalize.Text(package.typename), notice.m_Desc.text);
             notice.OnBtn_YesClick();
-            Assert.Contains("金钱不足,无法购买", Views.Tips(5));
+            Assert.Contains("金钱不足,无法购买", Parts.Tips(5));
 
             // The banner opens the recommended bundle; buying it is refused the same way.
             diamonds.But_Bander(bundle);
@@ -460,7 +451,7 @@ public class MainCityJobTests
             Assert.Same(bundle, recomend.recomed_Card.shop_Data);
             recomend.recomed_Card.BuynowButton_Click();
             notice.OnBtn_YesClick();
-            Assert.Contains("金钱不足,无法购买", Views.Tips(60));
+            Assert.Contains("金钱不足,无法购买", Parts.Tips(60));
             Assert.Equal(before, Role.WarehouseDataToString());
             Assert.Equal(5, Role.CheckDataInSave("diamond"));
         }
@@ -494,7 +485,7 @@ public class MainCityJobTests
             notice.OnBtn_YesClick();
             Assert.Equal(5, Role.CheckDataInSave("gold"));
             Assert.Equal(5, Role.CheckDataInSave("material_0_3"));
-            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("gold"), Views.Tips(5));
+            Assert.Contains("你没有足够的" + NItemDataBase.GetItemName("gold"), Parts.Tips(5));
         }
     }
 
@@ -521,14 +512,14 @@ public class MainCityJobTests
         using (GameBoot boot = new GameBoot())
         {
             Enter(boot, "pupil");
-            TT_GameProcessControl process = Views.Node<TT_GameProcessControl>("GameProcess", null);
-            NUnit hero = Views.Node<NUnit>("CH_P_Fighter", null);
+            TT_GameProcessControl process = Parts.Node<TT_GameProcessControl>("GameProcess", null);
+            NUnit hero = Parts.Node<NUnit>("CH_P_Fighter", null);
             hero.transform.position = new Vector3(3, 0, 4);
             GameObject bgGo = Views.Go("UI_MainCity_BackGround", Views.Go("UICanvas", null).transform);
             bgGo.SetActive(false);
             TPIWIN_MainCity_BackGround background = bgGo.AddComponent<TPIWIN_MainCity_BackGround>();
             GameObject tipPrefab = Views.Prefab("UI_MainCity_Tips");
-            Text desc = Views.Text<Text>(tipPrefab, "Description");
+            Text desc = Parts.Part<Text>(tipPrefab, "Description");
             background.NPCTipsPrefab = tipPrefab.AddComponent<TPIWIN_MainCity_Tips>();
             background.NPCTipsPrefab.DesCription = desc;
             bgGo.SetActive(true);
@@ -542,7 +533,7 @@ public class MainCityJobTests
             Assert.Equal(1, process.CurrentProcess);
 
             // The NPC of process 1 arms its trigger and, talked to, opens its task tip.
-            TP_MainCityNpcTask npc = Views.Node<CapsuleCollider>("NPC_Task1", null).gameObject.AddComponent<TP_MainCityNpcTask>();
+            TP_MainCityNpcTask npc = Parts.Node<CapsuleCollider>("NPC_Task1", null).gameObject.AddComponent<TP_MainCityNpcTask>();
             npc.CurrenUseTriggerProcess = 1;
             npc.CurTaskData = new TP_MainCityNpcTask.TaskData[] { new TP_MainCityNpcTask.TaskData() };
             npc.CurTaskData[0].TaskDscription = "go to the gate";
@@ -557,7 +548,7 @@ public class MainCityJobTests
             Assert.Null(UnityEngine.Object.FindObjectOfType<TPIWIN_MainCity_Tips>());
 
             // Process 2's task leads out: the hero's place is kept and the world loads.
-            TP_MainCityNpcTask gate = Views.Node<CapsuleCollider>("NPC_Task2", null).gameObject.AddComponent<TP_MainCityNpcTask>();
+            TP_MainCityNpcTask gate = Parts.Node<CapsuleCollider>("NPC_Task2", null).gameObject.AddComponent<TP_MainCityNpcTask>();
             gate.CurrenUseTriggerProcess = 2;
             gate.CurTaskData = new TP_MainCityNpcTask.TaskData[] { new TP_MainCityNpcTask.TaskData() };
             gate.CurTaskData[0].TaskDscription = "into the world";
@@ -587,7 +578,7 @@ public class MainCityJobTests
             Enter(boot, "guided");
             JW_Win_Guide guide = Views.Guide();
             GameObject mainCity = Views.Go("MainCity", null);
-            Button garrison = Views.Node<Button>("Btn_Garrison", mainCity.transform);
+            Button garrison = Parts.Node<Button>("Btn_Garrison", mainCity.transform);
             GameObject allGo = Views.Go("GuideAll", null);
             allGo.SetActive(false);
             JW_Guide_All all = allGo.AddComponent<JW_Guide_All>();
@@ -645,7 +636,7 @@ public class MainCityJobTests
             Toggle tab = g.Tabs["Btn_HandCraft"];
             CheckOpenNew dot = tab.gameObject.AddComponent<CheckOpenNew>();
             dot.KeyName = "handcraft";
-            dot.New = Views.Node<Image>("New", tab.transform);
+            dot.New = Parts.Node<Image>("New", tab.transform);
             StandIn.Step(2);
             Assert.True(dot.New.gameObject.activeSelf);
             Views.Click(tab);
@@ -673,11 +664,11 @@ public class MainCityJobTests
             Assert.False(saver.CheckSymbolIsNew("building"));
 
             // A node relays "close" to the dots linked to it (message 11750).
-            CheckOpenNew workDot = Views.Node<CheckOpenNew>("Btn_Work_Dot", null);
+            CheckOpenNew workDot = Parts.Node<CheckOpenNew>("Btn_Work_Dot", null);
             workDot.KeyName = "work";
             workDot.PressEnd = true;
-            workDot.New = Views.Node<Image>("New", workDot.transform);
-            NewTipNode node = Views.Node<NewTipNode>("WorkNode", null);
+            workDot.New = Parts.Node<Image>("New", workDot.transform);
+            NewTipNode node = Parts.Node<NewTipNode>("WorkNode", null);
             node.SelfNode = node.transform;
             node.RelationNodes = new Transform[] { workDot.transform };
             StandIn.Step(2);
@@ -701,7 +692,7 @@ public class MainCityJobTests
             TPUI_DataLogInfoWindow feed = go.AddComponent<TPUI_DataLogInfoWindow>();
             feed.m_InfoRoot = Views.Grid(go.transform);
             GameObject line = Views.Prefab("DataLogLine");
-            Text text = Views.Text<Text>(line, "Info");
+            Text text = Parts.Part<Text>(line, "Info");
             feed.m_Prefab = line.AddComponent<TPUI_DataLogInfoToken>();
             feed.m_Prefab.m_Info = text;
             go.SetActive(true);
@@ -764,11 +755,6 @@ static class Views
         public BuyMulitItemsWindow Batch;
     }
 
-    public static T Node<T>(string name, Transform parent) where T : Component
-    {
-        return Go(name, parent).AddComponent<T>();
-    }
-
     public static GameObject Go(string name, Transform parent)
     {
         GameObject go = new GameObject(name);
@@ -785,7 +771,7 @@ static class Views
         City c = new City();
         c.Root = Go("UIRoot", null);
         c.Root.SetActive(false);
-        c.CityCam = Node<Camera>("CityCamera", null);
+        c.CityCam = Parts.Node<Camera>("CityCamera", null);
         foreach (string name in windows)
         {
             GameObject w = Go(name, c.Root.transform);
@@ -824,20 +810,13 @@ static class Views
         return prefab;
     }
 
-    public static T Text<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>A formula card prefab: front node with its count text, cost panel with its text.</summary>
     public static T Card<T>(string name) where T : TPUI_BaseFormulaInfoCard
     {
         GameObject prefab = Prefab(name);
         GameObject front = new GameObject("Front");
         front.transform.SetParent(prefab.transform);
-        Text<Text>(front, "Text_Count");
+        Parts.Part<Text>(front, "Text_Count");
         GameObject cost = new GameObject("Cost");
         cost.transform.SetParent(prefab.transform);
         T card = prefab.AddComponent<T>();
@@ -859,7 +838,7 @@ static class Views
         ToggleGroup group = tabs.AddComponent<ToggleGroup>();
         foreach (string name in new string[] { "Btn_Buind", "Btn_Work", "Btn_HandCraft", "Btn_Shop", "Btn_Training" })
         {
-            g.Tabs[name] = Node<Toggle>(name, tabs.transform);
+            g.Tabs[name] = Parts.Node<Toggle>(name, tabs.transform);
         }
 
         g.Building = Page<GarrisionSubWin_Building>(win, "g_Building");
@@ -868,19 +847,19 @@ static class Views
         g.Building.m_CardsRoot = Grid(g.Building.transform);
 
         g.Work = Page<GarrisionSubWin_Work>(win, "g_Work");
-        g.Work.mTxtTime = Text<Text>(g.Work.gameObject, "Txt_Time");
-        g.Work.mTxtWorkerNum = Text<Text>(g.Work.gameObject, "Txt_WorkerNum");
+        g.Work.mTxtTime = Parts.Part<Text>(g.Work.gameObject, "Txt_Time");
+        g.Work.mTxtWorkerNum = Parts.Part<Text>(g.Work.gameObject, "Txt_WorkerNum");
         g.Work.mWorkerLayoutManager = Grid(g.Work.transform);
         g.Work.mOutputLayoutManager = Grid(g.Work.transform);
         GameObject worker = Prefab("WorkerItem");
-        Text workerName = Text<Text>(worker, "Name");
-        Text workerNum = Text<Text>(worker, "Num");
+        Text workerName = Parts.Part<Text>(worker, "Name");
+        Text workerNum = Parts.Part<Text>(worker, "Num");
         g.Work.mWorkerModulePrefab = worker.AddComponent<Garrison_worker_Item>();
         g.Work.mWorkerModulePrefab.mWorkerName = workerName;
         g.Work.mWorkerModulePrefab.mWorkerNum = workerNum;
         GameObject output = Prefab("OutputItem");
-        Text outName = Text<Text>(output, "Name");
-        Text outChange = Text<Text>(output, "Change");
+        Text outName = Parts.Part<Text>(output, "Name");
+        Text outChange = Parts.Part<Text>(output, "Change");
         g.Work.mOutputModulePrefab = output.AddComponent<Garrison_Output_Item>();
         g.Work.mOutputModulePrefab.mName = outName;
         g.Work.mOutputModulePrefab.mChange = outChange;
@@ -894,18 +873,18 @@ static class Views
         g.Store.m_FirstCard = Card<TPUI_StoreFormulaInfoCard>("StoreCard");
         g.Store.m_FirstCard.m_BelongWindow = "shop";
         g.Store.m_CardsRoot = Grid(g.Store.transform);
-        g.Batch = Node<BuyMulitItemsWindow>("BuyMulitItems", win.transform);
-        g.Batch.m_CountNumber = Text<Text>(g.Batch.gameObject, "Count");
+        g.Batch = Parts.Node<BuyMulitItemsWindow>("BuyMulitItems", win.transform);
+        g.Batch.m_CountNumber = Parts.Part<Text>(g.Batch.gameObject, "Count");
         g.Store.m_MulitItemWin = g.Batch;
 
         g.Window = win.AddComponent<TPWin_Garrision>();
-        c.Manager.m_LackMatWin = Node<TPI_LackMatWin>("UI_LackMat", c.Root.transform);
+        c.Manager.m_LackMatWin = Parts.Node<TPI_LackMatWin>("UI_LackMat", c.Root.transform);
         return g;
     }
 
     static T Page<T>(GameObject win, string name) where T : GarrisionSubWin
     {
-        T page = Node<T>(name, win.transform);
+        T page = Parts.Node<T>(name, win.transform);
         page.m_UIName = name;
         return page;
     }
@@ -915,15 +894,15 @@ static class Views
     {
         if (NI.Instance == null)
         {
-            Node<NI>("UI", null).UICamera = Node<Camera>("UICamera", null);
+            Parts.Node<NI>("UI", null).UICamera = Parts.Node<Camera>("UICamera", null);
         }
         GameObject go = Go("UI_Notice", null);
         go.SetActive(false);
         GameObject canvas = Go("Canvas", go.transform);
         canvas.AddComponent<NIWinCanvas>();
         TPUI_NormalNotice_TypeB notice = go.AddComponent<TPUI_NormalNotice_TypeB>();
-        notice.m_Title = Text<Text>(canvas, "Title");
-        notice.m_Desc = Text<Text>(canvas, "Desc");
+        notice.m_Title = Parts.Part<Text>(canvas, "Title");
+        notice.m_Desc = Parts.Part<Text>(canvas, "Desc");
         notice.m_YesButton = Go("Btn_Yes", canvas.transform);
         notice.m_NoButton = Go("Btn_NO", canvas.transform);
         go.SetActive(true);
@@ -940,20 +919,20 @@ static class Views
     public static JW_Win_Recomend AddRecomend(City c)
     {
         GameObject win = c.Windows["UI_Recomend_Window"];
-        JW_Recomend_Card card = Node<JW_Recomend_Card>("Recomend_Card", win.transform);
-        card.text_Title = Text<Text>(card.gameObject, "Title");
-        card.text_Discount = Text<Text>(card.gameObject, "Discount");
-        card.text_Price = Text<Text>(card.gameObject, "Price");
-        card.text_Line = Text<Text>(card.gameObject, "Line");
-        card.text_Cost = Text<Text>(card.gameObject, "Cost");
-        card.image_Icon = Text<Image>(card.gameObject, "Icon");
-        card.layout_Grid = Node<JW_Layout_Grid_Size>("Items", card.transform);
+        JW_Recomend_Card card = Parts.Node<JW_Recomend_Card>("Recomend_Card", win.transform);
+        card.text_Title = Parts.Part<Text>(card.gameObject, "Title");
+        card.text_Discount = Parts.Part<Text>(card.gameObject, "Discount");
+        card.text_Price = Parts.Part<Text>(card.gameObject, "Price");
+        card.text_Line = Parts.Part<Text>(card.gameObject, "Line");
+        card.text_Cost = Parts.Part<Text>(card.gameObject, "Cost");
+        card.image_Icon = Parts.Part<Image>(card.gameObject, "Icon");
+        card.layout_Grid = Parts.Node<JW_Layout_Grid_Size>("Items", card.transform);
         card.layout_Grid.m_Layout_Grid = card.layout_Grid.gameObject.AddComponent<GridLayoutGroup>();
         card.layout_Grid.m_RectTransform = (RectTransform)card.layout_Grid.gameObject.AddComponent<RectTransform>();
         GameObject item = Prefab("Recomend_Item");
-        Text title = Text<Text>(item, "Title");
-        Text number = Text<Text>(item, "Number");
-        Image icon = Text<Image>(item, "Icon");
+        Text title = Parts.Part<Text>(item, "Title");
+        Text number = Parts.Part<Text>(item, "Number");
+        Image icon = Parts.Part<Image>(item, "Icon");
         card.item_Pre = item.AddComponent<JW_Recomend_Item>();
         card.item_Pre.text_Title = title;
         card.item_Pre.text_Number = number;
@@ -973,9 +952,9 @@ static class Views
         JW_Win_Guide guide = go.AddComponent<JW_Win_Guide>();
         guide.showObject = Go("Panel", go.transform);
         guide.showObject.SetActive(false);
-        guide.text_Des = Text<Text>(guide.showObject, "Des");
-        guide.text_But = Text<Text>(guide.showObject, "But");
-        guide.show_Finger = Node<JW_Show_Finger>("Finger", null);
+        guide.text_Des = Parts.Part<Text>(guide.showObject, "Des");
+        guide.text_But = Parts.Part<Text>(guide.showObject, "But");
+        guide.show_Finger = Parts.Node<JW_Show_Finger>("Finger", null);
         guide.show_Finger.show_circle = Go("Circle", guide.show_Finger.transform);
         for (int i = 0; i < 4; i++)
         {
@@ -1009,24 +988,5 @@ static class Views
             }
         }
         return null;
-    }
-
-    /// <summary>Steps frames and returns the tip lines TipBox showed meanwhile.</summary>
-    public static List<string> Tips(int frames)
-    {
-        List<string> lines = new List<string>();
-        TipBox box = UnityEngine.Object.FindObjectOfType<TipBox>();
-        for (int i = 0; i < frames; i++)
-        {
-            StandIn.Step();
-            foreach (TipBoxToken t in box.m_TipRoot.GetComponentsInChildren<TipBoxToken>())
-            {
-                if (t.m_Info != null && !lines.Contains(t.m_Info.text))
-                {
-                    lines.Add(t.m_Info.text);
-                }
-            }
-        }
-        return lines;
     }
 }

@@ -21,7 +21,6 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             Boot = new GameBoot();
             Boot.Boot();
             Scene = Boot.Login("shopper", "pw");
-            HeroJobTests.NeedSceneParts();
         }
 
         public void Dispose()
@@ -65,7 +64,7 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
         StandIn.Step();
         Assert.Equal("购买物品", ui.NoticeTitle.text);
         ui.Notice.OnBtn_YesClick();
-        List<string> tips = HeroJobTests.StepTips(60);
+        List<string> tips = Parts.Tips(60);
 
         Assert.Contains("购买成功", tips);
         Assert.Equal(1000, Role.CheckDataInSave("gold"));
@@ -89,7 +88,7 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
         ui.ShopCards()[0].Shop_Item_Card_Click();
         StandIn.Step();
         ui.Notice.OnBtn_YesClick();
-        List<string> tips = HeroJobTests.StepTips(60);
+        List<string> tips = Parts.Tips(60);
 
         Assert.Contains("钻石不足", tips);
         Assert.Equal(0, Role.CheckDataInSave("gold"));
@@ -112,7 +111,7 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
         Assert.False(today.show_State.activeSelf);
 
         HostProgram.Click(today.gameObject);
-        List<string> tips = HeroJobTests.StepTips(60);
+        List<string> tips = Parts.Tips(60);
         Assert.Contains("签到成功", tips);
         Assert.Equal(100, Role.CheckDataInSave("gold"));
         Assert.Equal(1, Player.SignDays);
@@ -120,7 +119,7 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
 
         // A second click the same day is turned away before asking the server.
         HostProgram.Click(today.gameObject);
-        tips = HeroJobTests.StepTips(60);
+        tips = Parts.Tips(60);
         Assert.Contains("今天已签到,明天再来", tips);
         Assert.Equal(100, Role.CheckDataInSave("gold"));
         Assert.Equal(1, Player.SignDays);
@@ -196,23 +195,23 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             JW_Data.m_ShopVO = null;
 
             Root = new GameObject("UI_MainCity");
-            Camera cam = HeroJobTests.Node<Camera>("CityCam", Root.transform);
+            Camera cam = Parts.Node<Camera>("CityCam", Root.transform);
 
-            GameObject shop = Window("UI_Shop_Window");
+            GameObject shop = Parts.Window(Root, "UI_Shop_Window");
             JW_Win_Shop shopWin = shop.AddComponent<JW_Win_Shop>();
-            shopWin.text_Gold = HeroJobTests.Node<Text>("Text_Gold", shop.transform);
-            ShopDiamonds = shopWin.text_Diamonds = HeroJobTests.Node<Text>("Text_Diamonds", shop.transform);
-            JW_Layout_Grid_Size layout = HeroJobTests.Node<JW_Layout_Grid_Size>("Cards", shop.transform);
+            shopWin.text_Gold = Parts.Node<Text>("Text_Gold", shop.transform);
+            ShopDiamonds = shopWin.text_Diamonds = Parts.Node<Text>("Text_Diamonds", shop.transform);
+            JW_Layout_Grid_Size layout = Parts.Node<JW_Layout_Grid_Size>("Cards", shop.transform);
             layout.m_Layout_Grid = layout.gameObject.AddComponent<GridLayoutGroup>();
             layout.m_RectTransform = layout.gameObject.AddComponent<RectTransform>();
             ShopGrid = layout.transform;
             shopWin.card_Layout = layout;
             shopWin.card_Pre = ShopCardPrefab();
-            shopWin.wait_Win = HeroJobTests.Child("Wait", shop.transform);
+            shopWin.wait_Win = Parts.Child(shop, "Wait");
 
-            GameObject sign = Window("UI_Sign_Window");
+            GameObject sign = Parts.Window(Root, "UI_Sign_Window");
             JW_Win_Sign signWin = sign.AddComponent<JW_Win_Sign>();
-            signWin.wait_Win = HeroJobTests.Child("Wait", sign.transform);
+            signWin.wait_Win = Parts.Child(sign, "Wait");
             for (int i = 0; i < 7; i++)
             {
                 JW_Sign_Item day = SignDay("Day" + (i + 1), sign.transform);
@@ -221,18 +220,18 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
                 SignItems.Add(day);
             }
 
-            GameObject notice = HeroJobTests.Child("UI_Notice", Root.transform);
+            GameObject notice = Parts.Child(Root, "UI_Notice");
             Notice = notice.AddComponent<TPUI_NormalNotice_TypeB>();
-            NoticeTitle = Notice.m_Title = HeroJobTests.Node<Text>("Title", notice.transform);
-            Notice.m_Desc = HeroJobTests.Node<Text>("Desc", notice.transform);
-            Notice.m_YesButton = HeroJobTests.Child("Btn_Yes", notice.transform);
-            Notice.m_NoButton = HeroJobTests.Child("Btn_NO", notice.transform);
+            NoticeTitle = Notice.m_Title = Parts.Node<Text>("Title", notice.transform);
+            Notice.m_Desc = Parts.Node<Text>("Desc", notice.transform);
+            Notice.m_YesButton = Parts.Child(notice, "Btn_Yes");
+            Notice.m_NoButton = Parts.Child(notice, "Btn_NO");
 
             Manager = Root.AddComponent<TestUIManager>();
             Manager.m_DefaultWindowName = "MainCity";
             Manager.CityCam = cam;
             StandIn.Step();
-            HeroJobTests.Node<JW_Update_Data>("UpdateData", Root.transform);
+            Parts.Node<JW_Update_Data>("UpdateData", Root.transform);
             Assert.True(StandIn.RunUntil(() => JW_Data.m_SignGetVO != null && JW_Data.m_ShopVO != null, 200), "sign-in state or shop not fetched");
             StandIn.Step();
         }
@@ -248,28 +247,20 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             StandIn.Step();
         }
 
-        GameObject Window(string name)
-        {
-            GameObject go = HeroJobTests.Child(name, Root.transform);
-            go.SetActive(false);
-            go.AddComponent<TestUIWindow>().m_UIName = name;
-            return go;
-        }
-
         /// <summary>One calendar day; its button's OnClick target is Sign_Item_Click.</summary>
         static JW_Sign_Item SignDay(string name, Transform parent)
         {
-            Button button = HeroJobTests.Node<Button>(name, parent);
+            Button button = Parts.Node<Button>(name, parent);
             JW_Sign_Item day = button.gameObject.AddComponent<JW_Sign_Item>();
-            day.text_Indext = HeroJobTests.Node<Text>("Index", day.transform);
-            day.text_Title = HeroJobTests.Node<Text>("Title", day.transform);
-            day.text_Direction = HeroJobTests.Node<Text>("Direction", day.transform);
-            day.text_Number = HeroJobTests.Node<Text>("Number", day.transform);
-            day.image_Icon = HeroJobTests.Node<Image>("Icon", day.transform);
-            day.image_Select = HeroJobTests.Node<Image>("Select", day.transform);
-            day.image_Title = HeroJobTests.Node<Image>("TitleImage", day.transform);
+            day.text_Indext = Parts.Node<Text>("Index", day.transform);
+            day.text_Title = Parts.Node<Text>("Title", day.transform);
+            day.text_Direction = Parts.Node<Text>("Direction", day.transform);
+            day.text_Number = Parts.Node<Text>("Number", day.transform);
+            day.image_Icon = Parts.Node<Image>("Icon", day.transform);
+            day.image_Select = Parts.Node<Image>("Select", day.transform);
+            day.image_Title = Parts.Node<Image>("TitleImage", day.transform);
             day.image_Titles = new Sprite[2];
-            day.show_State = HeroJobTests.Child("Signed", day.transform);
+            day.show_State = Parts.Child(day.gameObject, "Signed");
             button.onClick.AddListener(day.Sign_Item_Click);
             return day;
         }
@@ -281,10 +272,10 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             prefab.AddComponent<RectTransform>();
             JW_Show_Item_Card card = prefab.AddComponent<JW_Show_Item_Card>();
             card.startName = "ShopCard";
-            card.item_Title = PrefabNode<Text>("Title", prefab.transform);
-            card.item_Cost = PrefabNode<Text>("Cost", prefab.transform);
-            card.item_Cost_Image = PrefabNode<Image>("CostIcon", prefab.transform);
-            card.item_Reward_Image = PrefabNode<Image>("RewardIcon", prefab.transform);
+            card.item_Title = Parts.Node<Text>("Title", prefab.transform);
+            card.item_Cost = Parts.Node<Text>("Cost", prefab.transform);
+            card.item_Cost_Image = Parts.Node<Image>("CostIcon", prefab.transform);
+            card.item_Reward_Image = Parts.Node<Image>("RewardIcon", prefab.transform);
             return card;
         }
     }
@@ -305,8 +296,8 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             GameObject prefab = StandIn.NewPrefab("SkillCard");
             prefab.AddComponent<LayoutElement>();
             Window.SkillPrefab = prefab.AddComponent<TPI_SkillCardToken>();
-            Window.SkillPrefab.SkillIcons = new Image[] { PrefabNode<Image>("Icon", prefab.transform) };
-            Window.SkillPrefab.skillNames = new Text[] { PrefabNode<Text>("Name", prefab.transform) };
+            Window.SkillPrefab.SkillIcons = new Image[] { Parts.Node<Image>("Icon", prefab.transform) };
+            Window.SkillPrefab.skillNames = new Text[] { Parts.Node<Text>("Name", prefab.transform) };
             Root.SetActive(true);
             StandIn.Step();
         }
@@ -337,17 +328,17 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
             m_Window = Root.AddComponent<TPWin_Achievement>();
             m_Window.m_Achievement = system;
             m_Window.m_CardsRoot = Grid(Root.transform);
-            Points = m_Window.m_AchievementPoints = HeroJobTests.Node<Text>("Points", Root.transform);
-            m_Window.m_NextPassiveSkillInfo = HeroJobTests.Node<Text>("NextPassive", Root.transform);
+            Points = m_Window.m_AchievementPoints = Parts.Node<Text>("Points", Root.transform);
+            m_Window.m_NextPassiveSkillInfo = Parts.Node<Text>("NextPassive", Root.transform);
 
             GameObject prefab = StandIn.NewPrefab("AchievementCard");
             prefab.AddComponent<Image>();
             prefab.AddComponent<LayoutElement>();
             TPUI_AchievementInfoCard card = prefab.AddComponent<TPUI_AchievementInfoCard>();
-            card.m_Titles = new Text[] { PrefabNode<Text>("Title", prefab.transform) };
-            card.m_Icons = new Image[] { PrefabNode<Image>("Icon", prefab.transform) };
-            card.m_Desc = PrefabNode<Text>("Desc", prefab.transform);
-            card.m_Progress = PrefabNode<Text>("Progress", prefab.transform);
+            card.m_Titles = new Text[] { Parts.Node<Text>("Title", prefab.transform) };
+            card.m_Icons = new Image[] { Parts.Node<Image>("Icon", prefab.transform) };
+            card.m_Desc = Parts.Node<Text>("Desc", prefab.transform);
+            card.m_Progress = Parts.Node<Text>("Progress", prefab.transform);
             m_Window.m_FirstCard = card;
             Root.SetActive(true);
             StandIn.Step();
@@ -369,8 +360,8 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
     /// <summary>A scrolling grid: the shown rect, the grid rect and its layout.</summary>
     static NIGridLayoutManager Grid(Transform parent)
     {
-        RectTransform shown = HeroJobTests.Node<RectTransform>("Grid", parent);
-        RectTransform content = HeroJobTests.Node<RectTransform>("Content", shown);
+        RectTransform shown = Parts.Node<RectTransform>("Grid", parent);
+        RectTransform content = Parts.Node<RectTransform>("Content", shown);
         NIGridLayoutManager grid = shown.gameObject.AddComponent<NIGridLayoutManager>();
         grid.ShowRect = shown;
         grid.GirdRect = content;
@@ -378,10 +369,4 @@ public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.C
         return grid;
     }
 
-    static T PrefabNode<T>(string name, Transform prefab) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(prefab);
-        return go.AddComponent<T>();
-    }
 }

@@ -36,11 +36,6 @@ public class UiKitTests
         }
     }
 
-    static T Node<T>(string _name, Component _parent = null) where T : Component
-    {
-        return Scenes.Node<T>(_name, _parent != null ? _parent.transform : null);
-    }
-
     /// <summary>A window of type T under the NI root, with its canvas child.</summary>
     static T Window<T>(NI _root, string _name, out NIWinCanvas _canvas) where T : NIWindow
     {
@@ -48,20 +43,20 @@ public class UiKitTests
         go.transform.SetParent(_root.transform);
         go.SetActive(false);
         T win = go.AddComponent<T>();
-        _canvas = Node<NIWinCanvas>("WinCanvas", win);
+        _canvas = Parts.Node<NIWinCanvas>("WinCanvas", win);
         return win;
     }
 
     static NIButton NewButton(string _name, Component _parent)
     {
-        NIButton button = Node<NIButton>(_name, _parent);
+        NIButton button = Parts.Node<NIButton>(_name, _parent);
         button.gameObject.AddComponent<Button>();
         return button;
     }
 
     static T Job<T>(string _name, Component _parent, float _from, float _to) where T : NIWindJob_Alpha
     {
-        T job = Node<T>(_name, _parent);
+        T job = Parts.Node<T>(_name, _parent);
         job.AutoStart = false;
         job.From = _from;
         job.To = _to;
@@ -76,11 +71,11 @@ public class UiKitTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            NI root = Node<NI>("UIRoot");
+            NI root = Parts.Node<NI>("UIRoot");
             NIWinCanvas canvas;
             TPUI_NormalNotice_TypeB notice = Window<TPUI_NormalNotice_TypeB>(root, "UI_NormalNotice", out canvas);
-            notice.m_Title = Node<Text>("Title", canvas);
-            notice.m_Desc = Node<Text>("Desc", canvas);
+            notice.m_Title = Parts.Node<Text>("Title", canvas);
+            notice.m_Desc = Parts.Node<Text>("Desc", canvas);
             NIButton ok = NewButton("Btn_OK", canvas);
             ok.ResumeModel = NIButton.ButtonResumModel.rmNormal;
             NIButton yes = NewButton("Btn_Yes", canvas);
@@ -143,22 +138,22 @@ public class UiKitTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            NI root = Node<NI>("UIRoot");
+            NI root = Parts.Node<NI>("UIRoot");
             NIWinCanvas canvas;
             NIDialog dialog = Window<NIDialog>(root, "UI_Dialog", out canvas);
             dialog.CloseModel = NICloseModel.cmDestroy;
             dialog.ShowJob = Job<NIWindJob_Alpha>("ShowFade", dialog, 0f, 1f);
             dialog.CloseJob = Job<NIWindJob_Alpha>("CloseFade", dialog, 1f, 0f);
-            NILabel caption = Node<NILabel>("Caption", canvas);
-            Node<Text>("Text", caption);
+            NILabel caption = Parts.Node<NILabel>("Caption", canvas);
+            Parts.Node<Text>("Text", caption);
             dialog.LB_Caption = caption;
             NIButton okButton = NewButton("Button_OK", canvas);
-            NIImage icon = Node<NIImage>("Icon", canvas);
+            NIImage icon = Parts.Node<NIImage>("Icon", canvas);
             icon.gameObject.AddComponent<Image>();
-            NIInputFiled nameField = Node<NIInputFiled>("Name", canvas);
+            NIInputFiled nameField = Parts.Node<NIInputFiled>("Name", canvas);
             InputField field = nameField.gameObject.AddComponent<InputField>();
-            Node<Text>("Placeholder", nameField);
-            Node<Text>("Text", nameField);
+            Parts.Node<Text>("Placeholder", nameField);
+            Parts.Node<Text>("Text", nameField);
             dialog.gameObject.SetActive(true);
             StandIn.Step(3);
 
@@ -200,7 +195,6 @@ public class UiKitTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            Node<NItemDataBase>("ItemDataBase");
             Assert.True(StandIn.RunUntil(() => NLocalize.Text("ItemName_gold") == "金币", 200));
             TipBox box = UnityEngine.Object.FindObjectOfType<TipBox>();
 
@@ -239,16 +233,15 @@ public class UiKitTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            Node<NItemDataBase>("ItemDataBase");
             Assert.True(StandIn.RunUntil(() => NLocalize.Text("ItemName_gold") == "金币", 200));
             NFrame.Account.Role.SetSaveDataValue("gold", 12);
             NFormula bread = NFormulaSystem.Instance.FindFormula("material_2_1");
 
-            BuyMulitItemsWindow win = Node<BuyMulitItemsWindow>("BuyMulitItemsWindow");
-            win.m_Title = Node<Text>("Title", win);
-            win.m_CostInfo = Node<Text>("CostInfo", win);
-            win.m_CountNumber = Node<Text>("Count", win);
-            win.m_AllCost = Node<Text>("AllCost", win);
+            BuyMulitItemsWindow win = Parts.Node<BuyMulitItemsWindow>("BuyMulitItemsWindow");
+            win.m_Title = Parts.Node<Text>("Title", win);
+            win.m_CostInfo = Parts.Node<Text>("CostInfo", win);
+            win.m_CountNumber = Parts.Node<Text>("Count", win);
+            win.m_AllCost = Parts.Node<Text>("AllCost", win);
             StandIn.Step();
             Assert.False(win.gameObject.activeSelf);
 
@@ -295,7 +288,7 @@ public class UiKitTests
     public void Popup_list_opens_on_press_picks_an_entry_and_grid_grows_with_its_elements()
     {
         StandIn.Reset();
-        Node<EventSystem>("EventSystem");
+        Parts.Node<EventSystem>("EventSystem");
         GameObject go = new GameObject("Popup");
         go.SetActive(false);
         U_UIPopupList list = go.AddComponent<U_UIPopupList>();
@@ -343,7 +336,7 @@ public class UiKitTests
         GameObject gridGo = new GameObject("Grid");
         gridGo.SetActive(false);
         NIGridLayoutManager grid = gridGo.AddComponent<NIGridLayoutManager>();
-        GridLayoutGroup layout = Node<GridLayoutGroup>("Content", view.transform);
+        GridLayoutGroup layout = Parts.Node<GridLayoutGroup>("Content", view.transform);
         layout.cellSize = new Vector2(100f, 100f);
         layout.startAxis = GridLayoutGroup.Axis.Vertical;
         grid.Gird = layout;
@@ -353,14 +346,14 @@ public class UiKitTests
         List<LayoutElement> cells = new List<LayoutElement>();
         for (int i = 0; i < 7; i++)
         {
-            LayoutElement cell = Node<LayoutElement>("Cell" + i);
+            LayoutElement cell = Parts.Node<LayoutElement>("Cell" + i);
             cells.Add(cell);
             grid.AddLayoutElement(cell.transform);
         }
         Assert.Equal(7, layout.transform.childCount);
         Assert.Equal(4, grid.M_Length);
         Assert.Equal(400f, grid.GirdRect.sizeDelta.x);
-        LayoutElement top = Node<LayoutElement>("Top");
+        LayoutElement top = Parts.Node<LayoutElement>("Top");
         grid.AddLayoutElementR(top);
         Assert.Same(top.transform, layout.transform.GetChild(0));
         for (int i = 0; i < 4; i++)

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>Small builders and steps the job tests share.</summary>
+internal static class Parts
+{
+    /// <summary>A scene object with one component, under parent (or at the root).</summary>
+    public static T Node<T>(string name, Component parent = null) where T : Component
+    {
+        return Scenes.Node<T>(name, parent != null ? parent.transform : null);
+    }
+
+    /// <summary>A child object, parented first as prefab children are built.</summary>
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    /// <summary>A prefab (or scene) child with one component.</summary>
+    public static T Part<T>(GameObject parent, string name) where T : Component
+    {
+        return Child(parent, name).AddComponent<T>();
+    }
+
+    public static Text Label(GameObject parent, string name)
+    {
+        return Part<Text>(parent, name);
+    }
+
+    /// <summary>A city window under the UI root, off until the window switcher opens it.</summary>
+    public static GameObject Window(GameObject root, string name)
+    {
+        GameObject go = Child(root, name);
+        go.SetActive(false);
+        go.AddComponent<TestUIWindow>().m_UIName = name;
+        return go;
+    }
+
+    /// <summary>Steps frames and returns the tip lines TipBox showed meanwhile.</summary>
+    public static List<string> Tips(int frames)
+    {
+        List<string> lines = new List<string>();
+        TipBox box = Object.FindObjectOfType<TipBox>();
+        for (int i = 0; i < frames; i++)
+        {
+            StandIn.Step();
+            foreach (TipBoxToken t in box.m_TipRoot.GetComponentsInChildren<TipBoxToken>())
+            {
+                if (t.m_Info != null && !lines.Contains(t.m_Info.text))
+                {
+                    lines.Add(t.m_Info.text);
+                }
+            }
+        }
+        return lines;
+    }
+}
