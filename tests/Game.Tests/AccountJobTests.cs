@@ -85,15 +85,6 @@ public class AccountJobTests
             account.SaveTime = 1;
             boot.Server.Notice = "hi";
             NFrame first = NFrame.m_Instance;
-            Action<string> load = StandIn.SceneLoader;
-            StandIn.SceneLoader = delegate(string scene)
-            {
-                load(scene);
-                if (scene == "sc_MainCity")
-                {
-                    new GameObject("SaveDataSystem").AddComponent<NNSaveDataSystem>();
-                }
-            };
 
             boot.Login("frank", "pw2");
             StandIn.Step(10);

@@ -964,4 +964,100 @@ public class BattleJobTests
         pause.SetActive(true);
         return s;
     }
+
+    /// <summary>
+    /// P34, skill bar: the stage's two heroes go to the command system as the scene would add them; once
+    /// their actions are loaded it announces itself (11001) and the bar binds a button to each (the spare
+    /// one stays hidden). A release sends 55001 and that hero plays the super skill; the shared cool-down
+    /// (0.2 s) refuses the other button meanwhile, then lets it release its own hero's skill.
+    /// </summary>
+    [Fact]
+    public void SingleBattleSkillBarReleasesASkillAndLocksEveryButtonForTheSharedCoolDown()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            boot.Boot();
+            boot.Login("p34skill", "pw");
+            TP_SingleBattle_CmdSystem cmd = Scenes.Node<TP_SingleBattle_CmdSystem>("CmdSystem", null);
+            cmd.m_SuperSkillType = NAType.atSkillA;
+            NHeroData data = NResourceManager.Instance.HeroStaticDic["h_warrior1a"];
+            NUnit[] heroes = new NUnit[2];
+            for (int i = 0; i < heroes.Length; i++)
+            {
+                heroes[i] = SkillUnit("Hero" + i);
+                heroes[i].InitAttribute(data.c_props, data.i_props, NUnit.UnitTpye.utHero);
+                cmd.AddUnit(heroes[i]);
+            }
+
+            GameObject ui = new GameObject("NI");
+            ui.SetActive(false);
+            ui.AddComponent<NI>().UICamera = Parts.Part<Camera>(ui, "UICamera");
+            ui.SetActive(true);
+            GameObject barGo = Window(ui, "UI_SingleBattleSkill");
+            TPIWin_SingleBattleSkillControl bar = barGo.AddComponent<TPIWin_SingleBattleSkillControl>();
+            TPI_MercenarySkillButton[] buttons = new TPI_MercenarySkillButton[3];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                buttons[i] = SkillButton(barGo, "Single_Order0" + (i + 1));
+            }
+            barGo.SetActive(true);
+            cmd.Init();
+
+            Assert.True(StandIn.RunUntil(() => buttons[0].Owner != null, 100), "the bar did not get 11001");
+            StandIn.Step(2);
+            Assert.Same(cmd, GameBoot.Field(bar, "Cmd"));
+            Assert.Same(heroes[1], buttons[1].Owner);
+            Assert.Equal(NAType.atSkillA, buttons[1].SkillType);
+            Assert.False(buttons[2].gameObject.activeSelf);
+            Assert.Equal(NAType.atIdel, heroes[0].AM.CurrentType);
+
+            // Release the first hero's skill: the bar stops taking clicks until the send.
+            float pressed = Time.realtimeSinceStartup;
+            HostProgram.Click(buttons[0].gameObject);
+            Assert.True(bar.IsSendMessage);
+            Assert.False(bar.CanEnvent);
+            Assert.True(StandIn.RunUntil(() => heroes[0].AM.CurrentType == NAType.atSkillA, 5), "the first hero did not release");
+            Assert.True(bar.CanEnvent);
+
+            // Still within the shared cool-down: the second button is refused.
+            HostProgram.Click(buttons[1].gameObject);
+            StandIn.Step(2);
+            Assert.False(bar.IsSendMessage);
+            Assert.Equal(NAType.atIdel, heroes[1].AM.CurrentType);
+
+            Assert.True(StandIn.RunUntil(() => !(bool)GameBoot.Field(bar, "IsPulicColderTime"), 20), "the cool-down did not end");
+            Assert.True(Time.realtimeSinceStartup - pressed >= 0.2f - 0.001f);
+            HostProgram.Click(buttons[1].gameObject);
+            Assert.True(StandIn.RunUntil(() => heroes[1].AM.CurrentType == NAType.atSkillA, 5), "the second hero did not release");
+        }
+    }
+
+    /// <summary>A hero with attributes and idle and super skill actions.</summary>
+    static NUnit SkillUnit(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        NUnit unit = go.AddComponent<NUnit>();
+        unit.Attribute = Parts.Part<TPAttributeData>(go, "Attribute");
+        NAPlayer player = Parts.Part<NAPlayer>(go, "AM");
+        unit.AM = player.GetComponent<NActionManager>();
+        unit.AM.Player = player;
+        BattleScene.Action(unit.AM, NAType.atIdel, 1f);
+        BattleScene.Action(unit.AM, NAType.atSkillA, 0.6f);
+        go.SetActive(true);
+        return unit;
+    }
+
+    /// <summary>A skill bar button: the cool-down button (NIButton) with its UGUI Button and the mercenary skill view.</summary>
+    static TPI_MercenarySkillButton SkillButton(GameObject bar, string name)
+    {
+        GameObject go = Parts.Part<TPI_CloderButton>(bar, name).gameObject;
+        go.AddComponent<Button>();
+        TPI_MercenarySkillButton skill = go.AddComponent<TPI_MercenarySkillButton>();
+        skill.SkillIcon = Parts.Part<Image>(go, "Icon");
+        skill.LightAniPos = Parts.Part<Transform>(go, "Light");
+        skill.Top = Parts.Part<Transform>(go, "Top");
+        skill.Bottom = Parts.Part<Transform>(go, "Bottom");
+        return skill;
+    }
 }

@@ -159,7 +159,6 @@ public class SaveJobTests
     static int WoodGainedAfterAway(GameBoot boot, int awaySeconds)
     {
         boot.Boot();
-        NewHeartbeat();
         boot.Login("liam", "pw8");
         NFrame.Account.Role.SetSaveDataValue("b_house", 1);
         NFrame.Account.Role.SetSaveDataValue("w_woodcutter", 1);
@@ -171,7 +170,6 @@ public class SaveJobTests
         account.LastSeen = DateTime.UtcNow.AddSeconds(-awaySeconds);
         AddCityBackground();
         boot.Boot();
-        NewHeartbeat();
         Assert.True(StandIn.RunUntil(() => boot.Intro.StartButton.canIn, 500), "the saved login did not finish");
         int wood = Math.Max(0, NFrame.Account.Role.CheckDataInSave("material_0_1"));
         HostProgram.Click(boot.Intro.StartButton.gameObject);
@@ -179,17 +177,6 @@ public class SaveJobTests
         Assert.True(StandIn.RunUntil(() => city.Production.DataReady, 200));
         StandIn.Step(20);
         return NFrame.Account.Role.CheckDataInSave("material_0_1") - wood;
-    }
-
-    /// <summary>A new program start for Heartbeat's statics, and its object kept across scenes.</summary>
-    static void NewHeartbeat()
-    {
-        Heartbeat.HaveGetServerLeaveTime = false;
-        Heartbeat._GameRun_TotalRealTime = 0;
-        Heartbeat.FixedUpdateCounter = 0;
-        GameObject go = new GameObject("Heartbeat");
-        go.AddComponent<Heartbeat>();
-        UnityEngine.Object.DontDestroyOnLoad(go);
     }
 
     /// <summary>The city's background window (it gathers the offline income at its start) and the hero it looks for.</summary>
