@@ -311,15 +311,7 @@ public class AccountJobTests
             try
             {
                 boot.Boot();
-                Action<string> load = StandIn.SceneLoader;
-                StandIn.SceneLoader = delegate(string scene)
-                {
-                    load(scene);
-                    if (scene == "sc_MainCity")
-                    {
-                        new GameObject("UpdateData").AddComponent<JW_Update_Data>();
-                    }
-                };
+                Parts.AlsoBuild("sc_MainCity", () => new GameObject("UpdateData").AddComponent<JW_Update_Data>());
                 // An expedition started before the city loads again (TPWin_Expedition).
                 JW_UM.StartLevel("chapter1");
 

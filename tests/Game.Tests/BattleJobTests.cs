@@ -50,7 +50,7 @@ public static class BattleScene
         NFrame.Account.m_CurData.AtSceneSymbol = NFrame.Account.m_CurData.GetLastAtSceneSymbol();
         role.ExpeditionTeamLeaveFortress();
         NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_World);
-        Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_World" && !NFrame.SceneManager.m_ChangingScene, 3000), "sc_World did not load");
+        Parts.WaitForScene("sc_World");
         AddUnitPrefabs(Scenes.World.Battle);
     }
 
@@ -295,7 +295,7 @@ public class BattleJobTests
             BattleScene.EnterWorld(boot, "p31lose", "h_mage1a");
 
             TPWorldGameManager.EnterBattle("s1:2#m_orc");
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 4000), "not home");
+            Parts.WaitForScene("sc_MainCity", 4000);
             Assert.Equal(1, NGameDataCollector.GetLogData("BATTLE_LOSE_TIMES", string.Empty));
             Assert.Equal(1, NFrame.Account.Role.GetDeadHeroCount("h_mage1a"));
             Assert.Equal(0, NFrame.Account.Role.RoleExpeditionTeamPacket.CurrentTakeMemberNum);
@@ -399,15 +399,7 @@ public class BattleJobTests
             boot.Boot();
             boot.Login("p33", "pw");
             BossShow show = null;
-            Action<string> load = StandIn.SceneLoader;
-            StandIn.SceneLoader = delegate(string name)
-            {
-                load(name);
-                if (name == "sc_BossShow")
-                {
-                    show = BuildBossShow();
-                }
-            };
+            Parts.AlsoBuild("sc_BossShow", () => show = BuildBossShow());
             NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_BossShow);
             Assert.True(StandIn.RunUntil(() => NFrame.SceneManager.GetCurrentScene() == NFSceneManager.SceneNameMacro.sc_BossShow
                 && !NFrame.SceneManager.m_ChangingScene, 3000), "sc_BossShow did not load");
@@ -618,15 +610,7 @@ public class BattleJobTests
             boot.Boot();
             boot.Login("p35", "pw");
             Raid raid = null;
-            Action<string> load = StandIn.SceneLoader;
-            StandIn.SceneLoader = delegate(string name)
-            {
-                load(name);
-                if (name == "sc_Dungon_000")
-                {
-                    raid = BuildRaid();
-                }
-            };
+            Parts.AlsoBuild("sc_Dungon_000", () => raid = BuildRaid());
             NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_Dungon_000);
             Assert.True(StandIn.RunUntil(() => raid != null && raid.Zone.m_State == TP_RaidBattle_BattleZone.BattleState.Fighting, 3000),
                 "the raid did not begin: " + (raid == null ? "no scene" : raid.Zone.m_State + " " + NFrame.SceneManager.GetCurrentScene() + " " + Application.loadedLevelName + " boss " + raid.Zone.m_BossPos.m_Boss.Attribute.MaxHP + " logic " + raid.Zone.gameObject.activeInHierarchy + " mgr " + (TP_RaidBattle_BattleManager.Instance != null)));
@@ -862,15 +846,7 @@ public class BattleJobTests
             boot.Boot();
             boot.Login("p34", "pw");
             Stage stage = null;
-            Action<string> load = StandIn.SceneLoader;
-            StandIn.SceneLoader = delegate(string name)
-            {
-                load(name);
-                if (name == "sc_5H_003")
-                {
-                    stage = BuildStage();
-                }
-            };
+            Parts.AlsoBuild("sc_5H_003", () => stage = BuildStage());
 
             // City side: the guide's process control, the hero, the stage select with its data window.
             TT_GameProcessControl process = Scenes.Node<TT_GameProcessControl>("GameProcessControl", null);

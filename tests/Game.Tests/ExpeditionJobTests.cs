@@ -117,7 +117,7 @@ public class ExpeditionJobTests
             hud.OnBtn_GoHomeClick();
             Assert.Equal("确定消耗15个钻石回到要塞？", notice.m_Desc.text);
             notice.OnBtn_YesClick();
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 3000), "the city did not load");
+            Parts.WaitForScene("sc_MainCity");
             Assert.Equal(5, role.CheckDataInSave("diamond"));
             Assert.Equal(3, role.CheckDataInSave(Bread));
             Assert.Equal(1, role.CheckDataInSave(Hero));
@@ -166,7 +166,7 @@ public class ExpeditionJobTests
             hud.OnBtn_GoHomeClick();
             Assert.Equal("确定使用1个炉石回到要塞？", notice.m_Desc.text);
             notice.OnBtn_YesClick();
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 3000), "the city did not load");
+            Parts.WaitForScene("sc_MainCity");
             Assert.Equal(0, role.CheckDataInSave("home_spell"));
             Assert.Equal(10, role.CheckDataInSave("diamond"));
         }

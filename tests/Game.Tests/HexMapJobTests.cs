@@ -111,7 +111,7 @@ public class HexMapJobTests
             Walk("6:1");
             Assert.Equal("6:1", hero.Key);
             Walk("5:1");
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 3000), "the city did not load");
+            Parts.WaitForScene("sc_MainCity");
             Assert.Contains(61008, msgs.Got);
             Assert.Equal(2, role.m_BackType);
             Assert.Equal(1, role.GetDeadHeroCount(Hero));
@@ -172,7 +172,7 @@ public class HexMapJobTests
             TPIWin_DialogHexMapWindow portal = Open<TPIWin_DialogHexMapWindow>();
             portal.OnBtn_OKClick(null);
             Assert.False(role.RoleExpeditionTeamPacket.m_Items.ContainsKey("door_key"));
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_void_000" && !NFrame.SceneManager.m_ChangingScene, 3000), "sc_void_000 did not load");
+            Parts.WaitForScene("sc_void_000");
         }
     }
 
@@ -272,7 +272,7 @@ public class HexMapJobTests
             UnityEngine.Random.seed = 1;
             Walk("5:2");
             Walk("4:2");
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_MainCity" && !NFrame.SceneManager.m_ChangingScene, 3000), "the city did not load");
+            Parts.WaitForScene("sc_MainCity");
             Assert.Equal(0, role.m_BackType);
             Assert.Equal(5, role.CheckDataInSave(Bread));
 

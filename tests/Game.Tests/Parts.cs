@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using SELSATIX.U3D.Frame;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>Small builders and steps the job tests share.</summary>
 internal static class Parts
@@ -56,5 +60,26 @@ internal static class Parts
             }
         }
         return lines;
+    }
+
+    /// <summary>Has the host's scene builder also build what a test adds to that scene (views, drivers it lacks).</summary>
+    public static void AlsoBuild(string scene, Action build)
+    {
+        Action<string> load = StandIn.SceneLoader;
+        StandIn.SceneLoader = delegate(string name)
+        {
+            load(name);
+            if (name == scene)
+            {
+                build();
+            }
+        };
+    }
+
+    /// <summary>Runs frames until the scene is loaded and the scene change is over.</summary>
+    public static void WaitForScene(string scene, int maxFrames = 3000)
+    {
+        Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == scene && !NFrame.SceneManager.m_ChangingScene, maxFrames),
+            scene + " did not load");
     }
 }

@@ -182,16 +182,11 @@ public class SaveJobTests
     /// <summary>The city's background window (it gathers the offline income at its start) and the hero it looks for.</summary>
     static void AddCityBackground()
     {
-        Action<string> load = StandIn.SceneLoader;
-        StandIn.SceneLoader = delegate(string scene)
+        Parts.AlsoBuild("sc_MainCity", delegate
         {
-            load(scene);
-            if (scene == "sc_MainCity")
-            {
-                Scenes.Node<NUnit>("CH_P_Fighter", null);
-                Scenes.Node<TPIWIN_MainCity_BackGround>("UI_MainCity_BackGround", null);
-            }
-        };
+            Scenes.Node<NUnit>("CH_P_Fighter", null);
+            Scenes.Node<TPIWIN_MainCity_BackGround>("UI_MainCity_BackGround", null);
+        });
     }
 
     static string Decode(string base64)

@@ -88,7 +88,7 @@ public class StartTests
             boot.Login("carol", "abc123");
             NFrame.Account.m_CurData.AtSceneSymbol = "chapter1";
             NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_World);
-            Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "sc_World" && !NFrame.SceneManager.m_ChangingScene, 1000));
+            Parts.WaitForScene("sc_World", 1000);
             Assert.Equal(NHexagonMapData.HexagonMapState.msReady, Scenes.World.HexagonMap.CurState);
             Assert.True(Scenes.World.DataController.m_Success);
             Assert.NotNull(Scenes.World.HexagonMap.CurPlayer);
