@@ -7,26 +7,6 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Stands in for Resources "Prefabs/Effects/" (art is not shipped): gives the unit's skill executers
-/// the hit sprite their load would return.
-/// </summary>
-public class BattleEffectSource : MonoBehaviour
-{
-    public GameObject m_Sprite;
-
-    void Update()
-    {
-        foreach (NKExecuter e in GetComponentsInChildren<NKExecuter>())
-        {
-            if (e.SP_Mod == null)
-            {
-                e.SP_Mod = m_Sprite;
-            }
-        }
-    }
-}
-
-/// <summary>
 /// What the battle side of the scenes loads and shows (unit prefabs, windows), built as the editor would
 /// hold them, for the battle tests (issue 11).
 /// </summary>
@@ -51,38 +31,32 @@ public static class BattleScene
         role.ExpeditionTeamLeaveFortress();
         NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_World);
         Parts.WaitForScene("sc_World");
-        AddUnitPrefabs(Scenes.World.Battle);
+        AddUnitPrefabs();
     }
 
     /// <summary>
-    /// Stands in for Resources "Prefabs/Units/..." (not shipped): the spawner's prefab cache holds a prefab for
-    /// every unit path of ResDic, with the table's props as a fresh load keeps them.
+    /// A unit prefab for every unit of the hero and monster tables, placed under its ResDic path (Resources
+    /// "Prefabs/Units/...", not shipped) where the battle's spawner loads it.
     /// </summary>
-    public static void AddUnitPrefabs(TPWorld_Battle field)
+    public static void AddUnitPrefabs()
     {
-        NBGenarater gen = field.GetComponentInChildren<NBGenarater>();
         foreach (NHeroData h in NResourceManager.Instance.HeroStaticDic.Values)
         {
-            AddPrefab(gen, h.res_symbol, h.hero_symbol, NUCamp.CAMPTYPE.ciHero, h.skill_symbol, h.c_props, h.i_props);
+            PlaceUnit(h.res_symbol, h.hero_symbol, NUCamp.CAMPTYPE.ciHero, h.skill_symbol);
         }
         foreach (NMonsterData m in NResourceManager.Instance.MonsterDynamicDic.Values)
         {
-            AddPrefab(gen, m.res_symbol, m.mn_symbol, NUCamp.CAMPTYPE.ciMonster, m.skill_symbol, m.c_props, m.i_props);
+            PlaceUnit(m.res_symbol, m.mn_symbol, NUCamp.CAMPTYPE.ciMonster, m.skill_symbol);
         }
     }
 
-    static void AddPrefab(NBGenarater gen, string res, string symbol, NUCamp.CAMPTYPE camp, string skill, string cProps, string iProps)
+    static void PlaceUnit(string res, string symbol, NUCamp.CAMPTYPE camp, string skill)
     {
         string path = NResourceManager.Instance.ResStaticDic[res].path;
-        if (gen.PrefabDic.ContainsKey(path))
+        if (Resources.Load(path) == null)
         {
-            return;
+            StandIn.PlacePrefab(path, UnitPrefab(symbol, camp, skill));
         }
-        NBGenarater.UnitBronData data = new NBGenarater.UnitBronData();
-        data.UnitPrefa = UnitPrefab(symbol, camp, skill);
-        data.C_Atrribute = cProps;
-        data.I_Attribute = iProps;
-        gen.PrefabDic.Add(path, data);
     }
 
     /// <summary>
@@ -114,7 +88,7 @@ public static class BattleScene
         normal.m_SkillNames = new List<string> { skill };
         normal.m_Values = new List<int> { 1 };
         ai.m_TargetSelector = Parts.Part<NUnitAITargetSelector>(ai.gameObject, "Targets");
-        go.AddComponent<BattleEffectSource>().m_Sprite = HitSprite();
+        PlaceHitSprite();
         return go;
     }
 
@@ -131,16 +105,19 @@ public static class BattleScene
 
     static GameObject s_HitSprite;
 
-    /// <summary>The skill's flying hit sprite: it settles the hit when it arrives.</summary>
-    public static GameObject HitSprite()
+    /// <summary>
+    /// The skills' flying hit sprite (it settles the hit when it arrives), placed where the skill executers
+    /// load their SP_Mod: Resources "Prefabs/Effects/ef_hit".
+    /// </summary>
+    static void PlaceHitSprite()
     {
         if (s_HitSprite == null)
         {
-            s_HitSprite = StandIn.NewPrefab("HitSprite");
+            s_HitSprite = StandIn.NewPrefab("ef_hit");
             s_HitSprite.AddComponent<Rigidbody>();
             s_HitSprite.AddComponent<NSDoTweenSprite_Target>();
+            StandIn.PlacePrefab("Prefabs/Effects/ef_hit", s_HitSprite);
         }
-        return s_HitSprite;
     }
 
     /// <summary>
@@ -447,11 +424,11 @@ public class BattleJobTests
         BossShow s = new BossShow();
         TPWorldGameManager manager = Scenes.Node<TPWorldGameManager>("BossShowManager", null);
         TPWorld_Battle field = manager.m_BattleFieldRoot = Scenes.BuildBattleField(manager.transform);
-        BattleScene.AddUnitPrefabs(field);
+        BattleScene.AddUnitPrefabs();
         field.m_Battle.m_HeroCreater.m_TeamConfig = "h_mage1a:h_mage1a:h_mage1a";
         field.m_Battle.m_MonsterCreater.m_TeamConfig = "m_orc";
         NMonsterData orc = NResourceManager.Instance.MonsterDynamicDic["m_orc"];
-        field.GetComponentInChildren<NBGenarater>().PrefabDic[NResourceManager.Instance.ResStaticDic[orc.res_symbol].path].UnitPrefa = BossPrefab();
+        StandIn.PlacePrefab(NResourceManager.Instance.ResStaticDic[orc.res_symbol].path, BossPrefab());
 
         GameObject ui = new GameObject("UIRoot");
         s.Fly = Parts.Part<RectTransform>(ui, "BattleFly");

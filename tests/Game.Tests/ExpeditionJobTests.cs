@@ -287,14 +287,14 @@ public class ExpeditionJobTests
         ExpeditionSubWin_Hero heroPage = Parts.Child(root, "g_HeroList").AddComponent<ExpeditionSubWin_Hero>();
         heroPage.m_UIName = "g_HeroList";
         Grid(heroPage.gameObject);
-        Scenes.Set(heroPage, "m_CardPrefab", Token("Win_ItemTokenModule"));
+        Token("Win_ItemTokenModule");
         ExpeditionSubWin_Res resPage = Parts.Child(root, "g_ResList").AddComponent<ExpeditionSubWin_Res>();
         resPage.m_UIName = "g_ResList";
         Grid(resPage.gameObject);
-        Scenes.Set(resPage, "m_CardPrefab", Token("Win_ExpResTokenModule").AddComponent<ResGridItem>());
+        Token("Win_ExpResTokenModule").AddComponent<ResGridItem>();
         w.Bag = Parts.Child(root, "g_BagList").AddComponent<ExpeditionBagList>();
         Grid(w.Bag.gameObject);
-        Scenes.Set(w.Bag, "m_CardPrefab", Token("Win_BagTokenModule"));
+        Token("Win_BagTokenModule");
 
         w.Window = root.AddComponent<TPWin_Expedition>();
         root.SetActive(true);
@@ -327,10 +327,11 @@ public class ExpeditionJobTests
         grid.GirdRect = grid.ShowRect = go.AddComponent<RectTransform>();
     }
 
-    /// <summary>A card prefab's parts: texts, marks and icons.</summary>
+    /// <summary>A card prefab's parts (texts, marks and icons), placed under Resources "Prefabs/UI_EX/" where the pages load it.</summary>
     static GameObject Token(string name)
     {
         GameObject go = StandIn.NewPrefab(name);
+        StandIn.PlacePrefab("Prefabs/UI_EX/" + name, go);
         go.AddComponent<Image>();
         go.AddComponent<LayoutElement>();
         foreach (string mark in new string[] { "NewMark", "DoneMark", "Cost", "Icon" })

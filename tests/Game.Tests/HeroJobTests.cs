@@ -114,17 +114,15 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
         Assert.Equal("1", card.transform.Find("Text_Count").GetComponent<Text>().text);
 
         HostProgram.Click(card.gameObject);
-        StandIn.Step();
+        StandIn.Step(2);
         Assert.Equal("UI_HeroDetail_Window", ui.Manager.m_CurrentWindow);
         Assert.Equal("300", ui.DetailHP.text);
         Assert.Equal("5", ui.DetailSpeed.text);
         Assert.Equal("30", ui.DetailPower.text);
 
-        // The next-level card, as the detail window makes it for each formula under this hero.
-        NFormula next = ui.HeroManager.FindNextLevel("h_warrior1a")[0];
-        HeroGridItem nextCard = ((GameObject)UnityEngine.Object.Instantiate(ui.Token)).AddComponent<HeroGridItem>();
-        nextCard.transform.SetParent(ui.DetailGrid);
-        nextCard.InitData(GridType.TPWin_HeroDetail, next);
+        // The next-level card the detail window made from the card prefab for the formula under this hero.
+        HeroGridItem nextCard = ui.DetailGrid.GetComponentInChildren<HeroGridItem>();
+        Assert.Equal("h_warrior2a", nextCard.m_Symbol);
         HostProgram.Click(nextCard.gameObject);
         StandIn.Step(2);
         Assert.Equal("UI_Upgrade_Window", ui.Manager.m_CurrentWindow);
@@ -175,15 +173,13 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
 
     /// <summary>
     /// The garrison, recruit, hero detail and upgrade windows under the main city's window switcher, with the
-    /// children their code looks up. Win_ItemTokenModule (a prefab under Resources, not shipped) is built here
-    /// and handed to the windows that keep it once loaded.
+    /// children their code looks up, and the card prefab they load, placed under Resources
+    /// "Prefabs/UI_EX/Win_ItemTokenModule" (art is not shipped).
     /// </summary>
     class HeroViews
     {
         public GameObject Root;
         public TestUIManager Manager;
-        public TP_HeroManager HeroManager;
-        public GameObject Token;
         public NIButton GarrisonRecruit;
         public Toggle TrainingTab;
         public Transform TrainGrid;
@@ -202,9 +198,9 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
 
         public HeroViews()
         {
-            Token = BuildToken();
+            StandIn.PlacePrefab("Prefabs/UI_EX/Win_ItemTokenModule", BuildToken());
             Root = new GameObject("UI_MainCity");
-            HeroManager = Root.AddComponent<TP_HeroManager>();
+            Root.AddComponent<TP_HeroManager>();
             Camera cam = Parts.Node<Camera>("CityCam", Root.transform);
             TPI_LackMatWin lack = Parts.Node<TPI_LackMatWin>("LackMatWin", Root.transform);
 
@@ -221,7 +217,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             GarrisionSubWin_Train train = training.AddComponent<GarrisionSubWin_Train>();
             train.m_UIName = "g_Training";
             Scenes.Set(train, "m_GridGroup", TrainGrid);
-            Scenes.Set(train, "m_TokenMode", Token);
             GarrisonRecruit = Button("Btn_Recruit", garrison.transform);
             garrison.AddComponent<TPWin_Garrision>();
 
@@ -229,7 +224,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             RecruitGrid = Parts.Child(recruit, "Grid").transform;
             TPWin_Recruit recruitWin = recruit.AddComponent<TPWin_Recruit>();
             recruitWin.m_GridGroup = RecruitGrid;
-            Scenes.Set(recruitWin, "m_TokenMode", Token);
 
             GameObject detail = Parts.Window(Root, "UI_HeroDetail_Window");
             GameObject property = Parts.Child(detail, "g_Property");
@@ -270,7 +264,6 @@ public class HeroJobTests : IClassFixture<HeroJobTests.City>
             TPWin_Upgrade upgrade = UpgradeWindow.AddComponent<TPWin_Upgrade>();
             upgrade.l_HeroIcon = Parts.Node<Image>("LeftIcon", left.transform);
             upgrade.r_HeroIcon = Parts.Node<Image>("RightIcon", right.transform);
-            Scenes.Set(upgrade, "m_CardPrefab", Token);
 
             Manager = Root.AddComponent<TestUIManager>();
             Manager.m_DefaultWindowName = "MainCity";

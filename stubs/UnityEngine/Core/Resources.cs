@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.Resources, TextAsset): a TextAsset from a file under
-// StandIn.ResourcesPath; anything else (prefabs, sprites, audio) loads as null.
+// Stand-in for the Unity engine (UnityEngine.Resources, TextAsset): a prefab placed under the path by
+// StandIn.PlacePrefab, else a TextAsset from a file under StandIn.ResourcesPath; anything else (sprites,
+// audio) loads as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,7 @@ namespace UnityEngine
     {
         private static readonly string[] s_Extensions = { ".txt", ".csv", ".bytes", ".json", ".xml", "" };
         internal static readonly Dictionary<string, TextAsset> s_Cache = new Dictionary<string, TextAsset>();
+        internal static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 
         public static Object Load(string path)
         {
@@ -40,12 +42,21 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            string key = path.ToLowerInvariant();
+            GameObject prefab;
+            if (s_Prefabs.TryGetValue(key, out prefab) && prefab.IsAlive())
+            {
+                if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+                {
+                    return prefab;
+                }
+                return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : null;
+            }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 return null;
             }
             TextAsset asset;
-            string key = path.ToLowerInvariant();
             if (s_Cache.TryGetValue(key, out asset) && asset.IsAlive())
             {
                 return asset;

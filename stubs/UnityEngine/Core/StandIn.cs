@@ -66,13 +66,14 @@ namespace UnityEngine
             }
         }
 
-        // Ends every object at once (no messages) and clears time, level, coroutines, invokes and
-        // pending destroys. Keeps the settings above and the PlayerPrefs file.
+        // Ends every object at once (no messages) and clears time, level, coroutines, invokes,
+        // pending destroys and placed prefabs. Keeps the settings above and the PlayerPrefs file.
         public static void Reset()
         {
             Engine.ResetAll();
             Time.Reset();
             Resources.s_Cache.Clear();
+            Resources.s_Prefabs.Clear();
             Application.s_LoadedLevel = 0;
             Application.s_LoadedLevelName = s_LevelNames.Length > 0 ? s_LevelNames[0] : "";
         }
@@ -121,6 +122,13 @@ namespace UnityEngine
         public static GameObject NewPrefab(string name)
         {
             return new GameObject(name, true);
+        }
+
+        // Places a prefab asset under a Resources path (without extension), as the editor's Resources
+        // folder holds it: Resources.Load of that path gives it (or its component of the asked type).
+        public static void PlacePrefab(string path, GameObject prefab)
+        {
+            Resources.s_Prefabs[path.ToLowerInvariant()] = prefab;
         }
 
         public static void SendApplicationPause(bool pause)
