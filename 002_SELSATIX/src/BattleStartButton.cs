@@ -127,6 +127,7 @@ public class BattleStartButton : MonoBehaviour
         {
             // The first argument is the slot index 0, 1 or 2, matching chosenHeroList_1, _2 and
             // _3; entries must convert to int or Convert.ToInt32 throws.
+            TeamPVPLogic.RestartAttackerTeamDataList();
             for (int i=0;i<heroListControll.chosenHeroList_1.Count;i++) {
                 TeamPVPLogic.MakeAttackerTeamData(0,Convert.ToInt32(heroListControll.chosenHeroList_1[i]));
             }
