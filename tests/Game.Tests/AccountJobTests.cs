@@ -294,52 +294,39 @@ public class AccountJobTests
         }
     }
 
+    /// <summary>
+    /// P38: the login starts Umeng with the app key and channel and signs the player in; the city's load
+    /// finishes the level an expedition started; the connecter starts the SDK with its own key, and the quit
+    /// signs off through it.
+    /// </summary>
     [Fact]
-    public void AnalyticsCallsReachUmengWithoutError()
+    public void AnalyticsReportLoginLevelAndQuitToUmeng()
     {
         using (GameBoot boot = new GameBoot())
         {
-            List<string> errors = new List<string>();
-            Action<string, string> log = delegate(string type, string message)
-            {
-                if (type == "Exception" && (message.Contains("Umeng") || message.Contains("JW_UM")))
-                {
-                    errors.Add(message);
-                }
-            };
-            StandIn.LogReceived += log;
-            try
-            {
-                boot.Boot();
-                Parts.AlsoBuild("sc_MainCity", () => new GameObject("UpdateData").AddComponent<JW_Update_Data>());
-                // An expedition started before the city loads again (TPWin_Expedition).
-                JW_UM.StartLevel("chapter1");
+            boot.Boot();
+            Parts.AlsoBuild("sc_MainCity", () => new GameObject("UpdateData").AddComponent<JW_Update_Data>());
+            // An expedition started before the city loads again (TPWin_Expedition).
+            JW_UM.StartLevel("chapter1");
+            List<string> sent = Umeng.Analytics.Received;
+            sent.Clear();
 
-                boot.Login("kate", "pw7");
+            boot.Login("kate", "pw7");
+            Assert.Contains("StartWithAppKeyAndChannelId UMENG_APP_KEY Android", sent);
+            Assert.Contains("ProfileSignIn " + GlobalClass.GlobalUID, sent);
+            Assert.Contains("FinishLevel chapter1", sent);
 
-                Assert.Equal(string.Empty, JW_UM.m_Level);
-                GameObject go = new GameObject("UmengSDKConnecter");
-                go.SetActive(false);
-                UmengSDKConnecter umeng = go.AddComponent<UmengSDKConnecter>();
-                umeng.AppKey = "UMENG_APP_KEY";
-                umeng.ChannelId = "Android";
-                go.SetActive(true);
-                StandIn.Step();
-                BunusData bonus = new BunusData();
-                bonus.ItemName = "diamond";
-                bonus.Amount = 5;
-                bonus.BonusTpye = 1;
-                NFrame.AddMessage(TP_SDKMessage.UMSDK_UserSignIn, "Account", "NO_ALL", 0, 0, GlobalClass.GlobalUID);
-                NFrame.AddMessage(TP_SDKMessage.UMSDK_SetUserLevel, "Map", "NO_ALL", 2, 0, null);
-                NFrame.AddMessage(TP_SDKMessage.UMSDK_BounsSet, "Shared", "NO_ALL", 0, 0, bonus);
-                NFrame.AddMessage(TP_SDKMessage.UMSDK_UserSignOut, "Account", "NO_ALL", 0, 0, null);
-                StandIn.Step(5);
-            }
-            finally
-            {
-                StandIn.LogReceived -= log;
-            }
-            Assert.Empty(errors);
+            GameObject go = new GameObject("UmengSDKConnecter");
+            go.SetActive(false);
+            UmengSDKConnecter umeng = go.AddComponent<UmengSDKConnecter>();
+            umeng.AppKey = "CITY_KEY";
+            umeng.ChannelId = "iOS";
+            go.SetActive(true);
+            Assert.Equal(new[] { "StartWithAppKeyAndChannelId CITY_KEY iOS", "SetLogEnabled False" }, sent.GetRange(sent.Count - 2, 2));
+            Assert.DoesNotContain("ProfileSignOff", sent);
+            StandIn.SendApplicationQuit();
+            StandIn.Step();
+            Assert.Contains("ProfileSignOff", sent);
         }
     }
 

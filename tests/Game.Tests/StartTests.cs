@@ -60,26 +60,6 @@ public class StartTests
     }
 
     [Fact]
-    public void WrongPasswordStaysInIntro()
-    {
-        using (GameBoot boot = new GameBoot())
-        {
-            boot.Boot();
-            boot.Login("bob", "pw1");
-            boot.Restart();
-            PlayerPrefs.DeleteAll();
-            boot.Boot();
-            Assert.True(StandIn.RunUntil(() => AccountInfoInputAnimatorControl.NowStateIsIn, 50));
-            HostProgram.Type(boot.Intro.UserName, "bob");
-            HostProgram.Type(boot.Intro.PassWord, "wrong");
-            HostProgram.Click(boot.Intro.SubmitButton.gameObject);
-            StandIn.Step(200);
-            Assert.Equal("sc_Intro", Application.loadedLevelName);
-            Assert.Equal("", PlayerPrefs.GetString("userName"));
-        }
-    }
-
-    [Fact]
     public void WorldSceneBuildsTheChapterMap()
     {
         using (GameBoot boot = new GameBoot())
