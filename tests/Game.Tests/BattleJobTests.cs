@@ -619,7 +619,8 @@ public class BattleJobTests
             Assert.True(StandIn.RunUntil(() => tank.AM.CurrentType == NAType.atAttack, 100), "no attack after continue");
 
             // A hit on the boss counts as group damage; the members' hits are recorded as the damager
-            // records them (the raid's own hits cannot be settled: its units carry no IPT_PROF).
+            // records them (the raid's own hits are never settled: a member's attack starts no skill and no
+            // raid unit is registered for skill targeting).
             ObteTia.TPHurt hurt = new ObteTia.TPHurt();
             hurt.isHited = true;
             hurt.DamgeBase = -120f;
