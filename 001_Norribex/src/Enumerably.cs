@@ -163,10 +163,9 @@ namespace Norribex
             [NotNull] this IEnumerable<T> enumerable,
             int remove_index)
         {
-            var index = 0;
             // Lazy, and counts positions from 0. Removing index 1 from a,b,c yields a,c. An
             // out-of-range index yields everything.
-            return enumerable.Where(i => (index++) != remove_index);
+            return enumerable.Where((i, index) => index != remove_index);
         }
 
         public static void AddRange<T>(
@@ -222,11 +221,10 @@ namespace Norribex
         public static IEnumerable<IndexValue<T>> WithIndex<T>(
             [NotNull] this IEnumerable<T> enumerable)
         {
-            var index = 0;
             // With a,b this yields (0,a),(1,b).
-            return enumerable.Select(value => new IndexValue<T>
+            return enumerable.Select((value, index) => new IndexValue<T>
             {
-                Index = (index++),
+                Index = index,
                 Value = value
             });
         }
