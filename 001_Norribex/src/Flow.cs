@@ -28,7 +28,12 @@ namespace Norribex
 	            
                 // The material is taken from the array by reference, so the shader change below
                 // lands on the renderer's material in that slot.
-                InstancedMaterial = materials[material_index];
+                Material slot_material = materials[material_index];
+                if (InstancedMaterial != null && InstancedMaterial != slot_material)
+                {
+                    Object.DestroyImmediate(InstancedMaterial);
+                }
+                InstancedMaterial = slot_material;
 
                 // A null _shader keeps the material's current shader.
                 if (InstancedMaterial == null       // Any Cases??
@@ -172,6 +177,13 @@ namespace Norribex
 						// sets it up.
 						first_material_bind[i]._material_binds[i].OnEnable(this, renderer.materials, i);
 						first_material_bind[i].OnEnableFlow(first_material_bind[i]._material_binds[i].InstancedMaterial);
+						Material owned_material = first_material_bind[i]._material_binds[i].InstancedMaterial;
+						foreach(var comp in comps)
+						{
+							if(comp!=first_material_bind[i] && comp._material_binds!=null && comp._material_binds.Length==n_material
+								&& comp._material_binds[i].InstancedMaterial==owned_material)
+								comp._material_binds[i].InstancedMaterial = null;
+						}
 					}
 				}
 			}
