@@ -196,6 +196,7 @@ namespace Norribex {
 			// Focus visualisation replaces the whole effect with shader pass 6.
 			if (VisualizeFocus) {
 				// visualize focus pass
+				_SetupDofValues(ref _downsample_material, target);
 				Graphics.Blit(source, destination, _downsample_material, 6);
 				return;
 			}
