@@ -226,6 +226,8 @@ namespace Norribex {
 				sub_texture = null;
 			}
 
+			render_buffer = null;
+
 			// Restoring targets lets the camera draw to its old target once these textures are
 			// gone.
 			if(IsNeedRestoreRenderTexture()) {
