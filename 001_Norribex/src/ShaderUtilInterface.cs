@@ -29,12 +29,12 @@ namespace Norribex {
             // Methods stays empty and every Call throws KeyNotFoundException.
             var shaderUtilAssembly =
                 AppDomain.CurrentDomain.GetAssemblies()
-                         .FirstOrDefault(a => a.GetTypes()
+                         .FirstOrDefault(a => GetLoadableTypes(a)
                                                .Any(t => t.Name == "ShaderUtil"));
             if (shaderUtilAssembly == null)
                 return;
             var shaderUtil =
-                shaderUtilAssembly.GetTypes()
+                GetLoadableTypes(shaderUtilAssembly)
                                   .FirstOrDefault(t => t.Name == "ShaderUtil");
             if (shaderUtil == null)
                 return;
@@ -46,6 +46,14 @@ namespace Norribex {
                 // Keyed by name only, so among overloads the last one listed replaces earlier
                 // ones.
                 Methods[methodInfo.Name] = methodInfo;
+            }
+        }
+
+        private static Type[] GetLoadableTypes(Assembly assembly) {
+            try {
+                return assembly.GetTypes();
+            } catch (ReflectionTypeLoadException e) {
+                return e.Types.Where(t => t != null).ToArray();
             }
         }
 
