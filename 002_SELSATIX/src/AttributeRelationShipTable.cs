@@ -20,6 +20,17 @@ public class AttributeRelationShipTable : MonoBehaviour
         {
             RelationDic = new Dictionary<ObteTia.TP_CPropType, AttrubuteRelationShipNode>();
         }
+        else
+        {
+            // Drop entries whose nodes were destroyed with an unloaded scene.
+            foreach (var key in new List<ObteTia.TP_CPropType>(RelationDic.Keys))
+            {
+                if (RelationDic[key] == null)
+                {
+                    RelationDic.Remove(key);
+                }
+            }
+        }
        // Inactive children are included. A type appearing twice, or a second table waking, makes
        // Add throw.
        AttrubuteRelationShipNode[]  nodeChild = GetComponentsInChildren<AttrubuteRelationShipNode>(true);
