@@ -451,7 +451,7 @@ public class BattleGroundLogic : MonoBehaviour
                 defenserPoints += 0.5f * (TeamPVPLogic.DefenserTeam.PlayerRanking - TeamPVPLogic.AttackerTeam.PlayerRanking);
                 attackerPoints += -0.2f * (TeamPVPLogic.DefenserTeam.PlayerRanking - TeamPVPLogic.AttackerTeam.PlayerRanking);
             }
-            else if (TeamPVPLogic.AttackerTeam.PlayerRanking - TeamPVPLogic.DefenserTeam.PlayerRanking >= 20)
+            else if (TeamPVPLogic.AttackerTeam.PlayerRanking - TeamPVPLogic.DefenserTeam.PlayerRanking >= -20)
             {
                 defenserPoints += 0.8f * (TeamPVPLogic.DefenserTeam.PlayerRanking - TeamPVPLogic.AttackerTeam.PlayerRanking);
                 attackerPoints += -0.3f * (TeamPVPLogic.DefenserTeam.PlayerRanking - TeamPVPLogic.AttackerTeam.PlayerRanking);
