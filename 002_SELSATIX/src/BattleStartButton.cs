@@ -41,6 +41,12 @@ public class BattleStartButton : MonoBehaviour
 
     public void BattleStart()
     {
+        if (team1List == null || team2List == null || team3List == null)
+        {
+            team1List = transform.parent.FindChild("SelectWindow1").GetComponent<HeroListControll>();
+            team2List = transform.parent.FindChild("SelectWindow2").GetComponent<HeroListControll>();
+            team3List = transform.parent.FindChild("SelectWindow3").GetComponent<HeroListControll>();
+        }
         // The checks run in order, so when several team lists are active the last active one
         // (team3 over team2 over team1) becomes the source of heroes.
         if( team1List.gameObject.activeInHierarchy)
@@ -68,14 +74,6 @@ public class BattleStartButton : MonoBehaviour
             int[] teamnum1 = new int[3];
             int[] teamnum2 = new int[3];
             int[] teamnum3 = new int[3];
-            // Falls back to looking up siblings by name only when a reference is unassigned; this
-            // lookup runs after team1List was already used above.
-            if (team1List == null || team2List == null || team3List == null)
-            {
-                team1List = transform.parent.FindChild("SelectWindow1").GetComponent<HeroListControll>();
-                team2List = transform.parent.FindChild("SelectWindow2").GetComponent<HeroListControll>();
-                team3List = transform.parent.FindChild("SelectWindow3").GetComponent<HeroListControll>();
-            }
             teamnum1[0] = team1List.chosenHeroList_1.Count;
             teamnum1[1] = team1List.chosenHeroList_2.Count;
             teamnum1[2] = team1List.chosenHeroList_3.Count;
