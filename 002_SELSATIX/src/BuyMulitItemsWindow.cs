@@ -97,20 +97,22 @@ public class BuyMulitItemsWindow : MonoBehaviour {
 		if ( m_AllCost != null )
 		{
 			string Info = string.Empty;
+			string TotalText = string.Empty;
 			if ( m_Formula.m_Cost != null && m_Formula.m_Cost.Count > 0 )
 			{
 				Info = NItemDataBase.GetItemName( m_Formula.m_Cost[ 0 ].m_Symbol );
+				TotalText = ( m_Formula.m_Cost[ 0 ].m_Number * m_SettingCount ).ToString( );
 			}
 
 			if ( m_CostEnough	== true	)
 			{
-				// The cost list is not checked here, so a formula with no cost entries throws when
-				// the total is built.
-				m_AllCost.text = Info + " " + ( m_Formula.m_Cost[ 0 ].m_Number * m_SettingCount ).ToString( );
+				// The total comes from the first cost entry, and is empty for a formula with no
+				// cost entries.
+				m_AllCost.text = Info + " " + TotalText;
 			}
 			else
 			{
-				m_AllCost.text	= "<color=#F03232>" + Info + " " + ( m_Formula.m_Cost[ 0 ].m_Number * m_SettingCount ).ToString( ) + "</color>";
+				m_AllCost.text	= "<color=#F03232>" + Info + " " + TotalText + "</color>";
 			}
 		}
 	}
