@@ -10,15 +10,15 @@ public class CommonFunc
     public static Vector3 StrToVector(string s)
     {
         // Parts that are missing or fail to parse stay 0, e.g. "1,abc" gives (1,0,0). The parse
-        // uses the current culture.
+        // uses the invariant culture.
         string[] parts = s.Split(',');
         Vector3 re = Vector3.zero;
         if (parts.Length > 0)
-            float.TryParse(parts[0], out re.x);
+            float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out re.x);
         if (parts.Length > 1)
-            float.TryParse(parts[1], out re.y);
+            float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out re.y);
         if (parts.Length > 2)
-            float.TryParse(parts[2], out re.z);
+            float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out re.z);
         return re;
     }
 
@@ -128,7 +128,7 @@ public class CommonFunc
     public static float FromStringToFloat(string num)
     {
         float re = 0f;
-        float.TryParse(num, out re);
+        float.TryParse(num, NumberStyles.Float, CultureInfo.InvariantCulture, out re);
         return re;
     }
 

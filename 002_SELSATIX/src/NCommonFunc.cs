@@ -1,5 +1,6 @@
 using Norribex;
 using System;
+using System.Globalization;
 using System.IO.Compression;
 
 using UnityEngine;
@@ -19,15 +20,15 @@ public class NCommonFunc
         Vector3 v = Vector3.zero;
         if (b.Length > 0)
         {
-            float.TryParse(b[0], out v.x);
+            float.TryParse(b[0], NumberStyles.Float, CultureInfo.InvariantCulture, out v.x);
         }
         if (b.Length > 1)
         {
-            float.TryParse(b[1], out v.y);
+            float.TryParse(b[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v.y);
         }
         if (b.Length > 2)
         {
-            float.TryParse(b[2], out v.z);
+            float.TryParse(b[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v.z);
         }
         return v;
     }
@@ -167,7 +168,7 @@ public class NCommonFunc
     //把带浮点的字符串 转换成 float
     public static float FromStringToFloat(string num) {
         float iVal = 0;
-        float.TryParse(num, out iVal);
+        float.TryParse(num, NumberStyles.Float, CultureInfo.InvariantCulture, out iVal);
         return iVal;
     }
 
