@@ -40,21 +40,20 @@ public class DownloadBattleData : MonoBehaviour {
     }
 
     /// <summary>
-    /// Squads are separated by '|', and within a squad the IDs are separated by ';'. The inner loop
-    /// runs nine times but parses HeroIDs[i], so it reads one entry, the one at the squad index,
-    /// and adds that same hero nine times.
+    /// Line-ups are separated by '$' and only the first is read; its squads are separated by '|',
+    /// and within a squad the nine slot IDs by ';'. The inner loop parses HeroIDs[j], one per slot.
     /// </summary>
     public void MakeFightHerosData(string strDHeroIDs, string strAHeroIDs)
     {
         if (!string.IsNullOrEmpty(strDHeroIDs))
         {
-            string [] strHeroIDs=strDHeroIDs.Split ('|');
+            string [] strHeroIDs=strDHeroIDs.Split ('$')[0].Split ('|');
             for (int i = 0; i < 3; i++)
             {
                 string [] HeroIDs=strHeroIDs[i].Split(';');
                 for (int j = 0; j < 9;j++ )
                 {
-                    int HeroID=int.Parse(HeroIDs[i]);
+                    int HeroID=int.Parse(HeroIDs[j]);
                     // A stored ID is one more than the index into HerosInfoList, and zero means an
                     // empty slot. For example, stored 5 reads HerosInfoList[4].
                     if (HeroID > 0)
@@ -74,13 +73,13 @@ public class DownloadBattleData : MonoBehaviour {
 
         if (!string.IsNullOrEmpty(strAHeroIDs))
         {
-            string[] strHeroIDs = strAHeroIDs.Split('|');
+            string[] strHeroIDs = strAHeroIDs.Split('$')[0].Split('|');
             for (int i = 0; i < 3; i++)
             {
                 string[] HeroIDs = strHeroIDs[i].Split(';');
                 for (int j = 0; j < 9; j++)
                 {
-                    int HeroID = int.Parse(HeroIDs[i]);
+                    int HeroID = int.Parse(HeroIDs[j]);
                     if (HeroID > 0)
                     {
                         HeroData hdata = BattleGroundLogic.HerosInfoList[HeroID - 1];
