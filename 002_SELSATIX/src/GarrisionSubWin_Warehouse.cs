@@ -67,10 +67,16 @@ public class GarrisionSubWin_Warehouse : MonoBehaviour
         {
             List<string> items = GetAllItemSymbol();
 
-            // With no stored items it waits a frame and checks again, leaving any old cards as
-            // they are.
+            // With no stored items it clears any old cards, waits a frame and checks again.
             if (items.Count <= 0)
             {
+                foreach (WarehouseGridItem token in m_ItemUITokens)
+                {
+                    if (token != null && token.gameObject.activeInHierarchy)
+                    {
+                        token.Refresh(string.Empty);
+                    }
+                }
                 yield return null;
                 continue;
             }
