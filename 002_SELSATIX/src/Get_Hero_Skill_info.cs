@@ -45,7 +45,7 @@ public class Get_Hero_Skill_info : MonoBehaviour {
             hd.Force = int.Parse(s1[1]);
             hd.FightForce = hd.HP + hd.Force;
             s1 = strS[2].Split(':');
-            hd.AttackCDTime = float.Parse(s1[1]);
+            hd.AttackCDTime = float.Parse(s1[1], System.Globalization.CultureInfo.InvariantCulture);
 
             s1 = strS[5].Split(':');
             // The last field ends in ']', which is replaced with a space so that int.Parse accepts

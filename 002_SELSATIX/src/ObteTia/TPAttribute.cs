@@ -324,7 +324,7 @@ namespace ObteTia
             string _type = _arr[0];
             string _value = _arr[1];
             float _temp=0;;
-            if (!(float.TryParse(_value, out _temp)))
+            if (!(float.TryParse(_value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _temp)))
             {
                 return null;
             }
