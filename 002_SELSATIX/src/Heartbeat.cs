@@ -49,6 +49,7 @@ public class Heartbeat : MonoBehaviour
     float pauseStartTime;
 
     bool pauseFinished = true;
+    float savedRunTime = 0f;
     public static float _pauseTotalTime = 0f;
 
 
@@ -231,10 +232,10 @@ public class Heartbeat : MonoBehaviour
                 PlayerPrefs.SetString("LeaveTime", abc);
                 PlayerPrefs.SetString(_LoginTimeKey, ServerTime.ToString());
 
-                int temp0001 = PlayerPrefs.GetInt (_GameTotalRealTimeKey, 0);
-				// This key is read as an int but written as a float here, while quit writes it as
-				// an int.
-				PlayerPrefs.SetFloat(_GameTotalRealTimeKey, temp0001 + _GameRun_TotalRealTime);
+                float temp0001 = ReadGameTotalRealTime();
+				// This key is stored as an int here and at quit; only seconds not yet stored are added.
+				PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(temp0001 + _GameRun_TotalRealTime - savedRunTime));
+				savedRunTime = _GameRun_TotalRealTime;
           
 				PlayerPrefs.SetString(ServerLeaveTimeKey, ServerLeaveTime.ToString());
                 #region
@@ -256,6 +257,12 @@ public class Heartbeat : MonoBehaviour
         }
     }
 
+    private float ReadGameTotalRealTime()
+    {
+        int stored = PlayerPrefs.GetInt(_GameTotalRealTimeKey, 0);
+        return stored != 0 ? stored : PlayerPrefs.GetFloat(_GameTotalRealTimeKey, 0);
+    }
+
     void OnApplicationQuit()
     {
         /*关闭游戏消息*/
@@ -266,8 +273,9 @@ public class Heartbeat : MonoBehaviour
         PlayerPrefs.SetString(_LeaveTimeKey,abc);
         PlayerPrefs.SetString("LeaveTime",abc);
         PlayerPrefs.SetString(_LoginTimeKey, ServerTime.ToString());
-        float temp0001 = PlayerPrefs.GetFloat (_GameTotalRealTimeKey, 0);
-        PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(temp0001 + _GameRun_TotalRealTime));
+        float temp0001 = ReadGameTotalRealTime();
+        PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(temp0001 + _GameRun_TotalRealTime - savedRunTime));
+        savedRunTime = _GameRun_TotalRealTime;
         PlayerPrefs.SetString(ServerLeaveTimeKey, ServerLeaveTime.ToString());
 
     }
