@@ -17,9 +17,11 @@ public class HeroNumForceCode : MonoBehaviour {
 	void OnEnable () {
 
         // Clears the labels from the previous enable so entries are not duplicated.
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            GameObject.Destroy(transform.GetChild(i).gameObject);
+            Transform oldLab = transform.GetChild(i);
+            oldLab.SetParent(null);
+            GameObject.Destroy(oldLab.gameObject);
         }
         foreach (var keyValue in BattleGroundLogic.PVPHeroSymbolCountDic)
         {
