@@ -58,7 +58,8 @@ public class JW_Guide_All : MonoBehaviour {
 			return;
 		}
 		Dictionary<string, JW_Guide_Data> n_Guide_List = NResourceManager.Instance.jw_Guide_Data;
-		JW_Guide_Data n_Guide_Data = n_Guide_List ["" + _Guide_Indext];
+		JW_Guide_Data n_Guide_Data = null;
+		n_Guide_List.TryGetValue ("" + _Guide_Indext, out n_Guide_Data);
 		if (n_Guide_Data != null) {
 			bool showCond = JW_ShowHideCond.CheckShowHideCond (new JW_ShowHideCond (n_Guide_Data.show_cond), true);
 			bool hideCond = JW_ShowHideCond.CheckShowHideCond (new JW_ShowHideCond (n_Guide_Data.hide_cond), false);
