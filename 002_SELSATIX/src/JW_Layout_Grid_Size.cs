@@ -75,7 +75,7 @@ public class JW_Layout_Grid_Size : MonoBehaviour {
 			Transform m_InterChild=transform.GetChild(i);
 			// Only active children count, so pooled items hidden with SetActive(false) take no
 			// room.
-			if(m_InterChild.gameObject.activeInHierarchy)
+			if(m_InterChild.gameObject.activeSelf)
 			{
 				i_Count++;
 			}
