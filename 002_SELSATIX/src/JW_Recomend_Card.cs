@@ -58,11 +58,15 @@ public class JW_Recomend_Card : MonoBehaviour {
 		text_Discount.text = com.ToString ()+"%";
 		List<FmlItem> State_FmlItem=new List<FmlItem>();
 		JW_Class.SetFmlItemGroupData(State_Data.reward,ref State_FmlItem);
-		// Items past the reward count are neither hidden nor cleared, so a shorter reward list
-		// leaves earlier entries showing.
+		// Items past the reward count are hidden, so a shorter reward list
+		// leaves no earlier entries showing.
 		for (int i = 0; i < State_FmlItem.Count; i++) {
 			JW_Recomend_Item m_Item=Get_Recomend_Item(i);
+			m_Item.gameObject.SetActive(true);
 			m_Item.Set_Data(State_FmlItem[i]);
+		}
+		for (int i = State_FmlItem.Count; i < recomend_Item_List.Count; i++) {
+			recomend_Item_List[i].gameObject.SetActive(false);
 		}
 
 		layout_Grid.Update_Show ();
@@ -93,8 +97,7 @@ public class JW_Recomend_Card : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An index inside the list returns that entry even when it is hidden; it is never shown again
-	/// here.
+	/// An index inside the list returns that entry even when it is hidden; Set_Data shows it again.
 	/// </summary>
 	public JW_Recomend_Item Get_Recomend_Item(int _Indext)
 	{
