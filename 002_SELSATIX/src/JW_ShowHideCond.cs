@@ -37,7 +37,7 @@ public class JW_ShowHideCond {
 
                 // The offset of 4 skips "log" plus the one character after it.
                 m_ID = _Info.Substring(n_Start + 4, n_End - n_Start - 4);
-                m_ID.Replace("=", string.Empty);
+                m_ID = m_ID.Replace("=", string.Empty);
                 m_ID = m_ID.Trim();
             }
 
@@ -69,7 +69,7 @@ public class JW_ShowHideCond {
                 }
 
                 m_Sign = _Info.Substring(n_Start + 5, n_End - n_Start - 5);
-                m_Sign.Replace("=", string.Empty);
+                m_Sign = m_Sign.Replace("=", string.Empty);
                 m_Sign = m_Sign.Trim();
             }
 
@@ -83,7 +83,7 @@ public class JW_ShowHideCond {
                 }
 
                 string n_Result = _Info.Substring(n_Start + 6, n_End - n_Start - 6);
-                n_Result.Replace("=", string.Empty);
+                n_Result = n_Result.Replace("=", string.Empty);
                 n_Result = n_Result.Trim();
 
                 // A value that is present but not a number becomes -1000; a missing value stays
