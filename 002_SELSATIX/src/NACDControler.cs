@@ -51,6 +51,8 @@ public class NACDControler : NMessageObject {
 	public float m_StartPublicTime = 5.0f;
 	public float m_PublicCDTime = 1.5f;
 	public float m_LastPublicCDTime = 0.0f;
+	private int m_StartCDCount = 0;
+	private float m_NormalPublicCDTime = 0.0f;
 
 	public void RegisterCD(string _Name, float _CDTime) {
 		if (m_CDDict == null) {
@@ -141,7 +143,10 @@ public class NACDControler : NMessageObject {
 
 	private IEnumerator ProcessStartPublicCD() {
 		// Keep the normal length so it can be restored once the long cooldown has run out.
-		float OldPublicCD = m_PublicCDTime;
+		if (m_StartCDCount == 0) {
+			m_NormalPublicCDTime = m_PublicCDTime;
+		}
+		m_StartCDCount++;
 
 		m_PublicCDTime = m_StartPublicTime;
 		UpdatePublicCD();
@@ -151,7 +156,10 @@ public class NACDControler : NMessageObject {
 		}
 		// Short extra wait before restoring the shorter length.
 		yield return new WaitForSeconds(0.1f);
-		m_PublicCDTime = OldPublicCD;
+		m_StartCDCount--;
+		if (m_StartCDCount == 0) {
+			m_PublicCDTime = m_NormalPublicCDTime;
+		}
 	}
 
 	protected override void InterestAdd(ref List<int> _ListOfID) {
