@@ -228,7 +228,7 @@ public class NAStep : MonoBehaviour, SELSATIX.U3D.IDo
 	
 	public float GetPercent_Ex()
 	{
-		if (AnimClip == null)
+		if (AnimClip == null && StepLength <= 0.0f)
 		{
 			return float.MaxValue;
 		}
@@ -238,7 +238,7 @@ public class NAStep : MonoBehaviour, SELSATIX.U3D.IDo
 		}
 		// After the end it goes on past 1, e.g. 0.5 clip lengths since the end gives 1.5, so
 		// windows can extend past the step.
-		return  (Time.time - m_EndTime) / AnimClip.length + 1.0f;
+		return  (Time.time - m_EndTime) / (AnimClip != null ? AnimClip.length : StepLength) + 1.0f;
 	}
 
 	/// <summary>
