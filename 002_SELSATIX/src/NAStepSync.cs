@@ -60,9 +60,10 @@ public class NAStepSync_Movement : NAStepSyncCompont
         }
 		// While facing is required, the move waits until the owner has turned; the curve's
 		// progress keeps running meanwhile.
-		if(m_SyncDir&&!m_OwnerTranser.IsFaceToDirection(m_WorldMoveVector))
+		var _faceDir = m_WorldMoveVector - m_OwnerTranser.transform.position;
+		if(m_SyncDir&&!m_OwnerTranser.IsFaceToDirection(_faceDir))
 		{
-			m_OwnerTranser.TurnToDirSmoothUpdate(m_WorldMoveVector, m_TuenToDirTime);
+			m_OwnerTranser.TurnToDirSmoothUpdate(_faceDir, m_TuenToDirTime);
             return;
 		}
         // Each frame moves only the growth of the curve since the last frame; with length 4, curve
@@ -130,6 +131,7 @@ public class NAStepSync_SetMountEdge : NAStepSyncCompont {
                     m_KeepDuration = m_Owner.StepLength * Mathf.Clamp01(m_EndPercent - m_StartPercent);
             }
         } else if (_State == NLDoingState.jsDone) {
+            m_EdgeState = false;
             if (m_Edge!=null) {
                 m_Edge.StopEdge();
             }
@@ -287,7 +289,7 @@ public class NAStepSync_TransToTarget : NAStepSync_Trans
         }
         else if (_State == NLDoingState.jsDone)
         {
-            m_Owner.Stop();
+            base.OnStepStateChange(_State);
         }
     }
 }

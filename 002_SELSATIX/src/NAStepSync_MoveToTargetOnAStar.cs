@@ -85,7 +85,7 @@ public class NAStepSync_MoveToTargetOnAStar : NAStepSync_Trans
         }
         else if (_State == SELSATIX.U3D.NLDoingState.jsDone)
         {
-            m_Owner.Stop();
+            base.OnStepStateChange(_State);
         }
     }
 } 
