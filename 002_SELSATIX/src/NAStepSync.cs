@@ -277,6 +277,7 @@ public class NAStepSync_TransToTarget : NAStepSync_Trans
         {
             m_OwnerTranser.UpdateSpeed(m_Speed);
             GameObject _target = m_OwnerUnit.Target;
+            m_Target = null;
             if (_target!=null)
             {
                 m_Target = _target.GetComponent<NUnit>();

@@ -67,6 +67,7 @@ public class NAStepSync_MoveToTargetOnAStar : NAStepSync_Trans
             GameObject _target = m_OwnerUnit.Target;
             if (_target == null)
             {
+                m_Target = null;
                 return;
             }
             m_Target = _target.transform;
