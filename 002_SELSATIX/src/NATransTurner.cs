@@ -120,8 +120,8 @@ public class NATransTurner : MonoBehaviour
         switch( TurnAxis )
         {
             case NATurnAxis.taAny:
-                // With taAny, the axis is derived from the current destination. SuitDest calls it
-                // before Destney is reassigned, so it uses the previous destination.
+                // With taAny, the axis is derived from the current destination. SuitDest does not
+                // call it for taAny, because a new direction already lies in that plane.
                 return Vector3.Cross( Trans.forward, Destney );
             case NATurnAxis.taOwnerUp:
                 return Trans.up;
@@ -133,6 +133,10 @@ public class NATransTurner : MonoBehaviour
 
     protected Vector3 SuitDest( Vector3 _dir )
     {
+        if( TurnAxis == NATurnAxis.taAny )
+        {
+            return _dir.normalized;
+        }
         return Vector3.ProjectOnPlane( _dir, GetAxis() ).normalized;
     }
 
