@@ -188,17 +188,29 @@ public class NATranser : MonoBehaviour
         {
             Mover.Stop();
         }
+        if( MoveIEN != null )
+        {
+            StopCoroutine( MoveIEN );
+            MoveIEN = null;
+        }
+        if( Agent != null && agentMoving )
+        {
+            Agent.ResetPath();
+        }
+        agentMoving = false;
         Close();
         AfterTrans( TransNeeded );
     }
 
     private Vector3 targerPos;
+    private bool agentMoving = false;
 
     public void MoveTo( Vector3 _pos )
     {
         // Agent is used without a null check, so this throws if no NavMeshAgent is assigned.
         Agent.SetDestination( _pos );
         targerPos = _pos;
+        agentMoving = true;
         Open();
         // Unlike Trans, the begin callback runs after the move has started, and its result is
         // ignored.
@@ -232,7 +244,7 @@ public class NATranser : MonoBehaviour
         float speed = Mover.Speed;
         int Index = 0;
         // Index stays at 0 because reached points are removed from the front. If BeginTrans
-        // refuses, the loop spins within one frame without yielding.
+        // refuses, the remaining path is abandoned.
         while( _way.m_WayPoints.Count > 0 )
         {
             if( BeginTrans( NAType.atMove ) )
@@ -253,6 +265,10 @@ public class NATranser : MonoBehaviour
                 Mover.Stop();
                 Parent.position = _way.m_WayPoints[ Index ];
                 _way.m_WayPoints.Remove( _way.m_WayPoints[ Index ] );
+            }
+            else
+            {
+                yield break;
             }
         }
         yield return 0;
@@ -285,11 +301,11 @@ public class NATranser : MonoBehaviour
         {
             Mover.Run( Time.deltaTime );
         }
-        if( Agent != null )
+        if( Agent != null && agentMoving )
         {
             float currentDis = Vector3.Distance( targerPos, Parent.position );
             // The stop is accepted at 0.1 beyond the agent's own stopping distance. It is checked
-            // every physics step whenever an agent exists.
+            // every physics step while an agent move is active.
             if( currentDis <= Agent.stoppingDistance + 0.1f )
             {
                 TransStop();

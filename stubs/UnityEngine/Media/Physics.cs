@@ -182,5 +182,9 @@ namespace UnityEngine
             m_Destination = target;
             return true;
         }
+
+        public void ResetPath()
+        {
+        }
     }
 }
