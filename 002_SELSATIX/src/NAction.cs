@@ -179,12 +179,11 @@ public class NAction : MonoBehaviour, SELSATIX.U3D.IDo
 	
 	public virtual bool ActionUpdate()
 	{
-		if (mState == SELSATIX.U3D.NLDoingState.jsDone && Current == null)
+		if (Current == null)
 		{
 			return false;
 		}
 	
-		// Current is assumed non-null once the action is doing.
 		if (!Current.StepUpdate())
 		{
 			NAStep next = QueryNextStep();
