@@ -185,7 +185,7 @@ public class NBGenataterToken : MonoBehaviour
             if(CurModel == NBHatchModel.rhmRandomOne)
             {
                 int BronPointsCount = BronPoints.Count;
-                while (Datas.Count > 0)
+                while (Datas.Count > 0 && BronPointsCount > 0)
                 {
                     int RadomIndex = Random.Range(0, Datas.Count);
                     IEnumerator IEN = UnitCreater(Datas[RadomIndex], BronPoints[RadomIndex%BronPointsCount], CallBack);
@@ -198,8 +198,8 @@ public class NBGenataterToken : MonoBehaviour
                     {
                         yield return 0;
                     }
-                    // Each entry is removed only after its spawn and delay, so every data entry is
-                    // spawned once.
+                    // Each entry is removed only after its spawn and delay, so each data entry is
+                    // spawned at most once; entries left when the points run out are dropped.
                     Datas.RemoveAt(RadomIndex);
                     BronPoints.RemoveAt(RadomIndex%BronPointsCount);
                     BronPointsCount--;
