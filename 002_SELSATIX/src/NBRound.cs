@@ -204,7 +204,10 @@ public class NBRound : NBTeamEventTriger
 
         // The time counts from Init, not from the moment the party enters.
         if (Time.time - mInitTime > mAllowFightTime)
+        {
+            End();
             RoundIsOver(2);
+        }
     }
 
     protected void FixedUpdate()
