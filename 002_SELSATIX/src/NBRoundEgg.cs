@@ -119,8 +119,8 @@ public class NBRoundEgg : MonoBehaviour, IDo
                         
                         NBGenaraterObject tmp = new NBGenaraterObject();
                         // "m" keys are looked up in the monster table, "h" keys in the hero table.
-                        // An entry with another prefix, or a missing monster, still adds an empty
-                        // item.
+                        // An entry with another prefix, or a missing monster or hero, still adds an
+                        // empty item.
                         if (KeyTpye[0] == "m")
                         {
                             if (NResourceManager.Instance.MonsterDynamicDic.ContainsKey(bh))
@@ -132,8 +132,11 @@ public class NBRoundEgg : MonoBehaviour, IDo
                         }
                         else if (KeyTpye[0] == "h")
                         {
-                            tmp.Ref = NResourceManager.Instance.HeroStaticDic[bh];
-                            tmp.KeyTpye = KeyTpye[0];
+                            if (NResourceManager.Instance.HeroStaticDic.ContainsKey(bh))
+                            {
+                                tmp.Ref = NResourceManager.Instance.HeroStaticDic[bh];
+                                tmp.KeyTpye = KeyTpye[0];
+                            }
                         }
 
                         if (tmp != null)
