@@ -210,16 +210,16 @@ public class NBattle : NMessageObject
         NFrame.AddMessage((int)MsgID.BattleEnd, "NBattle", IDALL, 0, 0, null);
         if (m_TeamManager != null) { m_TeamManager.OnBattleEnd(); }
 
-        // Remaining waves restart Init immediately, and the end-of-battle handling below still
-        // runs for this wave.
+        // After a win, remaining waves restart Init immediately, and the end-of-battle handling
+        // below still runs for this wave. A loss drops any remaining waves.
         if (m_MonstList != null)
         {
-            if (m_MonstList.Count > 0)
+            if (_Succeed && m_MonstList.Count > 0)
             {
                 m_NotFirstWave = true;
                 Init(UseSceneName, WhoApplyBattle);
             }
-            else { m_NotFirstWave = false; }
+            else { m_NotFirstWave = false; m_MonstList.Clear(); }
         }
         else { m_NotFirstWave = false; }
 
