@@ -162,13 +162,18 @@ public class CommonFunc
         // "3~7" covers 3 through 7, and an open end such as "~7" is not bounded. A list like "2,5"
         // is padded with commas, so 5 does not match "15".
         string[] range = S.Split('~');
-        if (range.Length > 1)
+        if (range.Length > 1 && S.IndexOf(',') < 0)
         {
             if (range.Length >= 1 && int.TryParse(range[0], out value) && num < value)
                 return false;
             if (range.Length >= 2 && int.TryParse(range[1], out value) && num > value)
                 return false;
             return true;
+        }
+        foreach (string part in S.Split(','))
+        {
+            if (part.IndexOf('~') >= 0 && IsNumInString(num, part))
+                return true;
         }
 
         S = "," + S + ",";

@@ -207,7 +207,7 @@ public class NCommonFunc
             return num == iVal;
         }
         string[] sA = S.Split('~');
-        if (sA != null)
+        if (S.IndexOf(',') < 0)
         {
             // "5~7" accepts 5 to 7 inclusive. "~2" sets only an upper bound and "4~" only a lower
             // one. A side that fails to parse sets no bound.
@@ -226,6 +226,13 @@ public class NCommonFunc
                 }
             }
             return true;
+        }
+        foreach (string part in S.Split(','))
+        {
+            if (part.IndexOf('~') >= 0 && IsNumInString(num, part))
+            {
+                return true;
+            }
         }
         S = ","+S+",";
         string condi = "," + num.ToString() + ",";
