@@ -37,7 +37,11 @@ public class NEffect : MonoBehaviour
     // 特效销货
     public void EndEffect()
     {
-        // This destroys the template object, not the instance stored in Mod_Efft_Obj.
-        Destroy(Mod_Efft.gameObject);
+        // This destroys the instance stored in Mod_Efft_Obj, not the template object.
+        if (Mod_Efft_Obj != null)
+        {
+            Destroy(Mod_Efft_Obj);
+            Mod_Efft_Obj = null;
+        }
     }
 }
