@@ -117,6 +117,7 @@ public class NFXSprite : MonoBehaviour
         {
             this.mRunner = this.__SpriteRunner();
             base.gameObject.SetActive(true);
+            base.enabled = true;
         }
     }
 
