@@ -75,6 +75,10 @@ public class NGameDataCollector : MonoBehaviour
 
     //Logのイベント <Log名、<Log詳細、LogEventData＞＞
     private Dictionary<string, Dictionary<string, LogEventData>> m_LogEventDict = new Dictionary<string, Dictionary<string, LogEventData>>();
+
+    //初期化完了前に追加されたLog
+    private bool m_IsReady = false;
+    private List<Action> m_PendingLogs = new List<Action>();
    
 
     public void Awake()
@@ -126,6 +130,14 @@ public class NGameDataCollector : MonoBehaviour
         yield return null;
 
         ReadLogEventsSave();
+
+        m_IsReady = true;
+        List<Action> tmpPending = new List<Action>(m_PendingLogs);
+        m_PendingLogs.Clear();
+        foreach (Action tmpLog in tmpPending)
+        {
+            tmpLog();
+        }
     }
     private void ReadSave()
     {
@@ -197,6 +209,11 @@ public class NGameDataCollector : MonoBehaviour
     /// </summary>
     private void __AddLog(string _Log , string _Info , int _Param)
     {
+        if (!m_IsReady)
+        {
+            m_PendingLogs.Add(() => __AddLog(_Log, _Info, _Param));
+            return;
+        }
 
         LogSettingToken tmpSetting = null;
         int tmpNum = 0;
