@@ -157,7 +157,6 @@ public class NGeniusSkills : NSaveBaseData
                         }
 
                         NFrame.MessagePool.Add(11730, "SkillData", "NO_ALL", 0, 0, tmpData);
-                        NGameDataCollector.AddLog("HAVE_PASSIVE_SKILL", _skillData.passive_skill_symbol, 1);
                     }
                     else
                     {
