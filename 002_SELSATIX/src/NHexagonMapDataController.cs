@@ -170,8 +170,8 @@ public class NHexagonMapDataController : NSaveBaseData{
         }
 
         // Random.RandomRange with ints excludes the upper bound, so with random_num 3 the ids
-        // drawn are only 0 or 1.
-        int max = info.random_num - 1; //减一是因为随机的数量是包含头也包含尾
+        // drawn are 0, 1 or 2.
+        int max = info.random_num; //上限不包含在随机结果内
         if (max < 0)
             max = 0;
         int RandomID = UnityEngine.Random.RandomRange(0, max);
