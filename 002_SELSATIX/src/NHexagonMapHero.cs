@@ -82,7 +82,7 @@ public class NHexagonMapHero : NMapGrid
             {
                 Vector3 dir = (NextPos.transform.position - transform.position).normalized;
                 transform.rotation = Quaternion.FromToRotation(transform.up, dir);
-                while (Vector3.Distance(transform.position, NextPos.transform.position) > MoveSpeed * Time.fixedDeltaTime)
+                while (Vector3.Distance(transform.position, NextPos.transform.position) > MoveSpeed * Time.deltaTime)
                 {
                     transform.Translate(dir * MoveSpeed * Time.deltaTime, Space.World);
                     if (NHexagonMapManager.Instance != null)
@@ -175,6 +175,10 @@ public class NHexagonMapHero : NMapGrid
                 while (NextGird.X != _MoveTager.X || NextGird.Y != _MoveTager.Y)
                 {
                     tmpTpye = NextGird.GetMoveTpye(_MoveTager);
+                    if (!NextGird.Datas.ContainsKey(tmpTpye))
+                    {
+                        break;
+                    }
                     NextData = NextGird.Datas[tmpTpye];
                     NextGird = DataControl[NextData.Key];
                     if (NextGird == null)
