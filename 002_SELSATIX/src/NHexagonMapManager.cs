@@ -414,6 +414,7 @@ public class NHexagonMapManager : NMessageObject
     /// </summary>
     public bool CheckCamPos(Vector3 targetPostion,float MoveSpeed)
     {
+        targetPostion.z = Main.transform.position.z;
         float dis = Vector2.Distance(Main.transform.position, targetPostion);
         if (dis >= MoveSpeed * Time.deltaTime)
         {
