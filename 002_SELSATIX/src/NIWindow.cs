@@ -218,9 +218,9 @@ public class NIWindow : NIControl
         {
             WinCanvas.CanvasSort = _v *10;
         }
-        // Each call shifts the window further toward the camera by _v on the z axis; this shift
-        // adds up over repeated calls and is never reset.
-        transform.position += new Vector3(0,0,-1 * _v);
+        // Places the window at local depth -_v in front of the manager, so repeated calls give the same position.
+        Vector3 _pos = transform.localPosition;
+        transform.localPosition = new Vector3(_pos.x, _pos.y, -1 * _v);
     }
 
 
