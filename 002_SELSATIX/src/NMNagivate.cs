@@ -31,8 +31,9 @@ public class NMNagivate : NMSub
 	public Vector3 NavPos(Vector3 pos)
 	{
 		NavMeshHit info;
-		// Area mask 0 matches no area, and the result of the sample is not checked.
-		NavMesh.SamplePosition(pos, out info, 100, 0);
+		// -1 means all navigation areas are allowed; if no point is found, the input position is returned.
+		if (!NavMesh.SamplePosition(pos, out info, 100, -1))
+			return pos;
 		return info.position;
 	}
 }
