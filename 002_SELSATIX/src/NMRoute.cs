@@ -322,9 +322,9 @@ public class NMRoute : MonoBehaviour
     public NMRouteNode getNearNode(Vector3 pos)
     {
         // Walks the segments in order and stops at the first node the position lies behind or
-        // level with relative to the segment direction (cosine <= 0). If none qualifies, or there
-        // is one node, node 0 is returned. An empty list throws.
-        int result = 0;
+        // level with relative to the segment direction (cosine <= 0). If none qualifies, the last
+        // node is returned; with one node that is node 0. An empty list throws.
+        int result = PathNodes.Count - 1;
         int n0 = 0;
         int n1 = 1;
         while (n1 < PathNodes.Count)
@@ -375,6 +375,8 @@ public class NMRoute : MonoBehaviour
 
         int n0 = 0 + Index;
         int n1 = 1 + Index;
+        // Past the last node along the route, the last node is the nearest.
+        result = PathNodes.Count - 1;
 
         if (Index == PathNodes.Count - 1)
         {
