@@ -37,9 +37,16 @@ public class NMRouteManager : NMSub
         {
             foreach (var item in Paths)
             {
-                // The reverse of the node lookup: the query must contain the route name, so
-                // "Route1" also matches the query "Route12", and the first route in the array
-                // wins.
+                // An exact name wins over any route whose name only appears in the query.
+                if (RouteName == item.GetName)
+                {
+                    return item;
+                }
+            }
+            foreach (var item in Paths)
+            {
+                // The query must contain the route name, so a team's list of route points finds
+                // its route; the first route in the array wins.
                 if (RouteName.Contains(item.GetName))
                 {
                     return item;
