@@ -131,6 +131,7 @@ public class NFX_CameraEffect : NFX
                 }
             }
         }
+        StartCoroutine(base.Start());
     }
     /// <summary>
     /// 开启镜头效果
