@@ -217,7 +217,7 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
                     print("Road11111111111111");
                     foreach (var k in UploadSavePrefabKeyList)
                     {
-                        string data = PlayerPrefs.GetString(k, string.Empty);
+                        string data = k == "New_GameTotalRealTime" ? PlayerPrefs.GetInt(k, 0).ToString() : PlayerPrefs.GetString(k, string.Empty);
                         netdata   +=  ComposeNetData(k, data);
                     }
 
@@ -235,7 +235,7 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
                     print("Road222222222222222");
                     foreach (var k in Manager.SavePrefabKeyList)
                     {
-                        string data = PlayerPrefs.GetString(k, string.Empty);
+                        string data = k == "New_GameTotalRealTime" ? PlayerPrefs.GetInt(k, 0).ToString() : PlayerPrefs.GetString(k, string.Empty);
                         netdata += ComposeNetData(k, data);
                     }
                     string hash = netdata.GetHashCode().ToString();
@@ -293,7 +293,7 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
                 Debug.LogError("Hash Succeed");
                 foreach (var d in LD)
                 {
-                    PlayerPrefs.SetString(d.LocalKey, d.Data);
+                    RestoreLocalData(d);
                 }
                 NGameCenterSaving.SetSavingServerID(_data.id.ToString());
                 NFrame.ReStartGame();
@@ -309,11 +309,23 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
             Debug.LogError("No Hash");
             foreach (var d in LD)
             {
-                PlayerPrefs.SetString(d.LocalKey, d.Data);
+                RestoreLocalData(d);
             }
             NGameCenterSaving.SetSavingServerID(_data.id.ToString());
             NFrame.ReStartGame();
         }
+    }
+
+    private void RestoreLocalData(LocalData d)
+    {
+        if (d.LocalKey == "New_GameTotalRealTime")
+        {
+            int value;
+            if (int.TryParse(d.Data, out value))
+                PlayerPrefs.SetInt(d.LocalKey, value);
+            return;
+        }
+        PlayerPrefs.SetString(d.LocalKey, d.Data);
     }
 
     public List<LocalData> ParseLocalData(string Data)
