@@ -193,7 +193,7 @@ public class NPCameraFollow : MonoBehaviour
             mTrans.position = _TrensTrans;
         }
 
-        if (mChangingLookAtPoint)
+        if (mChangingLookAtPoint && mTarget != null)
         {
            // Blends over 0.7 s; at a timer of 0.35 the look point is halfway between the old point
            // and the target.
