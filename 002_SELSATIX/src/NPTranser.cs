@@ -113,7 +113,7 @@ public class NPTranser : MonoBehaviour
         }
 
         // 如果自动寻路已经结束了
-        if (mMoveRunner == null && mTurnRunner == null)
+        if (mMoveRunner == null && mTurnRunner == null && m_FocusTarget == null)
         {
             enabled = false;
             return;
@@ -147,6 +147,8 @@ public class NPTranser : MonoBehaviour
     public void SetFocus(Transform _Target)
     {
         this.m_FocusTarget = _Target;
+        if (_Target != null && !enabled)
+            enabled = true;
     }
 
     /// <summary>
@@ -293,9 +295,7 @@ public class NPTranser : MonoBehaviour
         if (!mMoving)
         {
             mMoving = true;
-            StartCoroutine(__Mover(_onlyPos));
-            // The mover is both started as a Unity coroutine and stored for manual stepping in
-            // Update, so two instances run each frame.
+            // The mover is stored for manual stepping in Update.
             mMoveRunner = __Mover(_onlyPos);
             if (!enabled)
                 enabled = true;
