@@ -39,7 +39,7 @@ public class NPropertyBuff : NBuff
     protected override void OnEnd()
     {
         base.OnEnd();
-        if (Manager != null && Manager.Owner != null)
+        if (RemoveWhenEnd && Manager != null && Manager.Owner != null)
         {
             // Removes the group added in OnBegin; if OnBegin never ran its add, AnnexB is still
             // null here.
