@@ -163,7 +163,7 @@ public class NResourceManager : NMessageObject
         {
             // The index bundle is expected to carry a TextAsset as its main asset. Any other type
             // gives null, and no entries are read.
-            TextAsset textA = (TextAsset)WebUrlDic.assetBundle.mainAsset as TextAsset;
+            TextAsset textA = WebUrlDic.assetBundle.mainAsset as TextAsset;
             if (textA != null)
             {
                 string DicData = textA.text;
