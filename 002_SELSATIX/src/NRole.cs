@@ -125,6 +125,11 @@ public class NRole : NSaveBaseData
 			m_DeathHeroDic = new Dictionary<string, NSaveInfoData>();
 		}
 		
+		if(m_MapSaveData==null)
+		{
+			m_MapSaveData = new Dictionary<string, NMapInfoSaveData>();
+		}
+		
 		Type _tpye = typeof(RolePropTpye);
 	// 获取器名称并装入字符串数组
 		String[] _currentTypeNames = Enum.GetNames(_tpye);
