@@ -112,12 +112,16 @@ public class NRound : MonoBehaviour
 
 
 			// A MaxCount of zero or less stops the timed loop after the first hatch.
-			if(MaxCount <= 0 || NowHatched >= MaxCount)
+			if(MaxCount > 0 && NowHatched >= MaxCount)
 			{
 				return true;
 			}
 
-			Invoke("Run", FreshTime + 1.5f);
+			if (MaxCount > 0)
+			{
+				CancelInvoke("Run");
+				Invoke("Run", FreshTime + 1.5f);
+			}
 		}
 
 		switch (HatchModel)
