@@ -267,13 +267,17 @@ public class NRoundManager : NMapAssist
 	}
 
 	/// <summary>
-	/// InitAll runs as a coroutine, so SetFirstRound runs before the preload finishes and may still
-	/// pick rounds that later turn unavailable.
+	/// InitAll runs as a coroutine, and SetFirstRound runs only once the preload has finished.
 	/// </summary>
 	public virtual void Begin_Ex(int _FirstRound)
 	{
 		m_UnitKilledCount = 0;
-		StartCoroutine(InitAll());
+		StartCoroutine(BeginAfterInit(_FirstRound));
+	}
+
+	private IEnumerator BeginAfterInit(int _FirstRound)
+	{
+		yield return StartCoroutine(InitAll());
 		OneRoundEnd(null);
 		SetFirstRound(_FirstRound);
 	}
