@@ -77,6 +77,10 @@ public class NRoundeDataUtil : MonoBehaviour
             {
                 yield return 0;
             }
+            if (CallBack != null)
+            {
+                CallBack(true);
+            }
         }
         else
         {
