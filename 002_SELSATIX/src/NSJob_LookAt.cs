@@ -65,7 +65,7 @@ public class NSJob_LookAt : NSJob
             _dir.Normalize();
 
 
-            OwnerTrans.LookAt(_dir, OwnerTrans.up);
+            OwnerTrans.LookAt(OwnerTrans.position + _dir, OwnerTrans.up);
             // Updates about every 0.03 s rather than every frame.
             yield return new WaitForSeconds(0.03f);
         }
