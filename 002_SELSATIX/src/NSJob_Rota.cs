@@ -44,11 +44,14 @@ public class NSJob_Rota : NSJob
         Vector3 _d = (Rota) / Duration;
         while ((Time.time - _initTime) < Duration)
         {
-            _pass = Time.time - _initTime;
+            float _now = Time.time - _initTime;
             // Rotate adds to the current rotation at each step.
-            OwnerTrans.Rotate(_pass * _d);
+            OwnerTrans.Rotate((_now - _pass) * _d);
+            _pass = _now;
             yield return new WaitForSeconds(0.03f);
         }
+        // Turns the rest of Rota left after the last step.
+        OwnerTrans.Rotate((Duration - _pass) * _d);
         #endregion 
 
 
