@@ -165,6 +165,7 @@ public class NTFormation : NBTeamSub
         // exists.
         switch (Team.State)
         {
+            case NTeamState.tsIniting:
             case NTeamState.tsRouting:
                 FormationPos = this.TPosRouting;
                 FormationDis = RoutingRechDis;
