@@ -72,7 +72,7 @@ public class NTRouter : NBTeamSub {
     public override void Open()
     {
         base.Open();
-        if (NMap.Instance != null)
+        if (NMap.Instance != null && Route != null)
         {
             CurrentNode = Route.getNearNode(RountNodeIndex, Owner.transform.position);
             if (CurrentNode != null && RountNodeIndex != CurrentNode.NodeIndex)
