@@ -305,15 +305,18 @@ public class NTeam : NMessageObject
         // An empty list passes a right bound of -1, which returns at once.
         QuikeSort(ref Datas , 0 , Datas.Count - 1);
         
-        // Swaps each element to its sorted position by source index.
+        // Places each element at its sorted position by source index; null entries go to the end.
         Index = 0;
+        List<NUnit> SourceUnits = new List<NUnit>(_WhoListNeedSort);
         foreach (var TempData in Datas)
         {
-            NUnit Tunit = _WhoListNeedSort[TempData.SourceIndex];
-            _WhoListNeedSort[TempData.SourceIndex] = _WhoListNeedSort[Index];
-            _WhoListNeedSort[Index] = Tunit;
+            _WhoListNeedSort[Index] = SourceUnits[TempData.SourceIndex];
             
             Index++;
+        }
+        for (; Index < _WhoListNeedSort.Count; Index++)
+        {
+            _WhoListNeedSort[Index] = null;
         }
 
         return _WhoListNeedSort;
