@@ -89,7 +89,7 @@ public class NUSelection <T> where T : Component
                         // Picks one random entry; a dead pick gives no target, with no retry.
                         int index = UnityEngine.Random.Range(0, mList.Count);
 
-                        if (mList[index] != null)
+                        if (mList.Count > 0 && mList[index] != null)
                         {
                             NBAliving _aliving = mList[index].GetComponent<NBAliving>();
                             NUnit unit = _aliving.AliveUnit;
