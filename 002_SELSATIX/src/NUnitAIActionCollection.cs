@@ -77,12 +77,12 @@ public class NUnitAIActionCollection : MonoBehaviour
 			m_CurrentAction.BreakAction();
 		m_CurrentAction = null;
 
-		// List order is the priority: the first action with a positive weight wins, and its
-		// CheckRequires is not consulted here.
+		// List order is the priority: the first action with a positive weight whose
+		// CheckRequires holds wins.
 		foreach(NUnitAIAction token in m_ActionList)
 		{
 			//第一个满足条件的就是当前Action
-			if (token != null && token.Rate>0)
+			if (token != null && token.Rate>0 && token.CheckRequires())
 			{
 				m_CurrentAction = token;
 				break;
