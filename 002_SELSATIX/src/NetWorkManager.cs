@@ -303,8 +303,8 @@ public class NetWorkManager : MonoBehaviour {
         }
 
         if (www.isDone) {
-            // A fetch error answers with local UTC time instead. A reply that cannot be parsed as
-            // a date, or a timeout, calls no callback at all.
+            // A fetch error, a reply that cannot be parsed as a date, or a timeout answers with
+            // local UTC time instead.
             if (string.IsNullOrEmpty(www.error)) {
                 string data = www.text;
                 DateTime time;
@@ -317,6 +317,7 @@ public class NetWorkManager : MonoBehaviour {
                 yield break;
             }
         }
+        CallBackServiceTime(DateTime.UtcNow.ToString());
     }
 
     /// <summary>
