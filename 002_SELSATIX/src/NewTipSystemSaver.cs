@@ -65,6 +65,7 @@ public class NewTipSystemSaver : NMessageObject
     public Dictionary<string, Newdata> traningNewDataDic;
     public Dictionary<string, Newdata> backNewDataDic;
     public bool NewDataReady = false;
+    private List<string> m_PendingSymbols = new List<string>();
     public static NewTipSystemSaver Instance
     {
         get { return m_instance; }
@@ -227,6 +228,11 @@ public class NewTipSystemSaver : NMessageObject
 
         string SaveString6 = PlayerPrefs.GetString(SaveKey + backKey, String.Empty);
         backNewDataDic = ParseData(SaveString6);
+        foreach (string _Pending in m_PendingSymbols)
+        {
+            AddNewData(_Pending);
+        }
+        m_PendingSymbols.Clear();
     }
     /// <summary>
     /// Expects the text written by SaveDicData. A repeated Symbol makes Add throw.
@@ -289,6 +295,11 @@ public class NewTipSystemSaver : NMessageObject
     {
         if (String.IsNullOrEmpty(_Symbol))
         {
+            return;
+        }
+        if (TipsRelationDic == null || backNewDataDic == null)
+        {
+            m_PendingSymbols.Add(_Symbol);
             return;
         }
         if (!TipsRelationDic.ContainsKey(_Symbol))
