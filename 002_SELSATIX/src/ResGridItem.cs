@@ -128,7 +128,8 @@ public class ResGridItem : GridItem, IPointerClickHandler
     /// <summary> 物资失去焦点 </summary>
     public void OnCardDeselect()
     {
-        OnCardRelease();
+        if (m_PressRunning)
+            OnCardRelease();
     }
 
     float m_PressStartTime = 0f;
