@@ -148,8 +148,8 @@ namespace SELSATIX.Message
                 if (_recvlist != null && _recvlist.Count>0)
                 {
                     // A receiver that registers or unregisters for the same ID from inside
-                    // OnHandleMSG changes this list during the loop, which throws.
-                    foreach (var c in _recvlist)
+                    // OnHandleMSG changes the list, so the loop runs over a copy.
+                    foreach (var c in _recvlist.ToArray())
                     {
                         if (c != null)
                         {
@@ -163,8 +163,16 @@ namespace SELSATIX.Message
         {
             if(m_ProcessRunner != null)
             {
-                if (!m_ProcessRunner.MoveNext())
-                    m_ProcessRunner = null;
+                try
+                {
+                    if (!m_ProcessRunner.MoveNext())
+                        m_ProcessRunner = null;
+                }
+                catch (Exception)
+                {
+                    m_ProcessRunner = __PorcessRecvQueue();
+                    throw;
+                }
             }
         }
         private IEnumerator<int> __PorcessRecvQueue()
