@@ -126,6 +126,7 @@ namespace SELSATIX
                 return -1;
             }
             float _randv = Rand(_len);// get a kick in sum of values
+            while (_randv >= _len) _randv = Rand(_len);
             // [0 ~ L) depand on hit the zone by charge
             for (int i = 0; i < _factors.Length; ++i)
             {
