@@ -6,14 +6,14 @@ namespace SELSATIX
     public static class NLSerialer
     {
         /// <summary>
-        /// T is always a reference type here because of new(), so a new instance is created and
+        /// T may be a class or a struct; a new instance is created (boxed for a struct) and
         /// filled from the ini.
         /// </summary>
         public static T DeSerial<T>(NLIni _ini) where T : new()
         {
-            T _t = default(T) == null ? new T() : default(T);
-            DeSerial<T>(_ini, _t);
-            return _t;
+            object _box = new T();
+            SetFields(_ini, typeof(T), _box);
+            return (T)_box;
         }
 
         public static void DeSerial<T>(NLIni _ini, T _t) where T : new()
@@ -23,7 +23,12 @@ namespace SELSATIX
                 _t = (default(T) == null ? new T() : default(T));
             }
 
-            FieldInfo[] _finfo = typeof(T).GetFields();
+            SetFields(_ini, typeof(T), _t);
+        }
+
+        private static void SetFields(NLIni _ini, Type _type, object _t)
+        {
+            FieldInfo[] _finfo = _type.GetFields();
 
             // Only public fields of type int, float, string or enum are set; a key missing from
             // the ini gives the default nill conversion.
