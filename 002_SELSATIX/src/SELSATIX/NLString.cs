@@ -83,6 +83,7 @@ namespace SELSATIX
 		public static string WeedUpDirect(string _a, string _b)
 		{
 			if (string.IsNullOrEmpty(_a) && string.IsNullOrEmpty(_b)) return string.Empty;
+			if (string.IsNullOrEmpty(_a)) return _b;
 			char[] newValue = new char[_a.Length + _b.Length];
 			List<char> listRes = new List<char>();
 			listRes.AddRange(_a);
