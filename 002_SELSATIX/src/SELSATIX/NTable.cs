@@ -107,7 +107,7 @@ namespace SELSATIX
 			for (int i = 0; i < mTable.ColumnCount; i++)
 			{
 				string column = mTable.GetColumn(i);
-				if (!string.IsNullOrEmpty(res)) res += NLTable.CharSplit;
+				if (i > 0) res += NLTable.CharSplit;
 				string value = string.Empty;
 				if (Cells.ContainsKey(column)) value = (string)Cells[column];
 				// Turns a null cell into an empty string before Replace.
