@@ -469,7 +469,7 @@ namespace SELSATIX.U3D.Frame.NDBM
                         // distance is smallest.
                         Vector3 V3 = TrigleVesLocalPos[0] - TrigleVesLocalPos[1];//UpRight - DownRight;
                         Vector3 V4 = TrigleVesLocalPos[1] - TrigleVesLocalPos[2];//DownRight - DownLeft;
-                        Vector3 V5 = TrigleVesLocalPos[3] - TrigleVesLocalPos[2];//UpLeft - DownLeft;
+                        Vector3 V5 = TrigleVesLocalPos[2] - TrigleVesLocalPos[3];//DownLeft - UpLeft;
                         Vector3 V6 = TrigleVesLocalPos[3] - TrigleVesLocalPos[0];//UpLeft - UpRight;
                         Vector3 V3_Normal = Vector3.Cross(Vector3.up, V3.normalized).normalized;
                         Vector3 V4_Normal = Vector3.Cross(Vector3.up, V4.normalized).normalized;
@@ -556,12 +556,12 @@ namespace SELSATIX.U3D.Frame.NDBM
                         var PSm = new Plane(V6_Normal, TrigleVesLocalPos[2]);
                         float Dst_Ds = PSs.GetDistanceToPoint(LocalPos);
                         float Dst_Dm = PSm.GetDistanceToPoint(LocalPos);
-                        float D_L = Data.SectorLength - LocalPos.magnitude;
+                        float D_L = LocalPos.magnitude - Data.SectorLength;
 
                         float TempUseNumber = 0;
                         Vector3 NormalDir = Vector3.one;
-                        // Only the two straight sides and the arc are candidates; the apex has no
-                        // exit. Ties go to the first side.
+                        // Only the two straight sides and the arc are candidates; the arc plane
+                        // pushes back toward the apex. Ties go to the first side.
                         if (Dst_Ds <= Dst_Dm && Dst_Ds <= D_L)
                         {
                             TempUseNumber = Dst_Ds;
@@ -612,7 +612,7 @@ namespace SELSATIX.U3D.Frame.NDBM
                         LocalPos = new Vector3(LocalVec.x, 0, LocalVec.y);
                         //只要3个方向可以逃逸就行。Z轴的方向不管。
                         Vector3 V4 = TrigleVesLocalPos[1] - TrigleVesLocalPos[2];//DownRight - DownLeft;
-                        Vector3 V5 = TrigleVesLocalPos[3] - TrigleVesLocalPos[2];//UpLeft - DownLeft;
+                        Vector3 V5 = TrigleVesLocalPos[2] - TrigleVesLocalPos[3];//DownLeft - UpLeft;
                         Vector3 V6 = TrigleVesLocalPos[3] - TrigleVesLocalPos[0];//UpLeft - UpRight;
                         Vector3 V4_Normal = Vector3.Cross(Vector3.up, V4.normalized).normalized;
                         Vector3 V5_Normal = Vector3.Cross(Vector3.up, V5.normalized).normalized;
