@@ -195,6 +195,10 @@ namespace SELSATIX.U3D.Frame
                     // a switch is already in progress.
                     PlayBGM( m_CurrentBGM.m_ID );//恢复播放上一首
                 }
+                else if( m_BGMAS != null && !m_Switching )
+                {
+                    m_BGMAS.volume = m_MaxVolume;
+                }
             }
             else
             {
