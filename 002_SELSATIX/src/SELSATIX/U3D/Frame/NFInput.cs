@@ -383,8 +383,8 @@ namespace SELSATIX.U3D.Frame
         }
 
         /// <summary>
-        /// Returns true while the mouse or any touch is down, even if no tracked finger was found;
-        /// in that case the position stays at zero.
+        /// Returns true while the mouse or the tracked touch is down; when the tracked finger is
+        /// gone, tracking is cleared and false is returned.
         /// </summary>
         private bool GetScreenInput(out Vector3 _Pos)
         {
@@ -395,6 +395,7 @@ namespace SELSATIX.U3D.Frame
             }
             else if (Input.touchCount > 0)
             {
+                bool _Found = false;
                 foreach (Touch _touch in Input.touches)
                 {
                     // With no finger tracked, the first touch in the list is adopted and then
@@ -403,13 +404,20 @@ namespace SELSATIX.U3D.Frame
                     {
                         _Pos = _touch.position;
                         m_TrackTouchID = _touch.fingerId;
+                        _Found = true;
                         break;
                     }
                     else if (m_TrackTouchID == _touch.fingerId)
                     {
                         _Pos = _touch.position;
+                        _Found = true;
                         break;
                     }
+                }
+                if (!_Found)
+                {
+                    m_TrackTouchID = int.MaxValue;
+                    return false;
                 }
             }
             else
