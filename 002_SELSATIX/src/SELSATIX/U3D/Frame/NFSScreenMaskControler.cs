@@ -97,7 +97,7 @@ namespace SELSATIX.U3D.Frame
 
                 if (m_UseAlphaCut && (null != m_MaskMaterial))
                 {
-                    m_MaskMaterial.SetFloat("_Cutoff", m_AlphaValue);
+                    m_MaskMaterial.SetFloat("_Cutoff", 1.0f - m_AlphaValue);
                 }
                 else
                 {
