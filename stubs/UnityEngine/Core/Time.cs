@@ -6,6 +6,7 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_RealTime;
         internal static float s_DeltaTime = 0.02f;
+        internal static float s_UnscaledDeltaTime = 0.02f;
         internal static float s_TimeScale = 1f;
         internal static float s_FixedDeltaTime = 0.02f;
         internal static int s_FrameCount;
@@ -40,6 +41,16 @@ namespace UnityEngine
             get { return (float)s_RealTime; }
         }
 
+        public static float unscaledDeltaTime
+        {
+            get { return s_UnscaledDeltaTime; }
+        }
+
+        public static float unscaledTime
+        {
+            get { return (float)s_RealTime; }
+        }
+
         public static int frameCount
         {
             get { return s_FrameCount; }
@@ -48,6 +59,7 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             s_DeltaTime = step * s_TimeScale;
+            s_UnscaledDeltaTime = step;
         }
 
         internal static void EndFrame(float step)
@@ -62,6 +74,7 @@ namespace UnityEngine
             s_Time = 0;
             s_RealTime = 0;
             s_DeltaTime = StandIn.FrameTime;
+            s_UnscaledDeltaTime = StandIn.FrameTime;
             s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
             s_FrameCount = 0;

@@ -87,7 +87,7 @@ namespace SELSATIX.U3D.Frame
             while (true)
             {
                 yield return 0;
-                Timer += Time.deltaTime / m_AnimTime * m_CurrentDirection;
+                Timer += Time.unscaledDeltaTime / m_AnimTime * m_CurrentDirection;
                 m_AlphaValue = m_AnimCurve.Evaluate(Timer);
                 if (m_AlphaValue > 1.0f)
                     m_AlphaValue = 1.0f;

@@ -283,9 +283,9 @@ namespace SELSATIX.U3D.Frame
             yield return null;
 
             // Wait half second to avoid some problems
-            float  startTime = Time.time;
-            // Time.time is scaled time, so with a time scale of 0 this loop never ends.
-            while ( Time.time - startTime < 0.5f )
+            float  startTime = Time.unscaledTime;
+            // Unscaled time is used, so the wait also ends while the time scale is 0.
+            while ( Time.unscaledTime - startTime < 0.5f )
             {
 				yield return null;
 			}
