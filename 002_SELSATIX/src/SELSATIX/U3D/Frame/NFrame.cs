@@ -549,11 +549,15 @@ public class NFrame : MonoBehaviour
     #endregion
     #endregion
     /// <summary>
-    /// Children are detached first so the managers are not destroyed with this object, then level 0
+    /// Children are destroyed and detached so no manager outlives this object, then level 0
     /// is reloaded.
     /// </summary>
     public static void ReStartGame()
     {
+        foreach (Transform child in m_Instance.transform)
+        {
+            Destroy(child.gameObject);
+        }
         m_Instance.transform.DetachChildren();
         Application.LoadLevel(0);
         Destroy(m_Instance.gameObject);
