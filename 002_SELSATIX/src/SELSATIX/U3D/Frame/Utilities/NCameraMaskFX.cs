@@ -73,7 +73,7 @@ namespace SELSATIX.U3D.Frame.Utilities
             float StartTime = Time.realtimeSinceStartup;
 
             //。还原等级--还原可能存在的 之前非正常运算状态下的 layer，清空缓存等
-            if (m_TempShowTrans != null && m_TempShowTrans.Count > 1)
+            if (m_TempShowTrans != null && m_TempShowTrans.Count > 0)
             {
                 // Layer -1 is invalid, so restoring before any run falls back to layer 0.
                 if (m_OldLayer < 0)
@@ -96,7 +96,7 @@ namespace SELSATIX.U3D.Frame.Utilities
                 // Refills the list and includes _MainObject itself. Every entry is later restored
                 // to _MainObject's original layer.
                 _MainObject.GetComponentsInChildren<Transform>(m_TempShowTrans);
-                if (m_TempShowTrans != null && m_TempShowTrans.Count > 1)
+                if (m_TempShowTrans != null && m_TempShowTrans.Count > 0)
                 {
                     foreach (Transform t in m_TempShowTrans)
                     {
@@ -153,7 +153,7 @@ namespace SELSATIX.U3D.Frame.Utilities
             yield return null;
 
             //3还原层次
-            if (m_TempShowTrans != null && m_TempShowTrans.Count > 1)
+            if (m_TempShowTrans != null && m_TempShowTrans.Count > 0)
             {
                 foreach (Transform t in m_TempShowTrans)
                 {
