@@ -23,6 +23,7 @@ namespace SELSATIX.U3D.Sprite
             var t = transform.DOJump(targetpos, 5f, 1, 5f, true);
             t.SetLoops(1, LoopType);
             t.SetEase(EaseType);
+            t.OnComplete(OnTransEnd);
         }
 
         private Vector3 GetTargetPos()

@@ -33,6 +33,7 @@ namespace SELSATIX.U3D.Sprite
             t.SetUpdate(true);
             t.SetEase(EaseType);
             t.SetLoops(1, LoopType);
+            t.OnComplete(OnTransEnd);
         }
 
     }
