@@ -13,6 +13,8 @@ namespace SELSATIX.U3D.Sprite
         public float SingleLoopTime = 1f;
         public int LoopCount = 1;
 
+        private bool hasStarted;
+
         protected override void Awake()
         {
             base.Awake();
@@ -20,6 +22,7 @@ namespace SELSATIX.U3D.Sprite
 
         protected override void Start()
         {
+            hasStarted = true;
             // A negative LoopCount means the sprite never expires. Otherwise, for example, 3 loops
             // of 1 s with a 0.5 s delay make it die after 3.5 s.
             if (LoopCount >= 0)
@@ -33,9 +36,10 @@ namespace SELSATIX.U3D.Sprite
 
         protected virtual void OnEnable()
         {
-            // Start runs again on every enable, so a re-enabled pooled sprite schedules its expiry
+            // Start runs again on every later enable, so a re-enabled pooled sprite schedules its expiry
             // once more.
-            Start();
+            if (hasStarted)
+                Start();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace SELSATIX.U3D.Sprite
         protected override void Start()
         {
             base.Start();
-            // base.Start also runs from OnEnable, but Begin is scheduled only from here.
+            // Runs from the engine once, then from OnEnable on every later enable; each run schedules Begin.
             Invoke("Begin", Delay);
         }
 
