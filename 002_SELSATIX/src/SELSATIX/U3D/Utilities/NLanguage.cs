@@ -53,10 +53,15 @@ namespace SELSATIX.U3D.Utilities
 
 				if (www.isDone && string.IsNullOrEmpty(www.error))
 				{
-					TextAsset Text = www.assetBundle.mainAsset as TextAsset;
+					AssetBundle bundle = www.assetBundle;
+					TextAsset Text = bundle.mainAsset as TextAsset;
 					LanguageData = Text.text;
+					bundle.Unload(false);
+					www.Dispose();
 					yield break;
 				}
+
+				www.Dispose();
 
 				// A download error falls back to the bundled resource at the same relative path.
 				IEnumerator<ResourceRequest> IENR = LocalRead(SELSATIX.U3D.Frame.NFrame.ResourceManager.GetRootPath + m_FilePath);
