@@ -21,12 +21,13 @@ public class TPAI_DecisionStep : MonoBehaviour
     public float m_KeyValueMax = 1f;
 
     /// <summary>
-    /// Half-open range: a value equal to m_KeyValueMax fails, so adjacent steps sharing a bound
-    /// never both match.
+    /// Half-open range: a value equal to m_KeyValueMax fails, except full health on an HP step
+    /// whose upper bound is at least 1, so adjacent steps sharing a bound never both match.
     /// </summary>
     public bool CanDo(float _Value)
     {
-        return _Value >= m_KeyValueMin && _Value < m_KeyValueMax;
+        return _Value >= m_KeyValueMin && (_Value < m_KeyValueMax
+            || (m_Type == KeyValueType.HPPercent && _Value == m_KeyValueMax && m_KeyValueMax >= 1f));
     }
 
     public int GetTokenCount()
