@@ -61,6 +61,9 @@ public class TPIWIN_SingleBattleDataMsg : TPIWindow
         {
             var go = (TPIWIN_SelectHero)Instantiate(HeroSelect);
             go.transform.SetParent(transform.parent);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localRotation = Quaternion.identity;
+            go.transform.localScale = Vector3.one;
             // Only the scene is handed over; the hero reference is not, so a battle entered after
             // hero select saves no position.
             go.SaveScenData = CurSelectScenc;
