@@ -179,7 +179,14 @@ public class TPIWIN_UIBattleResult : NIWindow
         foreach (NUnit nu in mDeadNUnit)
         {
             RestoreLife(nu);
+            mDeadNUnit.Remove(nu);
             break;
+        }
+        // With nobody left to revive, the free button ends the battle on its next press.
+        if (mDeadNUnit.Count < 1 && mNext == 0)
+        {
+            mNext++;
+            mTxt.text = "NEXT";
         }
     }
     #endregion
