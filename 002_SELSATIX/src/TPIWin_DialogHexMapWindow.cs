@@ -410,7 +410,7 @@ public class TPIWin_DialogHexMapWindow : NIWindow {
 		{
 			string[] SceneData = _Data.Split(';');
 
-			int Count = UnityEngine.Random.Range(0,SceneData.Length-1);
+			int Count = UnityEngine.Random.Range(0,SceneData.Length);
 			
 			ret = SceneData[Count];
 		}
@@ -425,7 +425,7 @@ public class TPIWin_DialogHexMapWindow : NIWindow {
 		{
 			string[] MonsterGroup = _Data.Split(';');
 			
-			int Count = UnityEngine.Random.Range(0,MonsterGroup.Length-1);
+			int Count = UnityEngine.Random.Range(0,MonsterGroup.Length);
 			
 			ret = MonsterGroup[Count];
 		}
