@@ -214,6 +214,12 @@ public class TPIWin_GetResourcesWindow : NIWindow
         {
             foreach (RecordInfo info in Record.RecordInfoList)
             {
+                if (ResItems.ContainsKey(info.UseSybmol))
+                {
+                    ResItems[info.UseSybmol].m_Num += info.Num;
+                    ResItems[info.UseSybmol].UpItemNum();
+                    continue;
+                }
                 TPI_ItemRToken Newobj = Instantiate(ItemGetItemPrefab) as TPI_ItemRToken;
 
                 LayoutElement tle = Newobj.gameObject.GetComponent<LayoutElement>();
