@@ -222,8 +222,8 @@ public class TPIWin_GroupOrder : TPIWindow
 
 
     /// <summary>
-    /// Every path after the guard turns off canvas raycasts. Only the queued send in Update turns
-    /// them back on.
+    /// Every path after the guard turns off canvas raycasts. The queued send in Update, or the
+    /// dead-owner path, turns them back on.
     /// </summary>
     public void OnG_Order01Click(NIButton Button)
     {
@@ -236,11 +236,12 @@ public class TPIWin_GroupOrder : TPIWindow
             IsPulicColderTime = true;
             ButtonPressTime = Time.realtimeSinceStartup;
             WinCanvas.CanvasRayCast = false;
-            // When the owner is dead this returns before anything is queued, so raycasts stay off
-            // until something else turns them back on.
+            // When the owner is dead this returns before anything is queued, so raycasts are
+            // turned back on here.
             if (CloderButtons[0].OwnerDeaded)
             {
                 CloderButtons[0].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
             if (CloderButtons[0].AniNode!=null&&!CloderButtons[0].AniNode.gameObject.activeInHierarchy)
@@ -270,6 +271,7 @@ public class TPIWin_GroupOrder : TPIWindow
             if (CloderButtons[1].OwnerDeaded)
             {
                 CloderButtons[1].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
             if (CloderButtons[1].AniNode != null && !CloderButtons[1].AniNode.gameObject.activeInHierarchy)
@@ -313,7 +315,7 @@ public class TPIWin_GroupOrder : TPIWindow
         }
     }
     /// <summary>
-    /// Button 4 never queues a skill, so it leaves raycasts off.
+    /// Button 4 queues its skill like the others.
     /// </summary>
     public void OnG_Order04Click(NIButton Button)
     {
@@ -329,6 +331,12 @@ public class TPIWin_GroupOrder : TPIWindow
             if (CloderButtons[3].AniNode != null && !CloderButtons[3].AniNode.gameObject.activeInHierarchy)
             {
                 CloderButtons[3].AniNode.gameObject.SetActive(true);
+            }
+            if (!IsSendMessage)
+            {
+                SkillQueue.Enqueue(3);
+                SendStartTime = Time.realtimeSinceStartup;
+                IsSendMessage = true;
             }
             Debug.Log("button4");
         }
