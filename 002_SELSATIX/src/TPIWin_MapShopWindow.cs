@@ -46,9 +46,6 @@ public class TPIWin_MapShopWindow : NIWindow {
         if (NHexagonMapManager.Instance != null && NHexagonMapManager.Instance.MapPointRecord != null)
         {
 
-            // Each call adds 100 gold to the save before the items are listed.
-            NFrame.Account.Role.AddSaveData("gold", 100);
-
             if (m_info != null && NHexagonMapManager.Instance.MapPointRecord.ContainsKey(m_info.point_symbol))
             {
 

@@ -184,7 +184,7 @@ public class HexMapJobTests
             NRole role = NFrame.Account.Role;
             role.AddSaveData(Hero, 1);
             role.AddSaveData(Bread, 10);
-            role.AddSaveData("gold", 100);
+            role.AddSaveData("gold", 105);
             ExpeditionJobTests.Depart(10);
             WorldScene w = Scenes.World;
             BuildMapWindows();
@@ -211,22 +211,22 @@ public class HexMapJobTests
             HostProgram.Click(token.Control.gameObject);
             StandIn.Step(2);
             Assert.Equal(1, role.CheckDataInSave("h_rogue1a"));
-            Assert.Equal(0, role.CheckDataInSave("gold"));
+            Assert.Equal(5, role.CheckDataInSave("gold"));
             Assert.Empty(NHexagonMapManager.Instance.MapPointRecord["p_inn"].RecordInfoList);
             inn.OnBtn_CloseClick(null);
             StandIn.Step(5);
             Assert.True(w.HexagonMap.IsCanControl);
 
-            // The shop gives 100 gold when it opens, then sells bread into the pack for 5 gold.
+            // Opening the shop gives no gold; it sells bread into the pack for 5 gold.
             Walk("4:1");
             Walk("6:2");
             Open<TPIWin_DialogHexMapWindow>().OnBtn_OKClick(null);
             TPIWin_MapShopWindow shop = Open<TPIWin_MapShopWindow>();
-            Assert.Equal(100, role.CheckDataInSave("gold"));
+            Assert.Equal(5, role.CheckDataInSave("gold"));
             int bread = role.RoleExpeditionTeamPacket.m_Items[Bread].Count;
             TPI_ItemToken item = Array.Find(shop.GetComponentsInChildren<TPI_ItemToken>(), t => t.m_CurItemSymbol == Bread);
             HostProgram.Click(item.ItemControl.gameObject);
-            Assert.Equal(95, role.CheckDataInSave("gold"));
+            Assert.Equal(0, role.CheckDataInSave("gold"));
             Assert.Equal(bread + 1, role.RoleExpeditionTeamPacket.m_Items[Bread].Count);
             shop.OnBtn_CloseClick(null);
             StandIn.Step(5);
