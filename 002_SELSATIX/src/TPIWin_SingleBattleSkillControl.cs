@@ -170,13 +170,14 @@ public class TPIWin_SingleBattleSkillControl : TPIWindow
             IsPulicColderTime = true; 
             ButtonPressTime = Time.realtimeSinceStartup; 
        
-            // Raycasts come back on only when Update dispatches a queued skill; the dead-fighter
-            // return leaves them off.
+            // Raycasts come back on when Update dispatches a queued skill, or at once on the
+            // dead-fighter return.
             WinCanvas.CanvasRayCast = false;
 
             if (MercenarySkills[0].OwnerDeaded)
             {
                 MercenarySkills[0].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
 
@@ -215,6 +216,7 @@ public class TPIWin_SingleBattleSkillControl : TPIWindow
             if (MercenarySkills[1].OwnerDeaded)
             {
                 MercenarySkills[1].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
 
@@ -250,6 +252,7 @@ public class TPIWin_SingleBattleSkillControl : TPIWindow
             if (MercenarySkills[2].OwnerDeaded)
             {
                 MercenarySkills[2].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
 
@@ -287,6 +290,7 @@ public class TPIWin_SingleBattleSkillControl : TPIWindow
             if (MercenarySkills[3].OwnerDeaded)
             {
                 MercenarySkills[3].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
 
@@ -324,6 +328,7 @@ public class TPIWin_SingleBattleSkillControl : TPIWindow
             if (MercenarySkills[4].OwnerDeaded)
             {
                 MercenarySkills[4].OwnerDeatTips();
+                WinCanvas.CanvasRayCast = true;
                 return;
             }
 
