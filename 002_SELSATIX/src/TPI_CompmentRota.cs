@@ -80,6 +80,7 @@ public class TPI_CompmentRota : NSJob
 			OwnerTrans.localEulerAngles = CurAxi*(StartAngle + (AngleDist*p_y));
 			yield return 0;
 		}
+		OwnerTrans.localEulerAngles = CurAxi*EndAngle;
 		
 		yield return 0;
 	}
