@@ -68,7 +68,7 @@ public class TPI_MulitLayerBar : MonoBehaviour
 	{
 		m_LayerCount = _Count;
 		m_UnitValue = 1.0f/_Count;
-		if(m_LayerColors == null)
+		if(m_LayerColors == null || m_LayerColors.Length == 0)
 		{
 			m_LayerColors = new Color[1];
 			m_LayerColors[0] = Color.yellow;
@@ -117,7 +117,10 @@ public class TPI_MulitLayerBar : MonoBehaviour
 		}
 		m_Front.color = GetLayerColor(lIndex);
 		// For the bottom layer the index is -1, so the background is transparent.
-		m_Background.color = GetLayerColor(lIndex - 1);
+		if(m_Background != null)
+		{
+			m_Background.color = GetLayerColor(lIndex - 1);
+		}
 		float ResPercent = (_Value - lIndex*m_UnitValue)/m_UnitValue;
 		if(m_ChangeModel == BarChangeModel.ScaleSize)
 		{
