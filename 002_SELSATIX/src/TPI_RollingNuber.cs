@@ -50,6 +50,20 @@ public class TPI_RollingNuber : MonoBehaviour
 	
 	}
 
+	void OnEnable()
+	{
+		// A roll cut off by a deactivation goes on when the object is shown again.
+		if(m_Updating)
+		{
+			StartCoroutine(__UpdateNum());
+		}
+	}
+
+	void OnDisable()
+	{
+		StopAllCoroutines();
+	}
+
 	public void Awake()
 	{
 		// m_ShortEnd must be assigned in the inspector before Awake runs.
