@@ -74,6 +74,19 @@ public class TPI_StateBarWithLightSpot : MonoBehaviour
 	}
 
 
+	void OnEnable()
+	{
+		if(m_Updating)
+		{
+			StartCoroutine(__UpdateValue());
+		}
+	}
+
+	void OnDisable()
+	{
+		StopAllCoroutines();
+	}
+
 	private IEnumerator __UpdateValue()
 	{
         
