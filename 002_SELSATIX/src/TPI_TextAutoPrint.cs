@@ -38,6 +38,7 @@ public class TPI_TextAutoPrint : MonoBehaviour
 		CurRenderText.text = string.Empty;
 		if(CurPrintStr != null)
 		{
+			Printing = true;
 			StartCoroutine(PrintText());
 		}
 	}
@@ -69,7 +70,7 @@ public class TPI_TextAutoPrint : MonoBehaviour
 
 	IEnumerator PrintText()
 	{
-
+		IsStopPrint = false;
 		yield return new WaitForSeconds(PrintIntervalTime);
 
 		int Length = CurPrintStr.Length;
