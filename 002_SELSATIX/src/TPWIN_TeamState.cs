@@ -48,7 +48,7 @@ public class TPWin_TeamState : TPIWindow
     {
         base.Awake();
         // Includes inactive children and hides every node until it is given an owner.
-        Nodes = transform.GetComponentsInChildren<TPI_TeamNode>();
+        Nodes = transform.GetComponentsInChildren<TPI_TeamNode>(true);
         for (int i = 0; i<Nodes.Length; i++)
         {
             Nodes[i].gameObject.SetActive(false);
