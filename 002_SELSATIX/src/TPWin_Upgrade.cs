@@ -74,9 +74,8 @@ public class TPWin_Upgrade : TPUIWindow
         r_Text_Speed = FindChild("Text_Speed", g_RightHero).GetComponent<Text>();
         r_Text_Name = FindChild("Text_Name", g_RightHero).GetComponent<Text>();
 
-        // Takes the first active GridLayoutGroup found anywhere in the scene, not one under this
-        // window.
-        m_HeroGroup = GameObject.FindObjectOfType<GridLayoutGroup>();
+        // Takes the first active GridLayoutGroup under this window.
+        m_HeroGroup = GetComponentInChildren<GridLayoutGroup>();
     }
 
     public void InitData(NFormula formula)
