@@ -284,7 +284,7 @@ public class TP_AchievementSystem : MonoBehaviour
 			for(int i = Token.Value.Count - 1 ; i >= StartLevel ; i -- )
 			{
 				Achieve ach = Token.Value[i];
-				if(ach.m_Gain_cond != null && ach.m_Gain_cond.CheckCond(_ID , _Info ,_Vale))
+				if(ach != null && ach.m_Gain_cond != null && ach.m_Gain_cond.CheckCond(_ID , _Info ,_Vale))
 				{
 					// Matching the level already held changes nothing and fires no notification.
 					if(Currentachieve != ach)
@@ -344,7 +344,8 @@ public class TP_AchievementSystem : MonoBehaviour
 
 				for(int i = 0 , max = Curachieve.m_Symbol.Level ; i <= max ; i ++ )
 				{
-					m_AchievePoints += Token.Value[i].m_Points;
+					if(Token.Value[i] != null)
+						m_AchievePoints += Token.Value[i].m_Points;
 				}
 			}
 		}
