@@ -77,9 +77,9 @@ public class TP_RaidBattle_BattleZone : MonoBehaviour
             {
                 if (rp != null)
                 {
-                    // Each member gets the boss attribute props, and rm and m_BossPos are
-                    // dereferenced here without the null checks used above.
-                    rp.InitPos(null, m_BossPos.m_Boss, rm.MonsterDynamicDic[m_BossPos.BH].c_props);
+                    // Each member gets the boss attribute props when rm and m_BossPos are available.
+                    rp.InitPos(null, m_BossPos != null ? m_BossPos.m_Boss : null,
+                        (rm != null && m_BossPos != null) ? rm.MonsterDynamicDic[m_BossPos.BH].c_props : null);
 
                     // The first member spawned in array order becomes the boss's first target.
                     if (Leader == null && rp.mUnit != null)

@@ -26,7 +26,7 @@ public class TP_RaidBattle_RaidPos : MonoBehaviour
     public string BH;
 
     /// <summary>
-    /// _Member is unused. _Boss must not be null. Nothing happens without a model, and then mUnit
+    /// _Member is unused. _Boss may be null. Nothing happens without a model, and then mUnit
     /// keeps its previous value.
     /// </summary>
     public void InitPos(NUnit _Member, NUnit _Boss, string AttributeData)
@@ -37,7 +37,7 @@ public class TP_RaidBattle_RaidPos : MonoBehaviour
             mUnit.InitAttribute(AttributeData, string.Empty, 0);
             mUnit.transform.parent = transform;
             mUnit.transform.localPosition = Vector3.zero;
-            mUnit.Target = _Boss.gameObject;
+            mUnit.Target = _Boss != null ? _Boss.gameObject : null;
             mUnit.gameObject.SetActive(true);
             // The behaviour is added only when the prefab lacks it, so there is always exactly one
             // to initialise.
@@ -48,7 +48,7 @@ public class TP_RaidBattle_RaidPos : MonoBehaviour
             if (Leader)
             {
                 mUnit.isMaster = true;
-                if (TP_RaidBattle_BattleManager.Instance.m_LeaderSign != null)
+                if (TP_RaidBattle_BattleManager.Instance != null && TP_RaidBattle_BattleManager.Instance.m_LeaderSign != null)
                 {
                     GameObject LS = Instantiate(TP_RaidBattle_BattleManager.Instance.m_LeaderSign) as GameObject;
                     Transform pos = mUnit.Mount[TP_RaidBattle_BattleManager.Instance.m_LeaderSignMont];
