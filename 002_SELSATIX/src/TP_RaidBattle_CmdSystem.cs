@@ -148,8 +148,12 @@ public class TP_RaidBattle_CmdSystem : NMessageObject
     /// </summary>
     void MoveBackToPos()
     {
-        // Unlike the other commands, this has no null guard on the manager or battle; it relies on
-        // MoveToSafePoint having checked them already.
+        // Like the other commands, this returns early when the manager, battle or positions are
+        // missing.
+        if (m_BattleManager == null || m_BattleManager.m_CurrentBattle == null || m_BattleManager.m_CurrentBattle.m_RaidPositions == null || m_BattleManager.m_CurrentBattle.m_RaidPositions.Length < 1)
+        {
+            return;
+        }
         foreach (TP_RaidBattle_RaidPos item in m_BattleManager.m_CurrentBattle.m_RaidPositions)
         {
             if (item != null)
