@@ -55,6 +55,7 @@ public class TP_RaidBattle_DataCollector : MonoBehaviour
         // not cleared, so they carry over between battles.
         m_DPS = 0;
         mGroupDamage = 0;
+        mLastDamage = 0;
         mBattleStartTime = Time.time;
     }
 
