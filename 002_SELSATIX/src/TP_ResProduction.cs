@@ -278,9 +278,9 @@ public class TP_ResProduction : MonoBehaviour, ICompontCDViewer
                 }
                 else
                 {
-                    for (int _I = AllWorkers.Count - 2; _I > 0; _I--)
+                    for (int _I = AllWorkers.Count - 1; _I >= 0; _I--)
                     {
-                        if (AllWorkers[_I].m_Weight > _W.m_Weight)
+                        if (AllWorkers[_I].m_Weight >= _W.m_Weight)
                         {
                             AllWorkers.Insert(_I + 1, _W);
                             break;
