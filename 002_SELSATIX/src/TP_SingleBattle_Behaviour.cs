@@ -53,8 +53,8 @@ public class TP_SingleBattle_Behaviour : MonoBehaviour
         {
             _Manager.m_TargetMode = TPAI_BattleAIManager.BattleTargetMode.m_FocuseWeak;
         }
-        // Normal targeting comes back after 10 s. Repeated commands queue extra Invokes, and an
-        // earlier one may reset the mode sooner.
+        // Normal targeting comes back after 10 s. A repeated command restarts the 10 s wait.
+        CancelInvoke("OnContinueAttack");
         Invoke("OnContinueAttack", 10.0f);
     }
     /// <summary>
@@ -74,6 +74,7 @@ public class TP_SingleBattle_Behaviour : MonoBehaviour
             // after the action finishes.
             _Manager.BreakCurrent();
         }
+        CancelInvoke("OnContinueAttack");
         Invoke("OnContinueAttack", 10.0f);
     }
     /// <summary>
