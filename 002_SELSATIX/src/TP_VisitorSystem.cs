@@ -440,6 +440,8 @@ public class TP_VisitorSystem : MonoBehaviour
             m_VisitorSave.Add(_Visitor.Symbol, 1);
 
         SaveVisitorState();
+        if (_Visitor.Type == "Talent" && m_VisitorList != null)
+            m_VisitorList.Remove(_Visitor);
     }
 
     /// <summary>
