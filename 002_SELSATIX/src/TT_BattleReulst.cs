@@ -6,8 +6,8 @@ public class TT_BattleReulst : MonoBehaviour
     public static TT_BattleReulst mInstance = null;
 
     /// <summary>
-    /// This builds the object with new when no instance is set. WinMod_BattleReulst then stays
-    /// unset on that object.
+    /// This looks up the object in the scene when no instance is set, so WinMod_BattleReulst
+    /// keeps the value set on that object.
     /// </summary>
     public static TT_BattleReulst  Instance
     {
@@ -15,7 +15,7 @@ public class TT_BattleReulst : MonoBehaviour
         
             if (mInstance==null)
             {
-                mInstance = new TT_BattleReulst();
+                mInstance = FindObjectOfType<TT_BattleReulst>();
             }
             return mInstance;
         }
