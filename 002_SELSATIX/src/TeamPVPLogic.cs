@@ -170,7 +170,7 @@ public class TeamPVPLogic : MonoBehaviour
     public void AutoRunBattle()
     { 
         // One tick is 0.01 seconds of battle time.
-        BattleGroundLogic.timeline += 0.01f;
+        BattleGroundLogic.timeline = Mathf.Round((BattleGroundLogic.timeline + 0.01f) * 100f) / 100f;
 
         if (BattleGroundLogic.BattleNow)
         {
@@ -186,9 +186,9 @@ public class TeamPVPLogic : MonoBehaviour
                 {
                     // A hero fires when the clock in hundredths is an exact multiple of its
                     // interval in hundredths. For example, an interval of 4.0 fires at 400 and
-                    // 800. Float drift in the clock can skip a multiple, and an interval under
+                    // 800. The clock is kept on whole hundredths, and an interval under
                     // 0.01 truncates to 0 and throws a divide-by-zero.
-                    if ((int)(BattleGroundLogic.timeline * 100) % (int)(DefenserTeam.HeroAttckCDTimeListArray[BattleGroundLogic.FightRound][a] * 100) == 0
+                    if (Mathf.RoundToInt(BattleGroundLogic.timeline * 100) % (int)(DefenserTeam.HeroAttckCDTimeListArray[BattleGroundLogic.FightRound][a] * 100) == 0
                         && BattleGroundLogic.timeline > 0.05f)
                     {
                         // HeroAttack is called before the HP changes, so it computes the resulting
@@ -201,7 +201,7 @@ public class TeamPVPLogic : MonoBehaviour
 
                 for (int a = 0; a < AttackerTeam.HeroAttckCDTimeListArray[BattleGroundLogic.FightRound].Count; a++)
                 {
-                    if ((int)(BattleGroundLogic.timeline * 100) % (int)(AttackerTeam.HeroAttckCDTimeListArray[BattleGroundLogic.FightRound][a] * 100) == 0
+                    if (Mathf.RoundToInt(BattleGroundLogic.timeline * 100) % (int)(AttackerTeam.HeroAttckCDTimeListArray[BattleGroundLogic.FightRound][a] * 100) == 0
                         && BattleGroundLogic.timeline > 0.05f)
                     {
                         HeroAttack(true, AttackerTeam.HeroesDataList[BattleGroundLogic.FightRound][a].Force, AttackerTeam.HeroesDataList[BattleGroundLogic.FightRound][a].BackHealth, BattleGroundLogic.FightRound, AttackerTeam.HeroesDataList[BattleGroundLogic.FightRound][a].HeroShowName);
