@@ -33,6 +33,7 @@ public class UmengSDKConnecter : NMessageObject
 
         Umeng.Analytics.StartWithAppKeyAndChannelId(AppKey, ChannelId);
         Umeng.Analytics.SetLogEnabled(DEBUG);
+        IsOnline = true;
     }
 
     protected override bool HandleMessage(int _MessageID, string _Sender, string _Reciver, int _L, int _H, object _Data)
