@@ -77,6 +77,7 @@ public class UnitInfo : NFXSprite
 
         if (!gameObject.activeInHierarchy)
             gameObject.SetActive(true);
+        this.isUsing = true;
         WakeUp();
     }
 
