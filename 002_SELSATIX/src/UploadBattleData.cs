@@ -186,9 +186,9 @@ public class UploadBattleData : MonoBehaviour {
         if(BTDL.Count==10)
             BTDL.RemoveAt(0);
 
-        // The static BTD object is added itself, so a later send changes the same object that is
+        // A copy of the static BTD object is added, so a later send does not change the records
         // already in the list.
-        BTDL.Add(BTD);
+        BTDL.Add(JsonMapper.ToObject<BattleData>(JsonMapper.ToJson(BTD)));
         string WriteMsg = JsonMapper.ToJson(BTDL);
         PlayerPrefs.SetString(BattleGroundLogic.BattleDataListKey, WriteMsg);
     }
