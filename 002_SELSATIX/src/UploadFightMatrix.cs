@@ -29,7 +29,11 @@ public class UploadFightMatrix : MonoBehaviour
 	{
 		if (Instance == null)
 		{
-			Instance = new UploadFightMatrix();
+			Instance = FindObjectOfType<UploadFightMatrix>();
+			if (Instance == null)
+			{
+				Instance = new GameObject("UploadFightMatrix").AddComponent<UploadFightMatrix>();
+			}
 		}
 		return Instance;
 	}
@@ -187,8 +191,9 @@ public class UploadFightMatrix : MonoBehaviour
 	private void MakeTimeStamp (string s)
 	{
 		TimeStamp = s;
-		// SendAttackerData serializes AD as it stands; MakeTimeStamp updates the static TimeStamp
-		// but not AD.timeStamp.
+		AD.timeStamp = TimeStamp;
+		// SendAttackerData serializes AD as it stands; MakeTimeStamp updates both the static
+		// TimeStamp and AD.timeStamp first.
 		SendAttackerData ();
 		Debug.LogError ("Battle TimeStamp : "+s);
 	}
