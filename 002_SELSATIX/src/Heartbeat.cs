@@ -232,9 +232,9 @@ public class Heartbeat : MonoBehaviour
                 PlayerPrefs.SetString("LeaveTime", abc);
                 PlayerPrefs.SetString(_LoginTimeKey, ServerTime.ToString());
 
-                float temp0001 = ReadGameTotalRealTime();
+                float storedTotalTime = ReadGameTotalRealTime();
 				// This key is stored as an int here and at quit; only seconds not yet stored are added.
-				PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(temp0001 + _GameRun_TotalRealTime - savedRunTime));
+				PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(storedTotalTime + _GameRun_TotalRealTime - savedRunTime));
 				savedRunTime = _GameRun_TotalRealTime;
           
 				PlayerPrefs.SetString(ServerLeaveTimeKey, ServerLeaveTime.ToString());
@@ -273,8 +273,8 @@ public class Heartbeat : MonoBehaviour
         PlayerPrefs.SetString(_LeaveTimeKey,abc);
         PlayerPrefs.SetString("LeaveTime",abc);
         PlayerPrefs.SetString(_LoginTimeKey, ServerTime.ToString());
-        float temp0001 = ReadGameTotalRealTime();
-        PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(temp0001 + _GameRun_TotalRealTime - savedRunTime));
+        float storedTotalTime = ReadGameTotalRealTime();
+        PlayerPrefs.SetInt(_GameTotalRealTimeKey, (int)(storedTotalTime + _GameRun_TotalRealTime - savedRunTime));
         savedRunTime = _GameRun_TotalRealTime;
         PlayerPrefs.SetString(ServerLeaveTimeKey, ServerLeaveTime.ToString());
 
