@@ -21,6 +21,7 @@ public class FrameworkTests : IDisposable
         readonly List<int> m_Ids;
         public readonly List<KeyValuePair<int, int>> Got = new List<KeyValuePair<int, int>>();
         public readonly List<int> Frames = new List<int>();
+        public bool Throws;
 
         public Listener(params int[] _Ids)
         {
@@ -32,6 +33,10 @@ public class FrameworkTests : IDisposable
         {
             Got.Add(new KeyValuePair<int, int>(_ID, _LParam));
             Frames.Add(Time.frameCount);
+            if (Throws)
+            {
+                throw new InvalidOperationException("receiver failed");
+            }
         }
 
         public List<int> GetInterestMSGsID()
@@ -159,6 +164,12 @@ public class FrameworkTests : IDisposable
             Assert.True(darkSeen);
             Assert.Equal(NFSceneMessage.SM_ChangeEnd, listener.Got.Last().Key);
             Assert.All(listener.Got.Where(m => m.Key != 1400), m => Assert.Equal(0, m.Value));
+
+            // A change asked while the game is paused still finishes.
+            Time.timeScale = 0f;
+            NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_BossShow);
+            Assert.True(StandIn.RunUntil(() => !scenes.m_ChangingScene, 2000));
+            Assert.Equal("sc_BossShow", Application.loadedLevelName);
         }
     }
 
@@ -208,6 +219,14 @@ public class FrameworkTests : IDisposable
             NFrame.AddMessage(4242, "test", NObject.IDALL, 99, 0);
             StandIn.Step(2);
             Assert.Equal(26, listener.Got.Count);
+
+            // A receiver that throws does not stop the later posted messages.
+            Listener faulty = new Listener(4244) { Throws = true };
+            NFrame.AddMessage(4244, "test", NObject.IDALL, 1, 0);
+            StandIn.Step(2);
+            NFrame.AddMessage(4244, "test", NObject.IDALL, 2, 0);
+            StandIn.Step(2);
+            Assert.Equal(new[] { 1, 2 }, faulty.Got.Select(m => m.Value));
         }
     }
 
@@ -424,6 +443,28 @@ public class FrameworkTests : IDisposable
         Assert.Equal(0.5f, Time.timeScale);
         StandIn.Step(12);
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Intro_camera_animation_gives_back_a_camera_that_has_no_focus_yet()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            boot.Boot();
+            // The city's first entry: a camera with no target yet, the intro's driver and the UI it hides.
+            NPCameraFollow follow = Parts.Node<NPCameraFollow>("CameraRig");
+            Parts.Node<NCameraManager>("CameraManager").mCamera = follow;
+            TT_PlayCameraFX intro = Parts.Node<TT_PlayCameraFX>("IntroFX");
+            intro.m_Driver = Parts.Node<NCameraFXDriver>("IntroDriver");
+            intro.m_UIRoot = new GameObject("UIRoot");
+            intro.m_Delay = 0.1f;
+            StandIn.Step();
+            Assert.False(intro.m_UIRoot.activeSelf);
+            Assert.True(StandIn.RunUntil(() => intro.m_UIRoot.activeSelf, 300));
+            StandIn.Step(5);
+            Assert.Equal(NCameraManager.CameraMoveMode.ControlPlane, follow.GetCameraMode());
+            Assert.DoesNotContain(m_Log, l => l.Contains("NullReferenceException"));
+        }
     }
 
     [Fact]

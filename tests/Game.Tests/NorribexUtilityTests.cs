@@ -134,10 +134,16 @@ public class NorribexUtilityTests
         Assert.Equal(-1, new string[0].IndexOfFirst(s => true));
         Assert.Equal(new[] { "a", "c" }, new[] { "a", "b", "c" }.RemoveAt(1));
         Assert.Equal(new[] { "a" }, new[] { "a" }.RemoveAt(5));
+        // A second pass gives the same items.
+        IEnumerable<string> removed = new[] { "a", "b", "c" }.RemoveAt(1);
+        removed.ToList();
+        Assert.Equal(new[] { "a", "c" }, removed);
         Assert.True(((int[])null).SequenceEqualNullable(new int[0]));
         Assert.False(((int[])null).SequenceEqualNullable(new[] { 1 }));
         Assert.Equal(3, Enumerably.MakePair(new[] { 1, 2, 3 }, new[] { 1, 2, 3, 4, 5 }).Count());
-        Assert.Equal(1, new[] { "a", "b" }.WithIndex().ToList()[1].Index);
+        var indexed = new[] { "a", "b" }.WithIndex();
+        indexed.ToList();
+        Assert.Equal(1, indexed.ToList()[1].Index);
         Assert.Equal(new[] { Bits.None, Bits.A, Bits.B, Bits.C }, Enumerably.EnumValues<Bits>());
 
         var seen = new List<string>();

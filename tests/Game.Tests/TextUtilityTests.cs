@@ -90,6 +90,7 @@ public class TextUtilityTests
         Assert.Equal("abcdef", new string(mixed.Where(char.IsLower).ToArray()));
         Assert.Equal("XYZ", new string(mixed.Where(char.IsUpper).ToArray()));
         Assert.Equal('f', mixed[mixed.Length - 1]);
+        Assert.Equal("XYZ", NLString.WeedUpDirect("", "XYZ"));
     }
 
     [Fact]
