@@ -281,6 +281,11 @@ public class UiKitTests
             win.OnCancle();
             Assert.Equal(0, answers.Last().Value);
             Assert.False(win.gameObject.activeSelf);
+
+            // A formula without cost shows no cost.
+            win.Show(NFormulaSystem.Instance.FindFormula("w_woodcutter"), (f, n) => answers.Add(new KeyValuePair<NFormula, int>(f, n)));
+            Assert.Equal(string.Empty, win.m_CostInfo.text);
+            Assert.Equal(" ", win.m_AllCost.text);
         }
     }
 
