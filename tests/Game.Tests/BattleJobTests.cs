@@ -263,6 +263,32 @@ public class BattleJobTests
         }
     }
 
+    /// <summary>P31, paid revive: the priest and the guard fall to the orc; each press brings one of them back, then the free button goes on.</summary>
+    [Fact]
+    public void MapBattlePaidReviveBringsBackOneDeadHeroPerPress()
+    {
+        using (GameBoot boot = new GameBoot())
+        {
+            BattleScene.EnterWorld(boot, "p31cure", "h_warrior2a", "h_priest1a", "h_guard01");
+            TPIWin_HexgonWorldMap map = BattleScene.BuildMapWindow();
+
+            TPWorldGameManager.EnterBattle("s1:2#m_orc");
+            Transform ui = map.transform.parent;
+            Assert.True(StandIn.RunUntil(() => BattleScene.Find<TPIWIN_UIBattleResult>(ui) != null, 3000), "no result window");
+            StandIn.Step(2);
+            TPIWIN_UIBattleResult result = BattleScene.Find<TPIWIN_UIBattleResult>(ui);
+            NUnit[] dead = { BattleScene.Unit("h_priest1a"), BattleScene.Unit("h_guard01") };
+            Assert.All(dead, u => Assert.Equal(NCLifeState.lsDead, u.UnitLifeState()));
+
+            BattleScene.Click(result, "Button_Cure");
+            BattleScene.Click(result, "Button_Cure");
+            Assert.All(dead, u => Assert.Equal(u.Attribute.MaxHP, u.Attribute.NowHP));
+            // Nobody is left to revive, so the free button goes on to the loot.
+            BattleScene.Click(result, "Button_FreeCure");
+            Assert.True(StandIn.RunUntil(() => BattleScene.Find<TPIWin_GetResourcesWindow>(ui) != null, 50), "no loot window");
+        }
+    }
+
     /// <summary>P31, lost: the mage alone falls to the orc; the team goes to the dead list and home.</summary>
     [Fact]
     public void MapBattleLostSendsTheTeamToTheDeadListAndHome()
@@ -576,8 +602,9 @@ public class BattleJobTests
     /// <summary>
     /// P35: the raid scene starts its battle on the scene-change end (1304): the zone shows the boss (11201,
     /// the start mask fades) and the members, the fight begins (11301); the stop and continue orders reach the members through
-    /// 55002; the time runs out (11302, L = 1), the defeat banner asks for the settlement (11303), which
-    /// totals the damage the boss took and ranks the members; back goes to the city.
+    /// 55002, command 4 plays the tank's skill through 55001; the time runs out (11302, L = 1), the defeat
+    /// banner asks for the settlement (11303), which totals the damage the boss took and ranks the members;
+    /// back goes to the city.
     /// </summary>
     [Fact]
     public void RaidBattleTakesOrdersRunsOutOfTimeAndSettles()
@@ -615,6 +642,10 @@ public class BattleJobTests
                 Assert.False((bool)GameBoot.Field(pos.mUnit.GetComponentInChildren<NUNoop>(), "m_CanAttack"));
                 Assert.NotEqual(NAType.atAttack, pos.mUnit.AM.CurrentType);
             }
+            // Command 4 (the tank's skill) is sent after the press and the window takes clicks again.
+            BattleScene.Click(raid.Orders, "G_Order04");
+            Assert.True(StandIn.RunUntil(() => tank.AM.CurrentType == NAType.atAttack, 10), "command 4 was not sent");
+            Assert.True(raid.Orders.CanEnvent);
             BattleScene.Click(raid.Orders, "G_Order08");
             Assert.True(StandIn.RunUntil(() => tank.AM.CurrentType == NAType.atAttack, 100), "no attack after continue");
 
@@ -697,7 +728,11 @@ public class BattleJobTests
         }
         // The command system is a key object: it wakes with the battle's start.
         TP_RaidBattle_CmdSystem cmd = Scenes.Node<TP_RaidBattle_CmdSystem>("CmdSystem", null);
-        cmd.CtrlUnits = new TP_RaidBattle_ControlUnit[0];
+        cmd.CtrlUnits = new TP_RaidBattle_ControlUnit[4];
+        for (int i = 0; i < cmd.CtrlUnits.Length; i++)
+        {
+            cmd.CtrlUnits[i] = new TP_RaidBattle_ControlUnit { m_UnitPos = r.Zone.m_RaidPositions[i % names.Length], m_Skill = NAType.atAttack };
+        }
         procedure.m_KeyObjects = new GameObject[] { cmd.gameObject };
 
         GameObject ui = new GameObject("NI");
@@ -708,6 +743,7 @@ public class BattleJobTests
         r.Orders = orders.AddComponent<TPIWin_GroupOrder>();
         for (int i = 0; i < 4; i++)
         {
+            SkillButton<TPI_ButtonTeamSkillColder>(orders, "G_Order0" + (i + 1));
             Parts.Part<TPI_GroupOrderColder>(orders, "Order" + (i + 5));
         }
         BattleScene.Button(orders, "G_Order07");
@@ -952,7 +988,7 @@ public class BattleJobTests
             TPI_MercenarySkillButton[] buttons = new TPI_MercenarySkillButton[3];
             for (int i = 0; i < buttons.Length; i++)
             {
-                buttons[i] = SkillButton(barGo, "Single_Order0" + (i + 1));
+                buttons[i] = SkillButton<TPI_MercenarySkillButton>(barGo, "Single_Order0" + (i + 1));
             }
             barGo.SetActive(true);
             cmd.Init();
@@ -1002,12 +1038,12 @@ public class BattleJobTests
         return unit;
     }
 
-    /// <summary>A skill bar button: the cool-down button (NIButton) with its UGUI Button and the mercenary skill view.</summary>
-    static TPI_MercenarySkillButton SkillButton(GameObject bar, string name)
+    /// <summary>A skill bar button: the cool-down button (NIButton) with its UGUI Button and the skill view.</summary>
+    static T SkillButton<T>(GameObject bar, string name) where T : TPI_ButtonTeamSkillColder
     {
         GameObject go = Parts.Part<TPI_CloderButton>(bar, name).gameObject;
         go.AddComponent<Button>();
-        TPI_MercenarySkillButton skill = go.AddComponent<TPI_MercenarySkillButton>();
+        T skill = go.AddComponent<T>();
         skill.SkillIcon = Parts.Part<Image>(go, "Icon");
         skill.LightAniPos = Parts.Part<Transform>(go, "Light");
         skill.Top = Parts.Part<Transform>(go, "Top");
