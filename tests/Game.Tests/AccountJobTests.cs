@@ -295,7 +295,7 @@ public class AccountJobTests
     }
 
     /// <summary>
-    /// P38: the login starts Umeng with the app key and channel and signs the player in; the city's load
+    /// The login starts Umeng with the app key and channel and signs the player in; the city's load
     /// finishes the level an expedition started; the connecter starts the SDK with its own key, and the quit
     /// signs off through it.
     /// </summary>

@@ -8,12 +8,12 @@ using Xunit;
 
 /// <summary>
 /// What the battle side of the scenes loads and shows (unit prefabs, windows), built as the editor would
-/// hold them, for the battle tests (issue 11).
+/// hold them, for the battle tests.
 /// </summary>
 public static class BattleScene
 {
     /// <summary>
-    /// Boot, log in, take the heroes out as the expedition window's OK does (P27), load sc_World; its battle's
+    /// Boot, log in, take the heroes out as the expedition window's OK does, load sc_World; its battle's
     /// spawner gets the unit prefabs.
     /// </summary>
     public static void EnterWorld(GameBoot boot, string user, params string[] heroes)
@@ -213,11 +213,11 @@ public static class BattleScene
     }
 }
 
-/// <summary>Battle jobs (issue 11): P31..P36.</summary>
+/// <summary>Battle jobs.</summary>
 public class BattleJobTests
 {
     /// <summary>
-    /// P31: a map battle against the orc; the mage falls, the free revive brings him back, the orc's loot
+    /// A map battle against the orc; the mage falls, the free revive brings him back, the orc's loot
     /// goes to the warehouse and the team is back on the map.
     /// </summary>
     [Fact]
@@ -225,7 +225,7 @@ public class BattleJobTests
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.EnterWorld(boot, "p31win", "h_warrior1a", "h_warrior1a", "h_mage1a");
+            BattleScene.EnterWorld(boot, "mapwin", "h_warrior1a", "h_warrior1a", "h_mage1a");
             NBattle battle = Scenes.World.Battle.m_Battle;
             TPIWin_HexgonWorldMap map = BattleScene.BuildMapWindow();
 
@@ -263,13 +263,13 @@ public class BattleJobTests
         }
     }
 
-    /// <summary>P31, paid revive: the priest and the guard fall to the orc; each press brings one of them back, then the free button goes on.</summary>
+    /// <summary>Paid revive: the priest and the guard fall to the orc; each press brings one of them back, then the free button goes on.</summary>
     [Fact]
     public void MapBattlePaidReviveBringsBackOneDeadHeroPerPress()
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.EnterWorld(boot, "p31cure", "h_warrior2a", "h_priest1a", "h_guard01");
+            BattleScene.EnterWorld(boot, "mapcure", "h_warrior2a", "h_priest1a", "h_guard01");
             TPIWin_HexgonWorldMap map = BattleScene.BuildMapWindow();
 
             TPWorldGameManager.EnterBattle("s1:2#m_orc");
@@ -289,13 +289,13 @@ public class BattleJobTests
         }
     }
 
-    /// <summary>P31, lost: the mage alone falls to the orc; the team goes to the dead list and home.</summary>
+    /// <summary>A lost map battle: the mage alone falls to the orc; the team goes to the dead list and home.</summary>
     [Fact]
     public void MapBattleLostSendsTheTeamToTheDeadListAndHome()
     {
         using (GameBoot boot = new GameBoot())
         {
-            BattleScene.EnterWorld(boot, "p31lose", "h_mage1a");
+            BattleScene.EnterWorld(boot, "maplose", "h_mage1a");
 
             TPWorldGameManager.EnterBattle("s1:2#m_orc");
             Parts.WaitForScene("sc_MainCity", 4000);
@@ -308,7 +308,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P32: two warriors on the dead list; relife refuses without its item, then pays one material_6_3
+    /// Two warriors on the dead list; relife refuses without its item, then pays one material_6_3
     /// for one warrior; bury gives the other's 20 gold; the emptied card leaves the window.
     /// </summary>
     [Fact]
@@ -317,7 +317,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p32", "pw");
+            boot.Login("relife", "pw");
             NRole role = NFrame.Account.Role;
             role.AddDeadHero("h_warrior1a", 2);
             int gold = Math.Max(0, role.CheckDataInSave("gold"));
@@ -390,7 +390,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P33: the prologue's story pages lead into the boss fight (the boss's decision steps drive its skill
+    /// The prologue's story pages lead into the boss fight (the boss's decision steps drive its skill
     /// bar: 11201, then 11202 at each step), the boss falls, the end pages (11306) save chapter1 and go to
     /// the city.
     /// </summary>
@@ -400,7 +400,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p33", "pw");
+            boot.Login("prologue", "pw");
             BossShow show = null;
             Parts.AlsoBuild("sc_BossShow", () => show = BuildBossShow());
             NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_BossShow);
@@ -522,7 +522,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P36: PGPlay drives one unit: W turns it toward the camera's forward and walks it, letting go stops
+    /// PGPlay drives one unit: W turns it toward the camera's forward and walks it, letting go stops
     /// it, the camera follows; the skill button (and J on PGInput) sends 90011 and the unit plays that action.
     /// </summary>
     [Fact]
@@ -531,7 +531,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p36", "pw");
+            boot.Login("pgplay", "pw");
 
             Camera view = Scenes.Node<Camera>("MainCamera", null);
             view.tag = "MainCamera";
@@ -600,7 +600,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P35: the raid scene starts its battle on the scene-change end (1304): the zone shows the boss (11201,
+    /// The raid scene starts its battle on the scene-change end (1304): the zone shows the boss (11201,
     /// the start mask fades) and the members, the fight begins (11301); the stop and continue orders reach the members through
     /// 55002, command 4 plays the tank's skill through 55001; the time runs out (11302, L = 1), the defeat
     /// banner asks for the settlement (11303), which totals the damage the boss took and ranks the members;
@@ -612,7 +612,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p35", "pw");
+            boot.Login("raider", "pw");
             Raid raid = null;
             Parts.AlsoBuild("sc_Dungon_000", () => raid = BuildRaid());
             NFrame.LoadScene(NFSceneManager.SceneNameMacro.sc_Dungon_000);
@@ -848,7 +848,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P34: stage 2 on the stage select opens its battle data window with sc_5H_003; "go" queues the
+    /// Stage 2 on the stage select opens its battle data window with sc_5H_003; "go" queues the
     /// hero's place and loads the stage; its battle runs out of rounds (11302), the banner asks for the
     /// settlement (11303), the pause window closes on "back", and the settlement's back goes to the city.
     /// </summary>
@@ -858,7 +858,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p34", "pw");
+            boot.Login("stages", "pw");
             Stage stage = null;
             Parts.AlsoBuild("sc_5H_003", () => stage = BuildStage());
 
@@ -956,7 +956,7 @@ public class BattleJobTests
     }
 
     /// <summary>
-    /// P34, skill bar: the stage's two heroes go to the command system as the scene would add them; once
+    /// The skill bar: the stage's two heroes go to the command system as the scene would add them; once
     /// their actions are loaded it announces itself (11001) and the bar binds a button to each (the spare
     /// one stays hidden). A release sends 55001 and that hero plays the super skill; the shared cool-down
     /// (0.2 s) refuses the other button meanwhile, then lets it release its own hero's skill.
@@ -967,7 +967,7 @@ public class BattleJobTests
         using (GameBoot boot = new GameBoot())
         {
             boot.Boot();
-            boot.Login("p34skill", "pw");
+            boot.Login("skillbar", "pw");
             TP_SingleBattle_CmdSystem cmd = Scenes.Node<TP_SingleBattle_CmdSystem>("CmdSystem", null);
             cmd.m_SuperSkillType = NAType.atSkillA;
             NHeroData data = NResourceManager.Instance.HeroStaticDic["h_warrior1a"];

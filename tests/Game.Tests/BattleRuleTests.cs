@@ -2,7 +2,7 @@ using SELSATIX.U3D.Frame;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle rules the jobs rest on (issue 11): damage, buffs, revive and the dead list.</summary>
+/// <summary>The battle rules the jobs rest on: damage, buffs, revive and the dead list.</summary>
 public class BattleRuleTests
 {
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Expedition jobs (issue 10): P27 preparation, P30 return home and the report.</summary>
+/// <summary>Expedition jobs: preparation, return home and the report.</summary>
 public class ExpeditionJobTests
 {
     const string Hero = "h_warrior1a";
@@ -192,7 +192,7 @@ public class ExpeditionJobTests
     }
 
     /// <summary>
-    /// P27 as the player does it: one h_warrior1a (when the warehouse has one free) and the bread (and one
+    /// The preparation as the player does it: one h_warrior1a (when the warehouse has one free) and the bread (and one
     /// of each extra item) into the bag, OK, then sc_World until its map is ready. The team kept from the
     /// last trip stays in the bag.
     /// </summary>

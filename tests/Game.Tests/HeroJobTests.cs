@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Heroes (issue 9): recruiting from the garrison (P17) and the hero list, details and upgrade (P18),
+/// Heroes: recruiting from the garrison and the hero list, details and upgrade,
 /// on the garrison windows as the main city's UI would hold them.
 /// </summary>
 public class HeroJobTests : IClassFixture<HeroJobTests.City>

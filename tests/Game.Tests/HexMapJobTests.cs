@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Hex map jobs (issue 10): P28 exploration, P29 map events.</summary>
+/// <summary>Hex map jobs: exploration and map events.</summary>
 public class HexMapJobTests
 {
     const string Hero = "h_warrior1a";

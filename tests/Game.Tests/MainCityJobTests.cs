@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Main city jobs (issue 8): P10..P16, P19, P21, P24..P26.</summary>
+/// <summary>Main city jobs.</summary>
 public class MainCityJobTests
 {
     static NRole Role
@@ -23,7 +23,7 @@ public class MainCityJobTests
         return city;
     }
 
-    // ---- P10 main city hub ----
+    // ---- main city hub ----
 
     [Fact]
     public void HubSystemsStartAndNpcButtonsOpenTheirWindows()
@@ -81,7 +81,7 @@ public class MainCityJobTests
         return g;
     }
 
-    // ---- P11 buildings ----
+    // ---- buildings ----
 
     [Fact]
     public void BuildingPaysItsCostIsOwnedLoggedAndSaved()
@@ -113,7 +113,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P12 workers and automatic production ----
+    // ---- workers and automatic production ----
 
     [Fact]
     public void WorkersStayWithinTheMaximumAndProduceEachPeriod()
@@ -162,7 +162,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P13 manual gather and alchemy ----
+    // ---- manual gather and alchemy ----
 
     [Fact]
     public void GatherAndAlchemyPayOutThenWaitTheirCooldowns()
@@ -199,7 +199,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P14 workshop ----
+    // ---- workshop ----
 
     [Fact]
     public void WorkshopMakesAPlankOrTellsWhatIsMissing()
@@ -225,7 +225,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P15 store, batch buy, lack-material rows ----
+    // ---- store, batch buy, lack-material rows ----
 
     [Fact]
     public void StoreSellsSingleAndBatchGoodsForGold()
@@ -326,7 +326,7 @@ public class MainCityJobTests
         return token;
     }
 
-    // ---- P16 warehouse ----
+    // ---- warehouse ----
 
     [Fact]
     public void WarehouseSellsNoMoreThanIsStored()
@@ -380,7 +380,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P19 local diamond shop ----
+    // ---- local diamond shop ----
 
     [Fact]
     public void DiamondShopBuysWithDiamondsOrRefuses()
@@ -414,7 +414,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P21 money packages ----
+    // ---- money packages ----
 
     [Fact]
     public void MoneyPackagesAlwaysRefuseAndChangeNothing()
@@ -457,7 +457,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P24 city visitors ----
+    // ---- city visitors ----
 
     [Fact]
     public void VisitorTradesOnYesAndIsSavedPerAccount()
@@ -504,7 +504,7 @@ public class MainCityJobTests
         Assert.True(false, title + " never came");
     }
 
-    // ---- P25 tutorial, guide, new-item marks ----
+    // ---- tutorial, guide, new-item marks ----
 
     [Fact]
     public void NpcTaskTalkOpensTheTipThatAdvancesTheTutorial()
@@ -679,7 +679,7 @@ public class MainCityJobTests
         }
     }
 
-    // ---- P26 activity feed ----
+    // ---- activity feed ----
 
     [Fact]
     public void ActivityFeedTurnsCountedLogsIntoLines()

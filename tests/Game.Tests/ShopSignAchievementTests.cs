@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The server's diamond shop (P20), the daily sign-in (P22), achievements and talents (P23), on the main
+/// The server's diamond shop, the daily sign-in, achievements and talents, on the main
 /// city's windows as its UI would hold them, against the game server's stand-in.
 /// </summary>
 public class ShopSignAchievementTests : IClassFixture<ShopSignAchievementTests.City>

@@ -4,7 +4,7 @@ using SELSATIX.U3D.Frame;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start (issue 6): boot, tables, account, login against the server stand-in, the main city, a second run.</summary>
+/// <summary>The start: boot, tables, account, login against the server stand-in, the main city, a second run.</summary>
 public class StartTests
 {
     [Fact]
