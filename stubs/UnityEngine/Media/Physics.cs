@@ -183,6 +183,7 @@ namespace UnityEngine
             return true;
         }
 
+        // The stand-in agent keeps no path (it does not move), so there is nothing to clear.
         public void ResetPath()
         {
         }
