@@ -217,7 +217,7 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
                     print("Road11111111111111");
                     foreach (var k in UploadSavePrefabKeyList)
                     {
-                        string data = k == "New_GameTotalRealTime" ? PlayerPrefs.GetInt(k, 0).ToString() : PlayerPrefs.GetString(k, string.Empty);
+                        string data = ReadLocalData(k);
                         netdata   +=  ComposeNetData(k, data);
                     }
 
@@ -235,7 +235,7 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
                     print("Road222222222222222");
                     foreach (var k in Manager.SavePrefabKeyList)
                     {
-                        string data = k == "New_GameTotalRealTime" ? PlayerPrefs.GetInt(k, 0).ToString() : PlayerPrefs.GetString(k, string.Empty);
+                        string data = ReadLocalData(k);
                         netdata += ComposeNetData(k, data);
                     }
                     string hash = netdata.GetHashCode().ToString();
@@ -314,6 +314,12 @@ data = PlayerPrefs.GetString("Saving_Default_chapter20_Map2D", string.Empty);
             NGameCenterSaving.SetSavingServerID(_data.id.ToString());
             NFrame.ReStartGame();
         }
+    }
+
+    // The play time is stored as an int; every other key as a string.
+    private string ReadLocalData(string k)
+    {
+        return k == "New_GameTotalRealTime" ? PlayerPrefs.GetInt(k, 0).ToString() : PlayerPrefs.GetString(k, string.Empty);
     }
 
     private void RestoreLocalData(LocalData d)
