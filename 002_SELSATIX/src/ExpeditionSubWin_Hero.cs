@@ -32,6 +32,7 @@ public class ExpeditionSubWin_Hero : ExpeditionSubWin
 
     void OnEnable()
     {
+        base.OnEnable();
         StartCoroutine(CreateHero());
     }
 

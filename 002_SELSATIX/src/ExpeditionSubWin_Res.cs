@@ -32,6 +32,7 @@ public class ExpeditionSubWin_Res : ExpeditionSubWin
 
     void OnEnable()
     {
+        base.OnEnable();
         StartCoroutine(CreateHero());
     }
 

@@ -76,7 +76,7 @@ public class JW_Recomend_Card : MonoBehaviour {
 	public JW_Recomend_Item Get_Recomend_Item()
 	{
 		foreach (JW_Recomend_Item item in recomend_Item_List) {
-			if (item.gameObject.activeInHierarchy == false) {	//获取到隐藏的选项
+			if (item.gameObject.activeSelf == false) {	//获取到隐藏的选项
 				return item;
 			}
 		}

@@ -18,12 +18,12 @@ public class NBattle_Old : NVisibleObject, IDo
     /// </summary>
     public void Begin()
     {
-        // QueryNext runs before the state is set to doing. So if no rounds are found and End
-        // fires, OnBegin then overwrites Done with Doing.
+        // The state is set to doing before QueryNext, so an End that fires when no rounds are
+        // found leaves the battle Done.
         if( mState != NLDoingState.jsDoing )
         {
-            QueryNext();
             OnBegin();
+            QueryNext();
         }
     }
 

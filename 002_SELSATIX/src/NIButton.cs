@@ -125,8 +125,8 @@ public class NIButton : NIControl {
 
     #region Handle UI
     /// <summary>
-    /// Order: block further clicks, schedule the resume, notify the window, hide the nodes, play
-    /// the sound.
+    /// Order: block further clicks, hide the nodes, schedule the resume, notify the window, play
+    /// the sound. The nodes are hidden before the resume, so an immediate resume shows them again.
     /// </summary>
     public virtual void UIControlOnClick()
     {
@@ -134,15 +134,6 @@ public class NIButton : NIControl {
             return;
 
         CanEnvent = false;
-
-        ResumeByModel();
-        
-        if(Window != null)
-        {
-            // The window receives this button as the argument. A missing method is ignored.
-            Window.SendMessage(SubmitCall,this,SendMessageOptions.DontRequireReceiver);
-        }
-
 
         if (CanEventActiveObjTpye == CanEventActiveTpye.AutoActive)
         {
@@ -157,6 +148,16 @@ public class NIButton : NIControl {
                 }
             }
         }
+
+        ResumeByModel();
+        
+        if(Window != null)
+        {
+            // The window receives this button as the argument. A missing method is ignored.
+            Window.SendMessage(SubmitCall,this,SendMessageOptions.DontRequireReceiver);
+        }
+
+
         NFrame.Play2DAudio(PlayClip);
 
     }

@@ -34,7 +34,6 @@ public class NRoundUnitHatch : MonoBehaviour
         {
             m_CouldHatch = true;
             m_SelectIndex = NProbabilityControl.RandIndex(m_UnitConfig.m_UnitRate);
-            m_SelectIndex = 0;
             Round.Manager.BookPrefab(m_UnitConfig.m_UnitConfig[m_SelectIndex].UnitPrefaIndex);
         }
         else

@@ -21,8 +21,8 @@ public class NSFlow : MonoBehaviour , IDo
     #region Methods
     public void Begin()
     {
-        EnterNode(First);
         OnBegin();
+        EnterNode(First);
     }
     public void OnBegin()
     {

@@ -23,9 +23,11 @@ public class NSFlowNode : MonoBehaviour, IDo
     public void Begin()
     {
 
-        // Uses the callback already stored, so call Begin(EventFlowNode) to set it first.
-        mJob.Begin(new EventForJob(EventForJobEnd));
+        // Uses the callback already stored, so call Begin(EventFlowNode) to set it first. The job
+        // starts through its own Begin, so its checks and its children run as they do elsewhere.
         OnBegin();
+        mJob.mOnEnd = new EventForJob(EventForJobEnd);
+        mJob.Begin();
     }
 
 

@@ -113,14 +113,15 @@ public class NSJob : MonoBehaviour , IDo
 
     #region Methods
     /// <summary>
-    /// Starts this job's own runner with no end callback, then starts children according to
-    /// WorkState. The third mode is handled in OnEnd. If not yet initialised, init and retry.
+    /// Starts this job's own runner with the end callback stored in mOnEnd (none unless a flow node
+    /// set it), then starts children according to WorkState. The third mode is handled in OnEnd. If
+    /// not yet initialised, init and retry.
     /// </summary>
     public virtual void Begin()
     {
         if(Inited)
         {
-            Begin(null);
+            Begin(mOnEnd);
             switch (WorkState)
             {
                 case JobWorkState.OnBeginImmediateToChildNodeBegin:
@@ -206,7 +207,7 @@ public class NSJob : MonoBehaviour , IDo
     public float Delay;
     public float Duration;
 
-    protected EventForJob mOnEnd;
+    public EventForJob mOnEnd;
     // The running Runner, so End can stop that very one.
     System.Collections.IEnumerator mRunner;
     /// <summary>

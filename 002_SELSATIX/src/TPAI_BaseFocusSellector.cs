@@ -36,13 +36,14 @@ public abstract class TPAI_BaseFocusSellector : MonoBehaviour
 
 
     /// <summary>
-    /// Dictionary key: picker plus type, for example RandomPoint with type Z gives 1000 plus 2.
+    /// Dictionary key: picker times 1000 plus type, for example RandomPoint with type Z gives
+    /// 1000 * 1000 + 2.
     /// </summary>
     public int Id
     {
         get
         {
-            return (int)m_Sellector + (int)m_Type;
+            return (int)m_Sellector * 1000 + (int)m_Type;
         }
     }
 }

@@ -10,8 +10,8 @@ public class TPAI_Focus
     {
         None = 0,
         /// <summary>
-        /// Picker values are added to FocusType values to form lookup keys, so each family needs a
-        /// range wide enough for all types.
+        /// Lookup keys are the picker value times 1000 plus the FocusType value, so pickers with
+        /// neighbouring values never share a key.
         /// </summary>
         RandomPoint = 0x0000003E8,
         RandomTarget = 0x0000003E9,
@@ -244,8 +244,8 @@ public class TPAI_FocusControlor : MonoBehaviour
             }
         }else{
             TPAI_BaseFocusSellector _Sellector = null;
-            // Must match TPAI_BaseFocusSellector.Id, which is picker plus type.
-            int _ID = (int)_Setting.m_Sellector + (int)_Setting.m_Type;
+            // Must match TPAI_BaseFocusSellector.Id, which is picker times 1000 plus type.
+            int _ID = (int)_Setting.m_Sellector * 1000 + (int)_Setting.m_Type;
             if (m_Sellectors != null && m_Sellectors.TryGetValue(_ID, out _Sellector))
             {
                 // A picker returning null makes Clone throw.

@@ -53,7 +53,7 @@ public class TP_ResProduction : MonoBehaviour, ICompontCDViewer
             && NFrame.ResourceManager.WebDownloadDic.ContainsKey(m_GatherConfigPath))
         {
             Dictionary<string, NWebSetingData> tmpD = NFrame.ResourceManager.WebDownloadDic;
-            WWW www = WWW.LoadFromCacheOrDownload(GlobalClass.ServerURLHeader + "/account/getLastReceiveOfflineIncometime", NFrame.ResourceManager.GetVersion);
+            WWW www = WWW.LoadFromCacheOrDownload(tmpD[m_GatherConfigPath].URL, NFrame.ResourceManager.GetVersion);
             yield return www;
             while(!www.isDone)
                 yield return 0;
@@ -79,9 +79,6 @@ public class TP_ResProduction : MonoBehaviour, ICompontCDViewer
                 while (IEN.MoveNext())
                     yield return 0;
             }
-            // Ends the coroutine here, so the UpdateWorkerList and DataReady lines below run only
-            // on the other branch.
-            yield break;
         }
         else
         {

@@ -892,6 +892,7 @@ public class BattleJobTests
             Assert.True(stage.Pause == null, "the pause window stays");
             Assert.True(StandIn.RunUntil(() => stage.Back.activeSelf, 500), "no settlement");
             Assert.Equal(99, stage.Battle.NowRoundNum);
+            Assert.Equal(SELSATIX.U3D.NLDoingState.jsDone, stage.Battle.State);
             Assert.True(stage.Settlement.Node1.GetComponentInChildren<TPI_SettlementTeamDamage>() != null);
             BattleScene.Click(stage.Settlement, "G_BackButton");
             boot.EnterCity();

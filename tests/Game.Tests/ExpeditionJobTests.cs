@@ -283,7 +283,7 @@ public class ExpeditionJobTests
         Parts.Label(info, "Text_Resource");
         Parts.Label(info, "Text_HeroNumber");
 
-        // The pages' names are inspector values: their own OnEnable hides the base one that would set them.
+        // The pages' names are inspector values: the window hides the pages before their first OnEnable.
         ExpeditionSubWin_Hero heroPage = Parts.Child(root, "g_HeroList").AddComponent<ExpeditionSubWin_Hero>();
         heroPage.m_UIName = "g_HeroList";
         Grid(heroPage.gameObject);

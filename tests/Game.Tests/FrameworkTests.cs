@@ -546,7 +546,7 @@ public class FrameworkTests : IDisposable
         Assert.True(group == null, "group alive");
     }
 
-    /// <summary>A scripted flow as a scene holds it: slide, wait for message 7001 with value 2, pause (then a child slide).</summary>
+    /// <summary>A scripted flow as a scene holds it: slide, wait for message 7001 with value 2 (a child lift starts with it), pause (then a child slide).</summary>
     static NSFlow BuildFlow(Transform _mover)
     {
         GameObject flowGo = new GameObject("Flow");
@@ -565,6 +565,11 @@ public class FrameworkTests : IDisposable
         signal.AutoStart = false;
         signal.MessageID = 7001;
         signal.Param = 2;
+        signal.WorkState = NSJob.JobWorkState.OnBeginImmediateToChildNodeBegin;
+        NSJob_Trans lift = Parts.Node<NSJob_Trans>("Lift", signal);
+        lift.OwnerTrans = lift.transform;
+        lift.To = new Vector3(0f, 3f, 0f);
+        lift.Curve = new AnimationCurve();
         NSFlowNode second = signal.gameObject.AddComponent<NSFlowNode>();
 
         NSJobForWait pause = Parts.Node<NSJobForWait>("Pause", flow);
@@ -602,6 +607,8 @@ public class FrameworkTests : IDisposable
 
             Assert.True(StandIn.RunUntil(() => flow.Now == second, 50), "slide");
             Assert.Equal(new Vector3(5f, 0f, 0f), mover.transform.localPosition);
+            Transform lift = second.transform.Find("Lift");
+            Assert.True(StandIn.RunUntil(() => lift.localPosition == new Vector3(0f, 3f, 0f), 10), "lift " + lift.localPosition);
             // Only the awaited message with the awaited value ends the wait.
             NFrame.AddMessage(7001, "test", NObject.IDALL, 1, 0);
             StandIn.Step(20);
@@ -623,6 +630,11 @@ public class FrameworkTests : IDisposable
             StandIn.Step(30);
             Assert.Null(flow2.Now);
             Assert.Equal(new Vector3(5f, 0f, 0f), mover2.transform.localPosition);
+
+            // A flow with no first step is done as soon as it starts.
+            NSFlow empty = Parts.Node<NSFlow>("EmptyFlow");
+            StandIn.Step();
+            Assert.Equal(NLDoingState.jsDone, empty.State);
         }
     }
 

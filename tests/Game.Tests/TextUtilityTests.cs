@@ -80,6 +80,7 @@ public class TextUtilityTests
         NLString.LeftAndRight("gold:100", ":", out left, out right);
         Assert.Equal("gold", left.AsString);
         Assert.Equal(100, right.AsInt);
+        Assert.Equal(2, new nill(2.5).AsInt);
 
         Assert.Equal("cba", NLString.SwapChar("abc", 0, 2));
         Assert.Equal("abc", NLString.SwapChar("abc", 0, 9));

@@ -83,6 +83,9 @@ public class UiKitTests
             notice.m_OKButton = ok.gameObject;
             notice.m_YesButton = yes.gameObject;
             notice.m_NoButton = no.gameObject;
+            NIButton light = NewButton("Btn_Light", canvas);
+            light.CanEventActiveObjTpye = NIButton.CanEventActiveTpye.AutoActive;
+            GameObject glow = Parts.Node<NIActiveNode>("Glow", light).gameObject;
             notice.gameObject.SetActive(true);
             StandIn.Step(3);
             Assert.False(canvas.gameObject.activeSelf);
@@ -96,6 +99,9 @@ public class UiKitTests
             Assert.True(no.gameObject.activeSelf);
             Assert.False(ok.gameObject.activeSelf);
             StandIn.Step(2);
+            // A button that resumes at once shows its nodes again after the click.
+            HostProgram.Click(light.gameObject);
+            Assert.True(glow.activeSelf);
             HostProgram.Click(no.gameObject);
             Assert.Equal(new[] { false }, answers);
             Assert.False(canvas.gameObject.activeSelf);

@@ -50,7 +50,10 @@ namespace SELSATIX
 			{
 				int res = 0;
 				if (int.TryParse(Content, out res)) return res;
-				// Failure returns int.MinValue, not zero; a value like "1.5" fails here.
+				// Decimal text is cut to its whole part, "1.5" gives 1; text that is no number at all
+				// returns int.MinValue, not zero.
+				double dres = 0;
+				if (double.TryParse(Content, out dres)) return (int)dres;
 				return int.MinValue;
 			}
 		}
